@@ -1,0 +1,18 @@
+using System.Runtime.InteropServices;
+
+namespace Seldelio.Valmemex.Framework
+{
+    /// <summary>
+    /// Skips the runtime security stack walk on each native call.
+    /// </summary>
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static class SafeNativeMethods
+    {
+        /// <summary>
+        /// The Unicode W entry point makes nSize count characters; SetLastError enables
+        /// Marshal.GetLastWin32Error.
+        /// </summary>
+        [DllImport("KERNEL32.DLL", EntryPoint = "GetPrivateProfileStringW", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
+        internal static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, string lpReturnString, int nSize, string lpFilename);
+    }
+}
