@@ -167,9 +167,9 @@ namespace Seldelio.Valmemex.TelnoVan
             set
             { 
                 c3mgrExePath = value.ToString();
-                // Setting the exe path also derives the bin folder and its DB subfolder; a path
-                // without a directory part makes GetDirectoryName return null or empty.
-                c3mgrBinPath = Path.GetDirectoryName(c3mgrExePath);
+                // Setting the exe path also derives the bin folder and its DB subfolder; with no
+                // C3 Manager registered (empty path) the bin folder stays empty.
+                c3mgrBinPath = c3mgrExePath.Length == 0 ? "" : Path.GetDirectoryName(c3mgrExePath);
                 c3mgrDbPath = c3mgrBinPath + "\\DB";
             }
 

@@ -268,8 +268,8 @@ namespace Seldelio.Valmemex.TelnoVan
 		{
 			stateMachine = StateMachine.DialogInitializing;
 			this.updnloadActive = false;
-			this.patresult = Result.OK;
-			this.patresult = Result.Cancel;
+			this.patresult = Result.Success;
+			this.patresult = Result.Canceled;
 			this.logview.Columns.Add("");
 			// Single column sized to the tab so log lines use the full width.
 			this.logview.Columns[0].Width = tabDownloadLog.Width - 2;
@@ -735,7 +735,7 @@ namespace Seldelio.Valmemex.TelnoVan
 			ProgressBar.Style = ProgressBarStyle.Marquee;
 			tabControl.SelectedIndex = 1;
 			updnloadActive = true;
-			this.Opacity = 50;
+			this.Opacity = 0.5;
 			this.TopMost = false;
 		}
 
@@ -743,7 +743,7 @@ namespace Seldelio.Valmemex.TelnoVan
 		{
 			ProgressBar.Visible = false;
 			updnloadActive = false;
-			this.Opacity = 100;
+			this.Opacity = 1.0;
 			this.TopMost = true;
 
 			STATUS_SetText(statusguistrid, this.BackColor);

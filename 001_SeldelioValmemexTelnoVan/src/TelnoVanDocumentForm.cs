@@ -237,7 +237,7 @@ namespace Seldelio.Valmemex.TelnoVan
             if (saveC3MgrProject)
             {
                 string deviceType = this.C3MGR2.IPC_PRJ_GetC3DeviceTypeStr();
-                this.C3MGR2.WIN32_API_IniWrStr(section, this.c3Helper.StrDEVICETYPE, deviceType, file);
+                this.c3Helper.WIN32_API_IniWrStr(section, this.c3Helper.StrDEVICETYPE, deviceType, file);
                 this.Device.DeviceTypeInfo = deviceType;
 
                 Debug.WriteLine("#DEVFORM# Save C3Mgr2 project " + deviceType);
@@ -255,25 +255,25 @@ namespace Seldelio.Valmemex.TelnoVan
             }
 
             // store device type path in general device config file
-            this.C3MGR2.WIN32_API_IniWrStr(section, "Name", this.Device.Name.ToString(), file);
-            this.C3MGR2.WIN32_API_IniWrStr(section, "DeviceId", this.Device.Id.ToString(), file);
-            this.C3MGR2.WIN32_API_IniWrStr(section, "GroupId", this.Device.GroupId.ToString(), file);
+            this.c3Helper.WIN32_API_IniWrStr(section, "Name", this.Device.Name.ToString(), file);
+            this.c3Helper.WIN32_API_IniWrStr(section, "DeviceId", this.Device.Id.ToString(), file);
+            this.c3Helper.WIN32_API_IniWrStr(section, "GroupId", this.Device.GroupId.ToString(), file);
 
             section = this.c3Helper.StrCOM; // [COM]
-            this.C3MGR2.WIN32_API_IniWrStr(section, this.c3Helper.StrKomMode, this.C3MGR2.CommMode.ToString(), file);
+            this.c3Helper.WIN32_API_IniWrStr(section, this.c3Helper.StrKomMode, this.C3MGR2.CommMode.ToString(), file);
             // Mirrors LoadDeviceConfiguration: only the active mode's keys are written, so
             // switching modes leaves the old keys in the file.
             if (this.C3MGR2.CommMode == 3)
             {
-                this.C3MGR2.WIN32_API_IniWrStr(section, this.c3Helper.StrIpAdr, this.C3MGR2.TcpIpAdr, file);
-                this.C3MGR2.WIN32_API_IniWrStr(section, this.c3Helper.StrTcpPort, this.C3MGR2.TcpPort.ToString(), file);
+                this.c3Helper.WIN32_API_IniWrStr(section, this.c3Helper.StrIpAdr, this.C3MGR2.TcpIpAdr, file);
+                this.c3Helper.WIN32_API_IniWrStr(section, this.c3Helper.StrTcpPort, this.C3MGR2.TcpPort.ToString(), file);
             }
             else
             {
-                this.C3MGR2.WIN32_API_IniWrStr(section, this.c3Helper.StrCOMPORTNO, this.C3MGR2.ComPortNo.ToString(), file);
+                this.c3Helper.WIN32_API_IniWrStr(section, this.c3Helper.StrCOMPORTNO, this.C3MGR2.ComPortNo.ToString(), file);
             }
-            this.C3MGR2.WIN32_API_IniWrStr(section, this.c3Helper.StrRS485ADR, this.C3MGR2.ComRs485Adress.ToString(), file);
-            this.C3MGR2.WIN32_API_IniWrStr(section, this.c3Helper.StrGATEWAY, this.C3MGR2.ComUsegateway.ToString(), file);
+            this.c3Helper.WIN32_API_IniWrStr(section, this.c3Helper.StrRS485ADR, this.C3MGR2.ComRs485Adress.ToString(), file);
+            this.c3Helper.WIN32_API_IniWrStr(section, this.c3Helper.StrGATEWAY, this.C3MGR2.ComUsegateway.ToString(), file);
 
             this.Device.CommunicationInfo = this.COMM_GetKomStr();
 
@@ -940,7 +940,7 @@ namespace Seldelio.Valmemex.TelnoVan
         public Boolean C3MGR_ImportConfiguration(int mode)
         {
             OpenFileDialog dialog = new OpenFileDialog();
-            dialog.InitialDirectory = this.C3MGR2.WIN32_API_IniRdStr("FILE", "IMPORT", ".", c3Helper.LiveDataPath);
+            dialog.InitialDirectory = this.c3Helper.WIN32_API_IniRdStr("FILE", "IMPORT", ".", c3Helper.LiveDataPath);
             dialog.Title = c3Helper.DbGetGuiStr(10100);
             dialog.Filter = c3Helper.DbGetConstStr(1000);
             // DialogResult.OK is 1, and FilterIndex is 1-based, so this selects the first filter.
@@ -955,7 +955,7 @@ namespace Seldelio.Valmemex.TelnoVan
                 this.C3MGR2.IPC_PRJ_LoadProject(dialog.FileName);
 
                 // The full file name is stored and read back as the next InitialDirectory.
-                this.C3MGR2.WIN32_API_IniWrStr("FILE", "IMPORT", dialog.FileName, c3Helper.LiveDataPath);
+                this.c3Helper.WIN32_API_IniWrStr("FILE", "IMPORT", dialog.FileName, c3Helper.LiveDataPath);
 
                 // Built before the rename below, so the history line keeps the device's old name.
                 // Each import prepends a line, so the newest comes first.
@@ -977,7 +977,7 @@ namespace Seldelio.Valmemex.TelnoVan
         public Boolean C3MGR_ExportConfiguration(int mode)
         {
             SaveFileDialog dialog = new SaveFileDialog();
-            dialog.InitialDirectory = this.C3MGR2.WIN32_API_IniRdStr("FILE", "EXPORT", ".", c3Helper.LiveDataPath);
+            dialog.InitialDirectory = this.c3Helper.WIN32_API_IniRdStr("FILE", "EXPORT", ".", c3Helper.LiveDataPath);
             dialog.Title = c3Helper.DbGetGuiStr(10150);
             dialog.Filter = c3Helper.DbGetConstStr(1000);
             dialog.FilterIndex = (int)DialogResult.OK;
@@ -989,7 +989,7 @@ namespace Seldelio.Valmemex.TelnoVan
                 if (c3Helper.FILE_FilePathIsWritable(filename))
                 {
                     this.C3MGR2.IPC_PRJ_SaveAsProject(filename);
-                    this.C3MGR2.WIN32_API_IniWrStr("FILE", "EXPORT", filename, c3Helper.LiveDataPath);
+                    this.c3Helper.WIN32_API_IniWrStr("FILE", "EXPORT", filename, c3Helper.LiveDataPath);
                 }
                 else
                 {

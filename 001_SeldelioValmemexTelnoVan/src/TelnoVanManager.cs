@@ -36,7 +36,7 @@ namespace Seldelio.Valmemex.TelnoVan {
 
         public TelnoVanManager() {
             base.Id = 35001;            
-            PluginType = PluginType.DeviceManager;            
+            PluginType = PluginType.DeviceProvider;            
         }
 
         public override void Create(PluginContainer PluginContainer, Seldelio.Valmemex.Framework.IMessenger messenger) {
@@ -102,13 +102,13 @@ namespace Seldelio.Valmemex.TelnoVan {
         }
 
         private void OpenDeviceDocumentForm(FrameworkEventArgs args) {
-            // Only a form number of exactly 1 is reported as Success; any other number returned by
-            // the open routine gives Error.
-            if (DOCFORM_OpenDeviceDocumentForm(false, args.Payload as Device) == 1) {
+            // Any form number (the form's index in OpenDocForms) is reported as Success; a negative
+            // number gives Failed.
+            if (DOCFORM_OpenDeviceDocumentForm(false, args.Payload as Device) >= 0) {
                 args.Result = Result.Success;
                 } 
             else {
-                args.Result = Result.Error;
+                args.Result = Result.Failed;
                 }
             }
 
@@ -194,7 +194,7 @@ namespace Seldelio.Valmemex.TelnoVan {
 
             // Error is the default; only a form that is found and saves without problems turns it
             // into Success.
-            args.Result = Result.Error;
+            args.Result = Result.Failed;
             if (tmpDocForm != null) {
                 if (tmpDocForm.SaveConfig()) {
                     args.Result = Result.Success;
@@ -218,7 +218,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                 else {
                     // Cancelling tells the framework the form refused to close; a device with no
                     // open form counts as closed and gets Success.
-                    args.Result = Result.Cancelling;
+                    args.Result = Result.Canceled;
                     }
                 }
             else {
@@ -243,7 +243,7 @@ namespace Seldelio.Valmemex.TelnoVan {
 
                 // unlist from linked list
                 c3Helper.OpenDocForms.Remove(tmpC3DocumentForm);
-                ParentContainer.UnRegisterDockContent(tmpC3DocumentForm);
+                PluginContainer.UnRegisterDockContent(tmpC3DocumentForm);
                 }
             }
         private void DiscardDeviceDocumentForm(FrameworkEventArgs args) {
@@ -251,14 +251,14 @@ namespace Seldelio.Valmemex.TelnoVan {
             Debug.WriteLine("#DEV# DiscardDeviceDocumentForm");
             Device device = args.Payload as Device;
             // Discard always answers Cancelling and leaves any open form untouched.
-            args.Result = Result.Cancelling;
+            args.Result = Result.Canceled;
             }
 
         private void GetDeviceTypes(FrameworkEventArgs args) {
             ArrayList tmpDeviceTypes = new ArrayList();
             string tmpDescription = c3Helper.DbGetConstStr(1);
             // Exactly one type, Id 1, is offered, so GetDeviceType succeeds only for 1.
-            tmpDeviceTypes.Add(new DeviceType(1, tmpDescription, DeviceCategory.Motion, this));
+            tmpDeviceTypes.Add(new DeviceType(1, tmpDescription, DeviceCategory.ServoDrive, this));
             args.Payload = tmpDeviceTypes;
             args.Result = Result.Success;
             }
@@ -281,7 +281,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                 }
             // When no type matches, the result is Error and Payload still holds the list of types,
             // not a single type.
-            args.Result = Result.Error;
+            args.Result = Result.Failed;
             return;
             }
 
@@ -305,7 +305,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                 }
             else {
                 // No open form for the device gives Cancelling rather than Error.
-                args.Result = Result.Cancelling;
+                args.Result = Result.Canceled;
                 }
             }
 
@@ -375,9 +375,9 @@ namespace Seldelio.Valmemex.TelnoVan {
             // The device type is built the same way as in GetDeviceTypes, Id 1 with the same
             // description, so the wizard gets the type this plug-in lists.
             string tmpTypeUnknown = c3Helper.DbGetConstStr(1);
-            Object newtype = new DeviceType(1, tmpTypeUnknown, DeviceCategory.Motion, this);
+            Object newtype = new DeviceType(1, tmpTypeUnknown, DeviceCategory.ServoDrive, this);
             
-            FrameworkEventArgs args = new FrameworkEventArgs(Command.NewDevice, newtype);
+            FrameworkEventArgs args = new FrameworkEventArgs(Command.CreateDevice, newtype);
             PluginContainer.Request(this, args);
             // The command and its result are logged for every call, including failed or cancelled
             // ones.
@@ -396,7 +396,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             } else {
             }
         // Cancelling is returned whatever the dialog reports.
-        args.Result = Result.Cancelling;
+        args.Result = Result.Canceled;
         }
         private void UploadGroupNew(FrameworkEventArgs args) {
             Debug.WriteLine("#DEV# UploadGroupNew");
@@ -413,7 +413,7 @@ namespace Seldelio.Valmemex.TelnoVan {
 
                     }
                 }
-            args.Result = Result.Cancelling;
+            args.Result = Result.Canceled;
             }
 
         // inplace invoke of the standard NewDevice wizard for "upload" functions
@@ -447,7 +447,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             // integrated project workflow requires the device
             Debug.WriteLine("#DEV# ExportDevice");
             // Error stays the result unless the form is found and the export returns true.
-            args.Result = Result.Error;
+            args.Result = Result.Failed;
             Device device = args.Payload as Device;
             // Opening first makes sure a form exists for the device; the open routine returns only
             // a number, so the form is looked up again afterwards.
@@ -468,7 +468,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             // integrated project workflow requires the device
             Debug.WriteLine("#DEV# ImportDeviceNew");
             // Error stays the result unless the form is found and the import returns true.
-            args.Result = Result.Error;
+            args.Result = Result.Failed;
             Device device = args.Payload as Device;
             if (DOCFORM_OpenDeviceDocumentForm(false, device) < 0) {
                 }
@@ -484,11 +484,11 @@ namespace Seldelio.Valmemex.TelnoVan {
 
         private void GetDevicePicture(FrameworkEventArgs args) {
             Debug.WriteLine("#DEV# GetDevicePicture");
-            args.Result = Result.Error;
+            args.Result = Result.Failed;
             Device device = args.Payload as Device;
             string tmpDevIdStr = c3Helper.PROJECT_GetDeviceTypeStr(device);
 
-            if (args.Command == Command.GetSmallPicture) {
+            if (args.Command == Command.GetDeviceSmallBitmapImage) {
                 // For a small picture, a type string longer than 3 characters maps to its first 3
                 // characters plus ".JPG", so a 5-character type string gives "<first 3>.JPG" under
                 // DEVICES.
@@ -506,7 +506,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                     args.Result = Result.Success;
                     }
                 }
-            else if (args.Command == Command.GetLargePicture) {
+            else if (args.Command == Command.GetDeviceLargeJPEGImage) {
                 args.Payload = bmpFolderPath + @"\DEVICES\C3.jpg";
                 args.Result = Result.Success;
                 }
@@ -534,24 +534,24 @@ namespace Seldelio.Valmemex.TelnoVan {
                 }
 
             switch (args.Command) {
-                case Command.NewDocumentForm: {
+                case Command.NewDevice: {
                     NewDeviceDocumentForm(args);
                     break;
                     }
                 // This is a concrete implementation of Framework ManageOpenDevice message pair 
-                case Command.OpenDocumentForm: {
+                case Command.OpenDevice: {
                     OpenDeviceDocumentForm(args);
                     break;
                     }
-                case Command.SaveDocumentForm: {
+                case Command.SaveDevice: {
                     SaveDeviceDocumentForm(args);
                     break;
                     }
-                case Command.CloseDocumentForm: {
+                case Command.CloseDevice: {
                     CloseDeviceDocumentForm(args);
                     break;
                     }
-                case Command.DiscardDocumentForm: {
+                case Command.DiscardDevice: {
                     DiscardDeviceDocumentForm(args);
                     break;
                     }
@@ -571,42 +571,42 @@ namespace Seldelio.Valmemex.TelnoVan {
                     PopulateDeviceDownloadMenu(args);
                     break;
                     }
-                case Command.DownloadGroup: {
+                case Command.UploadGroup: {
                     UploadGroup(args);
                     break;
                     }
-                case Command.DownloadGroupNew: {
+                case Command.UploadGroupNew: {
                     UploadGroupNew(args);
                     break;
                     }
-                case Command.DownloadDevice: {
+                case Command.UploadDevice: {
                     UploadDevice(args);
                     break;
                     }
-                case Command.DownloadDeviceNew: {
+                case Command.UploadDeviceNew: {
                     UploadDeviceNew(args);
                     break;
                     }
-                case Command.HardwareExport: {
+                case Command.ExportDevice: {
                     ExportDevice(args);
                     break;
                     }
-                case Command.HardwareImport: {
+                case Command.ImportDevice: {
                     ImportDevice(args);
                     break;
                     }
-                case Command.GetSmallPicture: {
+                case Command.GetDeviceSmallBitmapImage: {
                     GetDevicePicture(args);
                     break;
                     }
-                case Command.GetLargePicture: {
+                case Command.GetDeviceLargeJPEGImage: {
                     GetDevicePicture(args);
                     break;
                     }
                 default: 
                     Debug.WriteLine("#DEV# Request command: "+args.Command.ToString());
                     // Unknown or Unsupported event from the Framework
-                    args.Result = Result.Cancelling;
+                    args.Result = Result.Canceled;
                     break;
                 }
             }

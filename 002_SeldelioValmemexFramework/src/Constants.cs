@@ -593,7 +593,7 @@ namespace Seldelio.Valmemex.Framework
 			System.Xml.XmlAttribute		attr = xmlDoc.CreateAttribute(name);
 			// The DateTime is written with the en-US date format, so it is not tied to the machine
 			// culture.
-			attr.Value = dateTime.ToString(EnUsNFI);
+			attr.Value = dateTime.ToString(EnUsCI);
 			attributes.Append(attr);
 		}
 
@@ -616,7 +616,7 @@ namespace Seldelio.Valmemex.Framework
 				try{
 					// It must parse with the same en-US format used on write, or day and month may
 					// swap.
-					dateTime = System.DateTime.Parse(str, EnUsNFI);
+					dateTime = System.DateTime.Parse(str, EnUsCI);
 				}catch{}
 				return dateTime;
 			}

@@ -482,9 +482,9 @@ namespace Seldelio.Valmemex.Framework
 
                 // The project is marked Modified only when the provider reports Success and it is
                 // not already Modified.
-                if (!(this.Project.Status == ProjectStatus.Modified))
+                if (!(this.ParentProject.Status == ProjectStatus.Modified))
                     if (FEA.Result == Result.Success)
-                        this.Project.Status = ProjectStatus.Modified;
+                        this.ParentProject.Status = ProjectStatus.Modified;
             }
             // Returns true when there is no provider or the provider returned anything other than
             // Canceled or Ignored.

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Seldelio.Collections;
 using Crad.Windows.Forms.Actions;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;

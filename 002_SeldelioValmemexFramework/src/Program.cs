@@ -4,6 +4,16 @@ using System.Windows.Forms;
 using Seldelio.Valmemex.Framework;
 
 namespace Seldelio.Valmemex.Framework {
+    static class Program {
+        /// <summary>
+        /// The main entry point: opens the main window, with an optional project file to open.
+        /// </summary>
+        [STAThread]
+        static void Main(string[] args) {
+            Application.Run(new FrameworkForm(args));
+        }
+    }
+
     /// <summary>
     /// All module I/O is delegated to the parent network, passing this instance so the network
     /// knows which node to address. The parent is never null-checked here, so a null network fails
