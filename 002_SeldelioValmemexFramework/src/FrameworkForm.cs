@@ -341,6 +341,14 @@ namespace Seldelio.Valmemex.Framework {
 
         private void LoadNetworkManager() {
             networkManager = new NetworkManager();
+            // Network pane, hidden at start, showing the network that plug-ins are handed.
+            NetworkForm networkForm = new NetworkForm();
+            networkForm.NetworkManager = networkManager;
+            networkForm.Initialise();
+            FrameworkEventArgs args = new FrameworkEventArgs(Command.RequestNetwork);
+            networkManager.Request(this, args);
+            networkForm.Add(args.Payload as Network);
+            RegisterDockContent(networkForm, DockState.DockLeft, false);
         }
 
         private void LoadLanguages() {

@@ -83,7 +83,11 @@ namespace Seldelio.Valmemex.Framework
 			{
 				Network n = treeView.SelectedNode.Tag as Network;
 				if(n != null)
-					this.NetworkManager.Explore(n);
+				{
+					IList moduls = this.NetworkManager.Explore(n);
+					if(moduls != null)
+						Add(n, moduls);
+				}
 
 			}
 		}

@@ -31,7 +31,7 @@ namespace Seldelio.Valmemex.Framework
         private void Initialise()
         {
             port.PortName = Network2.RS232Settings.Default.PortName; 
-            port.BaudRate = Network2.RS232Settings.Default.DataBits; 
+            port.BaudRate = Network2.RS232Settings.Default.BaudRate; 
             // Frame format is 7 data bits, even parity and one stop bit. Configure can change all
             // three.
             port.DataBits = 7;
