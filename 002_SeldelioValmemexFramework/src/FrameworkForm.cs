@@ -254,6 +254,10 @@ namespace Seldelio.Valmemex.Framework {
         private void InitializeApplication() {
             // MDI - Form mit dem dockPanel-Member ergänzen.
             InitializeComponent();
+            // Mono paints its MDI client area over the dock panel; documents dock as windows, so
+            // there the form does without it.
+            if (Type.GetType("Mono.Runtime") != null)
+                IsMdiContainer = false;
         }
         #endregion
 
@@ -1585,6 +1589,7 @@ namespace Seldelio.Valmemex.Framework {
             this.dockPanel.ActiveAutoHideContent = null;
             this.dockPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dockPanel.DocumentStyle = DocumentStyle.DockingWindow;
+            this.dockPanel.Theme = new Seldelio.Stubs.DockPanelTheme.PlainTheme();
             this.dockPanel.Font = new Font("Tahoma", 11F, FontStyle.Regular, GraphicsUnit.World, ((byte)(0)));
             this.dockPanel.Location = new Point(0, 0);
             this.dockPanel.Name = "dockPanel";

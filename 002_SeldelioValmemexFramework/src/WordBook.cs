@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 
 namespace Seldelio.Valmemex.Framework
@@ -22,7 +23,7 @@ namespace Seldelio.Valmemex.Framework
             get { return tableRecord; }
         }
 
-        public class RecordDataTable : DataTable
+        public class RecordDataTable : DataTable, IEnumerable
         {
             public RecordDataTable() : base("Record")
             {
@@ -31,6 +32,11 @@ namespace Seldelio.Valmemex.Framework
                 Columns.Add("default", typeof(string));
                 Columns.Add("translation", typeof(string));
                 PrimaryKey = new DataColumn[] { key };
+            }
+
+            public IEnumerator GetEnumerator()
+            {
+                return Rows.GetEnumerator();
             }
 
             public RecordRow FindBykey(string key)

@@ -1,0 +1,11 @@
+namespace Seldelio.Valmemex.TelnoVan
+{
+    /// <summary>
+    /// SYSCONST row ids of the plug-in's database.
+    /// </summary>
+    public enum SystemConstID
+    {
+        /// <summary>The IP address a device gets before the C3 Manager reports one.</summary>
+        DefaultIpAdr = 2002
+    }
+}
