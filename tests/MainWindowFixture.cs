@@ -1,0 +1,101 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Seldelio.Valmemex.Framework;
+using Xunit;
+
+// One main window for the whole run: the host registers one plug-in container per process.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Seldelio.Valmemex.Tests
+{
+    /// <summary>
+    /// Starts the program's main window as Main does (Application.Run on an STA thread of its
+    /// own) and runs test steps on that thread.
+    /// </summary>
+    public class MainWindowFixture : IDisposable
+    {
+        private Func<Form, DialogResult?> dialogAnswer;
+
+        public FrameworkForm Form { get; private set; }
+
+        public MainWindowFixture()
+        {
+            ManualResetEvent loaded = new ManualResetEvent(false);
+            Thread ui = new Thread(() =>
+            {
+                Form = new FrameworkForm(new string[0]);
+                Form.Load += (s, e) => loaded.Set();
+                System.Windows.Forms.Timer dialogs = new System.Windows.Forms.Timer();
+                dialogs.Interval = 200;
+                dialogs.Tick += (s, e) => AnswerOpenDialogs();
+                dialogs.Start();
+                Application.Run(Form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            if (!loaded.WaitOne(120000))
+                throw new TimeoutException("main window did not load");
+        }
+
+        /// <summary>Runs a step on the window's thread and returns its result.</summary>
+        public T Ui<T>(Func<T> step)
+        {
+            return (T)Form.Invoke(step);
+        }
+
+        public void Ui(Action step)
+        {
+            Form.Invoke(step);
+        }
+
+        /// <summary>
+        /// Answers the modal dialogs (message boxes, file dialogs) that open while a step runs: the
+        /// function gets each open dialog and gives the result to close it with, or null to leave it.
+        /// </summary>
+        public void AnswerDialogs(Func<Form, DialogResult?> answer)
+        {
+            dialogAnswer = answer;
+        }
+
+        private void AnswerOpenDialogs()
+        {
+            if (dialogAnswer == null)
+                return;
+            foreach (Form f in Application.OpenForms)
+            {
+                if (f == Form || !f.Modal)
+                    continue;
+                DialogResult? result = dialogAnswer(f);
+                if (result.HasValue)
+                {
+                    f.DialogResult = result.Value;
+                    return;
+                }
+            }
+        }
+
+        /// <summary>Reads a private field of the program's objects, e.g. the main window's panes.</summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        /// <summary>Calls a private method of the program's objects, e.g. a menu handler.</summary>
+        public static object Call(object owner, string name, params object[] args)
+        {
+            return owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args);
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    [CollectionDefinition("MainWindow")]
+    public class MainWindowCollection : ICollectionFixture<MainWindowFixture>
+    {
+    }
+}

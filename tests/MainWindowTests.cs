@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Seldelio.Valmemex.Framework;
+using WeifenLuo.WinFormsUI.Docking;
+using Xunit;
+
+namespace Seldelio.Valmemex.Tests
+{
+    [Collection("MainWindow")]
+    public class MainWindowTests
+    {
+        private readonly MainWindowFixture main;
+
+        public MainWindowTests(MainWindowFixture main)
+        {
+            this.main = main;
+        }
+
+        [Fact]
+        public void StartShowsTheDefaultProjectAndThePanesInView()
+        {
+            main.Ui(() =>
+            {
+                TreeView tree = MainWindowFixture.Field<TreeView>(MainWindowFixture.Field<DeviceForm>(main.Form, "projectDeviceForm"), "tvProject");
+                Assert.Equal("New Project", tree.Nodes[0].Text);
+                Assert.Equal("New Group1", tree.Nodes[0].Nodes[0].Text);
+
+                ToolStripMenuItem view = MainWindowFixture.Field<ToolStripMenuItem>(main.Form, "viewToolStripMenuItem");
+                Assert.True(view.DropDownItems.Count >= 5);
+                ToolStripMenuItem plugins = MainWindowFixture.Field<ToolStripMenuItem>(main.Form, "helpPluginsToolStripMenuItem");
+                Assert.Equal(1, plugins.DropDownItems.Count);
+            });
+        }
+
+        private class RefusingPlugin : Plugin
+        {
+            public override bool Finalise()
+            {
+                return false;
+            }
+        }
+
+        [Fact]
+        public void ExitIsRefusedWhileAPluginRefusesToFinalise()
+        {
+            main.Ui(() =>
+            {
+                PluginContainer container = MainWindowFixture.Field<PluginContainer>(main.Form, "pluginContainer");
+                RefusingPlugin refusing = new RefusingPlugin();
+                container.Plugins.Insert(0, refusing);
+                try
+                {
+                    main.Form.Close();
+                    Assert.True(main.Form.Visible);
+                    Assert.False(main.Form.IsDisposed);
+                }
+                finally
+                {
+                    container.Plugins.Remove(refusing);
+                }
+            });
+        }
+    }
+}
