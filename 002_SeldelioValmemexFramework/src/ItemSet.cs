@@ -11,6 +11,7 @@ namespace Seldelio.Valmemex.Framework
     {
         private ArrayList itemList = new ArrayList();
         private Project project;
+        private int removedMaxId;
 
         /// <summary>
         /// Raised when the name of an item of the set changes.
@@ -35,13 +36,14 @@ namespace Seldelio.Valmemex.Framework
         }
 
         /// <summary>
-        /// The largest Id present + 1, so that Ids (which name folders on disk) are not reused.
+        /// The largest Id present or removed + 1, so that Ids (which name folders on disk) are not
+        /// reused while the project is open.
         /// </summary>
         public int NewItemId
         {
             get
             {
-                int maxId = 0;
+                int maxId = removedMaxId;
                 foreach (Item item in itemList)
                     if (item.Id > maxId)
                         maxId = item.Id;
@@ -66,6 +68,8 @@ namespace Seldelio.Valmemex.Framework
                 throw new ArgumentNullException("item");
             item.NameChanged -= new EventHandler<ProjectEventArgs>(item_NameChanged);
             item.ParentSet = null;
+            if (item.Id > removedMaxId)
+                removedMaxId = item.Id;
             itemList.Remove(item);
         }
 
