@@ -545,7 +545,8 @@ namespace Seldelio.Valmemex.Framework {
 
         #region Form Control Event Handlers
         void projectDeviceForm_NodeSelected(object sender, TreeViewEventArgs e) {
-            projectPropertyForm.SelectedObject = e.Node.Tag;
+            // After a deletion the Devices pane can report no node: the pane then shows none.
+            projectPropertyForm.SelectedObject = e.Node != null ? e.Node.Tag : null;
             this.projectPropertyForm.Show();
         }
 
@@ -998,6 +999,7 @@ namespace Seldelio.Valmemex.Framework {
                         if (!string.IsNullOrEmpty(projectPath1)) {
                             toolStripItems[i].Tag = toolStripItems[i + 1].Tag;
                             toolStripItems[i].Text = toolStripItems[i + 1].Text;
+                            toolStripItems[i].ToolTipText = toolStripItems[i + 1].ToolTipText;
                             toolStripItems[i].Visible = true;
 
                             toolStripItems[i + 1].Tag = null;
@@ -1067,7 +1069,9 @@ namespace Seldelio.Valmemex.Framework {
         private void optionsOptionsToolStripMenuItem_Click(object sender, System.EventArgs e) {
             FrameworkOptionsForm options = new FrameworkOptionsForm();
             string language = FrameworkFormSettings.Default.Language;
-            options.FillLanguagesList(this.languageIsoNames, language);
+            // Without a database there is no language list; the list then stays empty.
+            if (this.languageIsoNames != null)
+                options.FillLanguagesList(this.languageIsoNames, language);
             options.RecentFilesListLength = recentProjectsListMaxLength;
             if (options.ShowDialog() == DialogResult.OK) {
                 int selectedLanguageIndex = options.SelectedLanguageIndex;
@@ -1268,7 +1272,9 @@ namespace Seldelio.Valmemex.Framework {
         }
 
         private void actionSaveAsProject_Execute(object sender, EventArgs e) {
-            // The list and title change only when Save As reports success.
+            // As for Save, the attached-file index files are written first. The list and title
+            // change only when Save As reports success.
+            projectFileForm.SaveIndexFilesOfAttachedFiles();
             if (projectManager.SaveAsProject()) {
                 UpdateRecentProjects(projectManager.ActiveProject.FileName);
                 Text = MinimizeFileName(projectManager.ActiveProject.FileName, recentProjectFileNameMaxLength) + " - Seldelio Integrated Engineering Tool";

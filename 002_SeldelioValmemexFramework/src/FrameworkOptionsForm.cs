@@ -102,11 +102,12 @@ namespace Seldelio.Valmemex.Framework
 			e.DrawFocusRectangle();
 			Size imageSize = this.flagImageList.ImageSize;
 			Rectangle bounds = e.Bounds;
-			string value = this.comboBoxLanguages.Items[e.Index] as string;
-			// Keys are the culture name plus ".png", matching the names set on the image list.
-			int num = this.flagImageList.Images.IndexOfKey(this.ISONameList[e.Index] + ".png");
+			string value = null;
 			try
 			{
+				value = this.comboBoxLanguages.Items[e.Index] as string;
+				// Keys are the culture name plus ".png", matching the names set on the image list.
+				int num = this.flagImageList.Images.IndexOfKey(this.ISONameList[e.Index] + ".png");
 				if (num != -1)
 				{
 					this.flagImageList.Draw(e.Graphics, bounds.Left, bounds.Top + (bounds.Height - imageSize.Height) / 2, num);

@@ -10,15 +10,16 @@ namespace Seldelio.Valmemex.Framework
     {
         /// <summary>
         /// The Unicode W entry point makes nSize count characters; SetLastError enables
-        /// Marshal.GetLastWin32Error.
+        /// Marshal.GetLastWin32Error. The library is named "kernel32" as Windows finds it: Mono's own
+        /// configuration sends "KERNEL32.DLL" to its runtime, which lacks the profile functions.
         /// </summary>
-        [DllImport("KERNEL32.DLL", EntryPoint = "GetPrivateProfileStringW", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
+        [DllImport("kernel32", EntryPoint = "GetPrivateProfileStringW", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
         internal static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, string lpReturnString, int nSize, string lpFilename);
 
         /// <summary>
         /// Writes a key to an ini file, creating the file and the section when they are missing.
         /// </summary>
-        [DllImport("KERNEL32.DLL", EntryPoint = "WritePrivateProfileStringW", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
+        [DllImport("kernel32", EntryPoint = "WritePrivateProfileStringW", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
         internal static extern bool WritePrivateProfileString(string lpAppName, string lpKeyName, string lpString, string lpFilename);
     }
 }

@@ -198,9 +198,13 @@ namespace Seldelio.Valmemex.Framework.Localisation
 
             if (myDataReader.Read())
             {
-                // A language that has no column throws IndexOutOfRangeException here. A DBNull
-                // cell gives "", which then falls back to English.
-                ret = myDataReader[mdbLanguageIsoName].ToString();
+                // A language that has no column (e.g. a saved language this database lacks) reads
+                // like an empty cell. A DBNull cell gives "", which then falls back to English.
+                try {
+                    ret = myDataReader[mdbLanguageIsoName].ToString();
+                } catch (IndexOutOfRangeException) {
+                    ret = "";
+                }
                 if (ret.Length < 1) {
                     // English is the fallback for untranslated cells, so every table needs an "EN"
                     // column.
