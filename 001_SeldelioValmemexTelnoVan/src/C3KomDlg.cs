@@ -95,10 +95,10 @@ namespace Seldelio.Valmemex.TelnoVan {
             System.Diagnostics.Process applauncher = null;
 
             // The dialog stays hidden while the configurator runs. WaitForExit blocks the UI
-            // thread until that tool closes.
+            // thread until that tool closes; a tool that did not start is not waited for.
             this.Visible = false;
             c3Helper.ExeStartProcess( c3Helper.GetC3ModemConfiguratorPath(), "",ref applauncher);
-            applauncher.WaitForExit();
+            if (applauncher != null) applauncher.WaitForExit();
             this.Visible = true;
         }
 

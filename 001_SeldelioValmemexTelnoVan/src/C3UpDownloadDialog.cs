@@ -4,6 +4,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
+using System.Net;
 using System.Threading;
 using System.Collections.Generic;
 using Seldelio.Valmemex.Framework;
@@ -775,14 +776,15 @@ namespace Seldelio.Valmemex.TelnoVan
 		/// <summary>
 		/// The package file is chosen once. The first checked device that has a Device imports it
 		/// into the project, and the remaining devices only get the file name written to their
-		/// settings. If an import fails, the next device tries again.
+		/// settings. If an import fails, the next device tries again. A package chosen from the
+		/// library (mode 1, a bare file name) is there already, so every device is only linked.
 		/// </summary>
 		private void ACTION_ImportFWPforDevices(int mode)
 		{
 
 			//Silent Mode: create Project Path, Check Library
 			int selectedcount = GetSelectedDevices;
-			bool fwpisimported = false;
+			bool fwpisimported = (mode == 1);
 			if (selectedcount > 0) {
 				//update projectpath
 				if (this.SelectedDevice != null) {
@@ -1273,6 +1275,10 @@ namespace Seldelio.Valmemex.TelnoVan
 		/// </summary>
 		private bool ACTION_DoEthernetBroadcastScan() {
 			PH_Netscan helpClass = new PH_Netscan();
+			// SYSCONST NetScanTargetAdr, when the database has it, replaces the broadcast address.
+			IPAddress target;
+			if (IPAddress.TryParse(c3Helper.DBGetSystemConstStr((int)SystemConstID.NetScanTargetAdr), out target))
+				helpClass.TargetAddress = target;
 			C3FoundDevices = helpClass.DDX_SendIdentityRequest();	//netscan
 
 			DEVICE_BuildList_Init();

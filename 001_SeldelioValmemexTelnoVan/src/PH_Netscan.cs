@@ -89,6 +89,7 @@ namespace Seldelio.Valmemex.TelnoVan
         static private System.Threading.Thread receiveThread;
         static private string IdentifiedIPs;
         private IPEndPoint SendIP;
+        private IPAddress targetAddress = IPAddress.Broadcast;
 
         public PH_DeviceInfo[] FoundDevices
         {
@@ -97,6 +98,15 @@ namespace Seldelio.Valmemex.TelnoVan
         public int CountDevices
         {
             get { return cntDevices; }
+        }
+
+        /// <summary>
+        /// Address the identity request is sent to; the broadcast address unless set.
+        /// </summary>
+        public IPAddress TargetAddress
+        {
+            get { return targetAddress; }
+            set { targetAddress = value; }
         }
 
         public PH_Netscan()
@@ -142,14 +152,14 @@ namespace Seldelio.Valmemex.TelnoVan
             DDC_StartReceiveThread();
             IdentifiedDevices = new PH_DeviceInfo[255];
 
-            SendIP = new IPEndPoint(IPAddress.Broadcast, 44820);
+            SendIP = new IPEndPoint(targetAddress, 44820);
             sendClient.Send(ddxIDENTITYREQUEST, 14, SendIP);
             System.Threading.Thread.Sleep(700);
             sendClient.Send(ddxIDENTITYREQUEST, 14, SendIP);
             System.Threading.Thread.Sleep(700);
             sendClient.Send(ddxIDENTITYREQUEST, 14, SendIP);
             System.Threading.Thread.Sleep(700);
-
+            ThreadRunning = false;
 
             string[] devices = IdentifiedIPs.Split(';');
             int x = 0;

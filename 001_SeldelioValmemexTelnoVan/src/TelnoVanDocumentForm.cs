@@ -659,7 +659,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
         public string COMM_GetKomStr()
         {
-            return c3Helper.COMM_GetKomStr();
+            return c3Helper.COMM_GetKomStr(this.Device);
         }
 
         public string PROJECT_GetDeviceTypeStr()

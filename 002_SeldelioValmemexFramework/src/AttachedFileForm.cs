@@ -267,7 +267,7 @@ namespace Seldelio.Valmemex.Framework
 			bool ovrwrt = false;
 			if (File.Exists(groupLocation + "\\" + fi.Name))
 			{
-				DialogResult dr = MessageBox.Show(PluginManager.GetUIText(TEXT_MSG_OverwriteFile_ID, TEXT_MSG_OverwriteFile), "", MessageBoxButtons.YesNo);
+				DialogResult dr = MessageBox.Show(PluginManager.GetMSGText(TEXT_MSG_OverwriteFile_ID, TEXT_MSG_OverwriteFile), "", MessageBoxButtons.YesNo);
 				if(dr == DialogResult.No) return;
 				ovrwrt = true;
 			}
@@ -1017,7 +1017,7 @@ namespace Seldelio.Valmemex.Framework
 			}
 			catch (Exception ex)
 			{
-				System.Windows.Forms.MessageBox.Show(PluginManager.GetUIText(TEXT_MSG_ErrorWhileCopyingFile_ID, TEXT_MSG_ErrorWhileCopyingFile) + "\n\n" + ex.Message);
+				System.Windows.Forms.MessageBox.Show(PluginManager.GetMSGText(TEXT_MSG_ErrorWhileCopyingFile_ID, TEXT_MSG_ErrorWhileCopyingFile) + "\n\n" + ex.Message);
 			}
 		}
 		private void openFileAction_Execute(object sender, System.EventArgs e)

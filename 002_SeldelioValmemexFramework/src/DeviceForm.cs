@@ -1612,8 +1612,8 @@ namespace Seldelio.Valmemex.Framework
                     }
                     catch(Exception ex)
                     {
-                        if(File.Exists(selectedGroup.LargeImageName))
-                            File.Delete(selectedGroup.LargeImageName);
+                        if(File.Exists(Path.Combine(this.Project.Location, selectedGroup.LargeImageName)))
+                            File.Delete(Path.Combine(this.Project.Location, selectedGroup.LargeImageName));
                         selectedGroup.LargeImage = null;
                         selectedGroup.LargeImageName = null;
                         MessageBox.Show(ex.Message);
@@ -1622,8 +1622,8 @@ namespace Seldelio.Valmemex.Framework
                 else
                 {
                     MessageBox.Show("File not found");
-                    this.Project.LargeImageName = null;
-                    this.Project.LargeImage = null;
+                    selectedGroup.LargeImageName = null;
+                    selectedGroup.LargeImage = null;
                 }
             }
         }

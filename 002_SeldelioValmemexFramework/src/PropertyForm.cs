@@ -93,8 +93,8 @@ namespace Seldelio.Valmemex.Framework
         /// <summary>
         /// Picks the title and the front control by the exact runtime type, so subclasses of
         /// Project, Group, Device or AttachedFile match no branch. For any unlisted type, all four
-        /// controls are made visible and the title is left unchanged. generalPanel's visibility is
-        /// never changed here.
+        /// controls are made visible and the title is left unchanged. A project item also brings
+        /// generalPanel back in place of the folder and file panels of the Documents pane.
         /// </summary>
         private void ApplySelectedObject()
         {
@@ -115,6 +115,12 @@ namespace Seldelio.Valmemex.Framework
                 groupControl.Visible = true;
                 deviceControl.Visible = true;
                 fileControl.Visible = true;
+                if (selectedObject is Item)
+                {
+                    generalPanel.Visible = true;
+                    panelFolderInfos.Visible = false;
+                    panelFileInfos.Visible = false;
+                }
 
                 // project
                 if (selectedObject.GetType() == typeof(Project))
@@ -123,7 +129,6 @@ namespace Seldelio.Valmemex.Framework
 
                     projectControl.SelectedProject = selectedObject as Project;
 
-                    // Only the project branch hides the folder and file panels.
                     panelFolderInfos.Visible = false;
                     panelFileInfos.Visible = false;
                     projectControl.BringToFront();

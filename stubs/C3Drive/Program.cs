@@ -1,9 +1,12 @@
 // Stand-in for a C3 drive on the network, as the plug-in's PH_Netscan talks to it: answers the DDX
 // identity request on UDP 127.0.0.1:44820 (reply: the device name from byte 34, ended by a NUL) and
 // the ASCII read commands "o<object>,<index>" + CR on TCP 127.0.0.1:44822 (answer: the value + CR;
-// "?" + CR for an object it does not hold). Binds 127.0.0.1 only; runs until killed.
+// "?" + CR for an object it does not hold). Binds loopback addresses only; runs until killed.
 //
-// Usage: mono C3Drive.exe [name=NAME] [o1,2=VALUE] [o1,3=VALUE] [o1,24=VALUE] [o860,1=VALUE] [o1,4=VALUE] ...
+// Usage: mono C3Drive.exe [ip=127.0.0.X ...] [name=NAME] [o1,2=VALUE] [o1,3=VALUE] [o1,24=VALUE] [o860,1=VALUE] [o1,4=VALUE] ...
+//   ip (loopback only, may be given several times; default 127.0.0.1): one drive at each address,
+//   as on one network segment: an identity request reaching any of them is answered by each, from
+//   its own address, and each answers TCP on its own address.
 //   o1,2 + o1,3 (+ o1,24 when the order code starts with "C3M") make the order code, o860,1 the MAC
 //   id, o1,4 the serial number. Names and values must not contain '@', ';' or control characters
 //   (PH_Netscan splits on them).
@@ -29,6 +32,8 @@ namespace Seldelio.Valmemex.Stubs
         const int NameOffset = 34;
 
         private string name = "C3 Drive";
+        private List<IPAddress> addresses = new List<IPAddress>();
+        private List<UdpClient> segment = new List<UdpClient>();
         private Dictionary<string, string> objects = new Dictionary<string, string>();
 
         #endregion Fields
@@ -51,7 +56,10 @@ namespace Seldelio.Valmemex.Stubs
                 bool clean = value.IndexOfAny(new char[] { '@', ';' }) < 0;
                 foreach (char c in value)
                     clean &= c >= 32 && c < 127;
-                if (key == "name" && clean && value.Length > 0)
+                IPAddress ip;
+                if (key == "ip" && IPAddress.TryParse(value, out ip) && IPAddress.IsLoopback(ip))
+                    drive.addresses.Add(ip);
+                else if (key == "name" && clean && value.Length > 0)
                     drive.name = value;
                 else if (key.StartsWith("o") && key.Contains(",") && clean)
                     drive.objects[key.Substring(1)] = value;
@@ -61,6 +69,8 @@ namespace Seldelio.Valmemex.Stubs
                     return 2;
                 }
             }
+            if (drive.addresses.Count == 0)
+                drive.addresses.Add(IPAddress.Loopback);
             drive.Run();
             return 0;
         }
@@ -71,13 +81,31 @@ namespace Seldelio.Valmemex.Stubs
 
         private void Run()
         {
-            UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, DdxPort));
-            TcpListener tcp = new TcpListener(IPAddress.Loopback, AsciiPort);
-            tcp.Start();
-            Thread ascii = new Thread(() => AcceptClients(tcp));
-            ascii.IsBackground = true;
-            ascii.Start();
-            Console.WriteLine("C3 drive \"" + name + "\" on UDP 127.0.0.1:" + DdxPort + ", TCP 127.0.0.1:" + AsciiPort);
+            foreach (IPAddress address in addresses)
+            {
+                segment.Add(new UdpClient(new IPEndPoint(address, DdxPort)));
+                TcpListener tcp = new TcpListener(address, AsciiPort);
+                tcp.Start();
+                Thread ascii = new Thread(() => AcceptClients(tcp));
+                ascii.IsBackground = true;
+                ascii.Start();
+                Console.WriteLine("C3 drive \"" + name + "\" on UDP " + address + ":" + DdxPort + ", TCP " + address + ":" + AsciiPort);
+            }
+            for (int i = 1; i < segment.Count; i++)
+            {
+                UdpClient udp = segment[i];
+                Thread identity = new Thread(() => AnswerIdentityRequests(udp));
+                identity.IsBackground = true;
+                identity.Start();
+            }
+            AnswerIdentityRequests(segment[0]);
+        }
+
+        /// <summary>
+        /// Each identity request that reaches this drive is answered by every drive of the segment.
+        /// </summary>
+        private void AnswerIdentityRequests(UdpClient udp)
+        {
             while (true)
             {
                 IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
@@ -85,8 +113,9 @@ namespace Seldelio.Valmemex.Stubs
                 if (!IsIdentityRequest(request))
                     continue;
                 byte[] reply = IdentityReply();
-                udp.Send(reply, reply.Length, from);
-                Console.WriteLine("identity request from " + from + " answered");
+                foreach (UdpClient drive in segment)
+                    drive.Send(reply, reply.Length, from);
+                Console.WriteLine("identity request from " + from + " answered by " + segment.Count);
             }
         }
 
