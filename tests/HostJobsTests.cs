@@ -8,7 +8,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using ICSharpCode.SharpZipLib.Zip;
@@ -26,7 +25,11 @@ namespace Seldelio.Valmemex.Tests
     public class HostJobsTests : IDisposable
     {
         private readonly MainWindowFixture main;
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "hostjobs-" + Guid.NewGuid().ToString("N"));
+        /// <summary>
+        /// One folder for the run's files, emptied after each test but kept: Mono's file dialog
+        /// crashes the process when the folder it last showed is gone.
+        /// </summary>
+        private static readonly string dir = Path.Combine(Path.GetTempPath(), "hostjobs-" + System.Diagnostics.Process.GetCurrentProcess().Id);
         private readonly List<string> messages = new List<string>();
         private readonly DeviceForm devices;
         private readonly AttachedFileForm documents;
@@ -48,7 +51,13 @@ namespace Seldelio.Valmemex.Tests
             Answer(DialogResult.No);
             Run(main.Form, "actionNewProject_Execute");
             main.AnswerDialogs(null);
-            Directory.Delete(dir, true);
+            foreach (string entry in Directory.GetFileSystemEntries(dir))
+            {
+                if (Directory.Exists(entry))
+                    Directory.Delete(entry, true);
+                else
+                    System.IO.File.Delete(entry);
+            }
         }
 
         #region Helpers
@@ -99,8 +108,6 @@ namespace Seldelio.Valmemex.Tests
                 return step();
             IAsyncResult call = main.Form.BeginInvoke(step);
             if (!call.AsyncWaitHandle.WaitOne(60000))
-            { System.Diagnostics.Process.Start("import", "-window root /tmp/h6/timeout.png").WaitForExit(); Console.WriteLine("DBG " + Environment.StackTrace); }
-            if (!call.IsCompleted)
                 throw new TimeoutException("step did not end");
             return (T)main.Form.EndInvoke(call);
         }
@@ -200,11 +207,14 @@ namespace Seldelio.Valmemex.Tests
         {
             Ui(() =>
             {
+                bool hidden = documents.IsHidden;
                 documents.Show();
                 Tree(documents).SelectedNode = node;
                 MainWindowFixture.Call(documents, "renameAction_Execute", null, EventArgs.Empty);
                 MainWindowFixture.Field<TextBox>(Tree(documents), "edit_text_box").Text = label;
                 node.EndEdit(false);
+                if (hidden)
+                    documents.Hide();
             });
         }
 
@@ -216,89 +226,53 @@ namespace Seldelio.Valmemex.Tests
         }
         #endregion
 
-        [Fact(Skip = "hangs or fails under Mono in this run: see the issue note")]
+        [Fact]
         public void DocumentsAddRenameExportAndRemoveKeepTheFolderIndex()
         {
             Select(documents);
-            Console.WriteLine("DBG step 1");
             Run(documents, "addFileGroup_Execute");
-            Console.WriteLine("DBG step 2");
             TreeNode folder = Select(documents, "newFolder1");
-            Console.WriteLine("DBG step 3");
             string folderPath = Path.Combine(Project.Location, "Files", "newFolder1");
-            Console.WriteLine("DBG step 4");
             Assert.True(Directory.Exists(folderPath));
-            Console.WriteLine("DBG step 5");
 
             Answer(DialogResult.No, File("a.txt", "one"));
-            Console.WriteLine("DBG step 6");
             Run(documents, "addDocumentAction_Execute");
-            Console.WriteLine("DBG step 7");
             Assert.Equal(new[] { "a.txt" }, Texts(folder));
-            Console.WriteLine("DBG step 8");
             Assert.True(Ui(() => MainWindowFixture.Field<ImageList>(documents, "imageListDocuments").Images.ContainsKey(".txt")));
-            Console.WriteLine("DBG step 9");
 
             // The overwrite question: No keeps the copy, Yes replaces it.
             File("a.txt", "two");
-            Console.WriteLine("DBG step 10");
             Select(documents, "newFolder1", "a.txt");
-            Console.WriteLine("DBG step 11");
             Answer(DialogResult.No, Path.Combine(dir, "a.txt"));
-            Console.WriteLine("DBG step 12");
             Run(documents, "addDocumentAction_Execute");
-            Console.WriteLine("DBG step 13");
             Assert.Equal(PluginManager.GetMSGText(194, "A file with this name already exists, overwrite it?"), messages.Last());
-            Console.WriteLine("DBG step 14");
             Assert.Equal("one", System.IO.File.ReadAllText(Path.Combine(folderPath, "a.txt")));
-            Console.WriteLine("DBG step 15");
             Answer(DialogResult.Yes, Path.Combine(dir, "a.txt"));
-            Console.WriteLine("DBG step 16");
             Run(documents, "addDocumentAction_Execute");
-            Console.WriteLine("DBG step 17");
             Assert.Equal("two", System.IO.File.ReadAllText(Path.Combine(folderPath, "a.txt")));
-            Console.WriteLine("DBG step 18");
             Assert.Equal(new[] { "a.txt" }, Texts(folder));
-            Console.WriteLine("DBG step 19");
 
             // Rename: a name with an invalid character is refused, a valid one renames the copy
             // and its index entry.
             TreeNode file = Select(documents, "newFolder1", "a.txt");
-            Console.WriteLine("DBG step 20");
             Answer(DialogResult.OK);
-            Console.WriteLine("DBG step 21");
             Rename(file, "x/y.txt");
-            Console.WriteLine("DBG step 22");
             Assert.Contains("is not a valid name for a file", messages.Last());
-            Console.WriteLine("DBG step 23");
             Assert.Equal("a.txt", Ui(() => file.Text));
-            Console.WriteLine("DBG step 24");
             Rename(file, "c.txt");
-            Console.WriteLine("DBG step 25");
             Assert.Equal("c.txt", Ui(() => file.Text));
-            Console.WriteLine("DBG step 26");
             Assert.True(System.IO.File.Exists(Path.Combine(folderPath, "c.txt")));
-            Console.WriteLine("DBG step 27");
             Assert.Equal("c.txt", Index(folderPath).SelectSingleNode("Folder/FileName/@Name").Value);
-            Console.WriteLine("DBG step 28");
 
             // Export a copy, then remove the file.
             string exported = Path.Combine(dir, "exported.txt");
-            Console.WriteLine("DBG step 29");
             Answer(DialogResult.Yes, exported);
-            Console.WriteLine("DBG step 30");
             Run(documents, "exportFileAction_Execute");
-            Console.WriteLine("DBG step 31");
             Assert.Equal("two", System.IO.File.ReadAllText(exported));
-            Console.WriteLine("DBG step 32");
             Run(documents, "removeFileAction_Execute");
-            Console.WriteLine("DBG step 33");
             Assert.False(System.IO.File.Exists(Path.Combine(folderPath, "c.txt")));
-            Console.WriteLine("DBG step 34");
             Assert.Null(Index(folderPath).SelectSingleNode("Folder/FileName[@Name='c.txt']"));
-            Console.WriteLine("DBG step 35");
             Assert.Empty(Texts(folder));
-            Console.WriteLine("DBG step 36");
         }
 
         [Fact]
@@ -311,7 +285,7 @@ namespace Seldelio.Valmemex.Tests
             Select(devices, "New Group1", device.Name);
             CloneTo("New Group2");
             Select(devices, "New Group2");
-            Answer(DialogResult.OK, Picture("group.png"));
+            Answer(DialogResult.Yes, Picture("group.png"));
             Run(devices, "actionAddGroupImage_Execute");
 
             Select(documents);
@@ -382,7 +356,7 @@ namespace Seldelio.Valmemex.Tests
             Ui(() => MainWindowFixture.Call(main.Form, "RemoveRecentProjectListItem", b));
         }
 
-        [Fact(Skip = "hangs or fails under Mono in this run: see the issue note")]
+        [Fact]
         public void DevicesPaneGroupsClonesDeletesAndPictures()
         {
             Select(devices);
@@ -431,7 +405,7 @@ namespace Seldelio.Valmemex.Tests
             try
             {
                 Environment.CurrentDirectory = dir;
-                Answer(DialogResult.OK, File("broken.png", "not a picture"));
+                Answer(DialogResult.Yes, File("broken.png", "not a picture"));
                 Run(devices, "actionAddGroupImage_Execute");
             }
             finally
@@ -463,7 +437,7 @@ namespace Seldelio.Valmemex.Tests
             Assert.Empty(Project.Devices);
         }
 
-        [Fact(Skip = "hangs or fails under Mono in this run: see the issue note")]
+        [Fact]
         public void AnOldFormatProjectIsConvertedWhenOpened()
         {
             string old = Path.Combine(dir, "old");
