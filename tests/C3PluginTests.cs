@@ -63,7 +63,6 @@ namespace Seldelio.Valmemex.Tests
             int calls = 0;
             main.AnswerDialogs(f =>
             {
-                Console.WriteLine("DBG " + calls + " " + f.GetType().FullName + " " + f.Text + " " + (f.AcceptButton != null) + " " + (NameBox(f) != null));
                 if (++calls > 150)
                     return f.DialogResult == DialogResult.None ? DialogResult.Cancel : (DialogResult?)null;
                 FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -79,7 +78,7 @@ namespace Seldelio.Valmemex.Tests
                         name = names.Dequeue();
                     fileDialog = f;
                     NameBox(f).Text = name;
-                    ((Button)f.AcceptButton).PerformClick();
+                    f.BeginInvoke((MethodInvoker)((Button)f.AcceptButton).PerformClick);
                     return null;
                 }
                 return forms == null ? null : forms(f);
@@ -258,7 +257,7 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal(new[] { "C3 Drive Plugin" }, main.Ui(() => help.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray()));
         }
 
-        [Fact(Skip = "fails under Mono in this run: see the issue note")]
+        [Fact]
         public void AddDeviceOpensOneDocumentAndDoubleClickActivatesIt()
         {
             DockPanel dock = MainWindowFixture.Field<DockPanel>(main.Form, "dockPanel");
@@ -270,9 +269,9 @@ namespace Seldelio.Valmemex.Tests
                 Assert.Same(doc, Assert.Single(c3.Helper.OpenDocForms.Cast<TelnoVanDocumentForm>()));
                 Assert.Same(dock, doc.DockPanel);
                 Assert.Equal(first.Name, doc.TabText);
-                Assert.NotSame(doc, dock.ActiveDocument);
+                Assert.NotSame(doc, doc.Pane.ActiveContent);
                 MainWindowFixture.Call(c3.Devices, "treeView_NodeMouseDoubleClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0));
-                Assert.Same(doc, dock.ActiveDocument);
+                Assert.Same(doc, doc.Pane.ActiveContent);
                 Assert.Single(c3.Helper.OpenDocForms);
             });
             Device second = c3.AddDevice();
@@ -280,7 +279,7 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal(2, c3.Helper.OpenDocForms.Count);
         }
 
-        [Fact(Skip = "fails under Mono in this run: see the issue note")]
+        [Fact]
         public void EachHostCommandReachesItsHandler()
         {
             Project project = c3.Project;
@@ -321,8 +320,7 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal(Result.Success, Send(Command.UploadDeviceNew, device).Result);
             Assert.Equal(Result.Canceled, Send(Command.UploadGroup, new ArrayList { device }).Result);
             Assert.Equal(Result.Canceled, Send(Command.UploadGroupNew, null).Result);
-            Assert.Equal(new[] { C3UpDownloadDialog.UpDownloadMode.DeviceUploadMode, C3UpDownloadDialog.UpDownloadMode.DeviceUploadMode,
-                C3UpDownloadDialog.UpDownloadMode.GroupUploadMode, C3UpDownloadDialog.UpDownloadMode.GroupUploadModeNew }, modes);
+            Assert.Equal(new[] { "DeviceUploadMode", "DeviceUploadMode", "GroupUploadMode", "GroupUploadModeNew" }, modes.Select(m => m.ToString()));
             main.AnswerDialogs(null);
 
             Assert.Equal(Result.Canceled, Send(Command.DiscardDevice, device).Result);
