@@ -264,6 +264,13 @@ namespace Seldelio.Valmemex.Tests
             Assert.True(System.IO.File.Exists(Path.Combine(folderPath, "c.txt")));
             Assert.Equal("c.txt", Index(folderPath).SelectSingleNode("Folder/FileName/@Name").Value);
 
+            // Renaming the folder moves it; opened again, its file is taken from the new one.
+            Assert.True(Ui(() => folder.IsExpanded));
+            Rename(folder, "specs");
+            folderPath = Path.Combine(Project.Location, "Files", "specs");
+            Ui(() => folder.Expand());
+            Select(documents, "specs", "c.txt");
+
             // Export a copy, then remove the file.
             string exported = Path.Combine(dir, "exported.txt");
             Answer(DialogResult.Yes, exported);
@@ -317,6 +324,7 @@ namespace Seldelio.Valmemex.Tests
             // open, Yes saves it; then the project opens from the command line.
             Answer(DialogResult.Yes);
             Run(documents, "removeFileAction_Execute");
+            Describe(Select(documents, "newFolder1"), "specs, file removed");
             Select(devices);
             Run(devices, "actionAddGroup_Execute");
             Answer(DialogResult.Cancel);
@@ -332,6 +340,7 @@ namespace Seldelio.Valmemex.Tests
             });
             Assert.Equal(3, Texts(Ui(() => Tree(devices).Nodes[0])).Length);
             Assert.Empty(Texts(Select(documents, "newFolder1")));
+            Assert.Equal("specs, file removed", Ui(() => ((FileTreeElement)Select(documents, "newFolder1").Tag).Description));
         }
 
         [Fact]

@@ -766,6 +766,9 @@ namespace Seldelio.Valmemex.Framework
 								System.IO.Directory.Move(oldDirName, newDirName);
 								fileTreeEl.Name = e.Label;
 								fileTreeEl.CurrentPath = newDirName;
+								// The children still hold paths in the old folder; expanding again
+								// rebuilds them from the renamed one.
+								e.Node.Collapse();
 								Project.Status = ProjectStatus.Modified;
 							}
 							catch (System.IO.IOException ioex)

@@ -1295,6 +1295,10 @@ namespace Seldelio.Valmemex.Framework {
         /// </summary>
         private bool CloseProject() {
             string projectPath;
+            // As for Save, the attached-file index files are written first, so that saving on
+            // close keeps the descriptions.
+            if (ActiveProject != null)
+                projectFileForm.SaveIndexFilesOfAttachedFiles();
             if (projectManager.CloseProject(out projectPath)) {
                 ChildFormsClear();
                 UpdateRecentProjects(projectPath);
