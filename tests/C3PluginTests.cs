@@ -261,6 +261,7 @@ namespace Seldelio.Valmemex.Tests
         public void AddDeviceOpensOneDocumentAndDoubleClickActivatesIt()
         {
             DockPanel dock = MainWindowFixture.Field<DockPanel>(main.Form, "dockPanel");
+            ToolStripMenuItem deviceMenu = MainWindowFixture.Field<ToolStripMenuItem>(main.Form, "deviceToolStripMenuItem");
             Device first = c3.AddDevice();
             TelnoVanDocumentForm doc = c3.Doc(first);
             TreeNode node = c3.Select(first);
@@ -273,10 +274,18 @@ namespace Seldelio.Valmemex.Tests
                 MainWindowFixture.Call(c3.Devices, "treeView_NodeMouseDoubleClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0));
                 Assert.Same(doc, doc.Pane.ActiveContent);
                 Assert.Single(c3.Helper.OpenDocForms);
+                // The active document's items make the Device menu and are nowhere else.
+                Assert.Equal(doc.DeviceMenuItems.Cast<ToolStripItem>(), deviceMenu.DropDownItems.Cast<ToolStripItem>());
+                Assert.Empty(MainWindowFixture.Field<ToolStripDropDownButton>(doc, "menFile").DropDownItems.Cast<ToolStripItem>().Intersect(doc.DeviceMenuItems.Cast<ToolStripItem>()));
             });
             Device second = c3.AddDevice();
-            Assert.NotSame(doc, c3.Doc(second));
+            Assert.NotSame(doc, c3.Started(second));
             Assert.Equal(2, c3.Helper.OpenDocForms.Count);
+
+            // Closing the project closes both, and their items leave the Device menu.
+            c3.NewProject();
+            Assert.Empty(c3.Helper.OpenDocForms);
+            Assert.Equal(0, main.Ui(() => deviceMenu.DropDownItems.Count));
         }
 
         [Fact]

@@ -595,9 +595,14 @@ namespace Seldelio.Valmemex.Framework {
 
             // - device menu items
             if (form.DeviceMenuItems != null) {
-                if (form.Visible)
+                if (form.Visible) {
+                    // Mono leaves an item listed by its old owner when it is added elsewhere and
+                    // then draws it nowhere: each item is taken out of its owner first.
+                    foreach (ToolStripItem item in form.DeviceMenuItems)
+                        if (item.Owner != null)
+                            item.Owner.Items.Remove(item);
                     deviceToolStripMenuItem.DropDownItems.AddRange(form.DeviceMenuItems);
-                else {
+                } else {
                     foreach (ToolStripItem item in form.DeviceMenuItems)
                         deviceToolStripMenuItem.DropDownItems.Remove(item);
                 }
@@ -1157,6 +1162,14 @@ namespace Seldelio.Valmemex.Framework {
 
         public void UnRegisterDockContent(DockContent pane) {
             if (pane == null) throw new ArgumentNullException("pane");
+            // A shown document takes its menus and print handlers out as hiding it does; then it
+            // is no longer followed.
+            DocumentForm documentForm = pane as DocumentForm;
+            if (documentForm != null) {
+                if (documentForm.Visible)
+                    documentForm.Hide();
+                documentForm.VisibleChanged -= new EventHandler(documentForm_VisibleChanged);
+            }
         }
 
         /// <summary>
