@@ -127,7 +127,7 @@ namespace Seldelio.Valmemex.Tests
         public void OnlyTheActiveModesComKeysAreWritten()
         {
             Device device = c3.AddDevice();
-            TelnoVanDocumentForm doc = c3.Doc(device);
+            TelnoVanDocumentForm doc = c3.Started(device);
             main.Ui(() => doc.COMM_SetKomParams(new C3MGR_Settings(1000) { CommMode = 3, TCP_IpAdr = "127.0.0.1", TCP_Port = 44822 }));
             main.Ui(() => doc.SaveConfig());
             Dictionary<string, string> ini = C3Steps.Ini(device);
@@ -229,7 +229,7 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal(new[] { 1, -1 }, new[] { helper.COM_SelectComPortIndex(box, 12), helper.COM_SelectComPortIndex(box, 2) });
 
             // A serial port the C3 Manager does not list is not available; TCP needs none.
-            TelnoVanDocumentForm doc = c3.Doc(c3.AddDevice());
+            TelnoVanDocumentForm doc = c3.Started(c3.AddDevice());
             main.Ui(() =>
             {
                 doc.C3MgrInstance.CommMode = 1;

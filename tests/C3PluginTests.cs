@@ -78,7 +78,7 @@ namespace Seldelio.Valmemex.Tests
                         name = names.Dequeue();
                     fileDialog = f;
                     NameBox(f).Text = name;
-                    f.BeginInvoke((MethodInvoker)((Button)f.AcceptButton).PerformClick);
+                    f.BeginInvoke((MethodInvoker)(() => MainWindowFixture.Accept(f)));
                     return null;
                 }
                 return forms == null ? null : forms(f);

@@ -81,7 +81,7 @@ namespace Seldelio.Valmemex.Tests
                 {
                     name.Text = file;
                     // Clicked once the fixture has finished looking through the open forms.
-                    f.BeginInvoke((Action)((Button)f.AcceptButton).PerformClick);
+                    f.BeginInvoke((Action)(() => MainWindowFixture.Accept(f)));
                 }
                 return null;
             });

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -74,6 +75,28 @@ namespace Seldelio.Valmemex.Tests
                     f.DialogResult = result.Value;
                     return;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Clicks a file dialog's accept button, unless Mono's thumbnail thread of its file view
+        /// holds its lock while it waits for this thread: closing takes that lock, so the click
+        /// would never end. The caller tries again on a later tick.
+        /// </summary>
+        public static void Accept(Form dialog)
+        {
+            Control view = dialog.Controls.Cast<Control>().FirstOrDefault(c => c.GetType().Name == "MWFFileView");
+            object creator = view == null ? null : Field<object>(view, "thumbCreator");
+            object thumbnails = creator == null ? new object() : Field<object>(creator, "lockobject");
+            if (!Monitor.TryEnter(thumbnails))
+                return;
+            try
+            {
+                ((Button)dialog.AcceptButton).PerformClick();
+            }
+            finally
+            {
+                Monitor.Exit(thumbnails);
             }
         }
 
