@@ -71,32 +71,18 @@ namespace Seldelio.Valmemex.Tests
                     Messages.Add((string)text.GetValue(f));
                     return message;
                 }
-                if ((f == fileDialog || names.Count > 0) && f.GetType().Namespace == "System.Windows.Forms" && f.AcceptButton != null && NameBox(f) != null)
+                if ((f == fileDialog || names.Count > 0) && f.GetType().Namespace == "System.Windows.Forms" && f.AcceptButton != null && MainWindowFixture.NameBox(f) != null)
                 {
                     // Typed again until the dialog takes it.
                     if (f != fileDialog)
                         name = names.Dequeue();
                     fileDialog = f;
-                    NameBox(f).Text = name;
+                    MainWindowFixture.NameBox(f).Text = name;
                     f.BeginInvoke((MethodInvoker)(() => MainWindowFixture.Accept(f)));
                     return null;
                 }
                 return forms == null ? null : forms(f);
             });
-        }
-
-        private static ComboBox NameBox(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                ComboBox box = child as ComboBox;
-                if (box != null && box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown)
-                    return box;
-                box = NameBox(child);
-                if (box != null)
-                    return box;
-            }
-            return null;
         }
 
         /// <summary>Waits (at most 20 s) until the condition holds on the window's thread.</summary>

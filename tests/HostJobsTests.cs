@@ -76,7 +76,7 @@ namespace Seldelio.Valmemex.Tests
                     messages.Add((string)text.GetValue(f));
                     return message;
                 }
-                ComboBox name = NameBox(f);
+                ComboBox name = MainWindowFixture.NameBox(f);
                 if (name != null && file != null && f.AcceptButton != null)
                 {
                     name.Text = file;
@@ -85,20 +85,6 @@ namespace Seldelio.Valmemex.Tests
                 }
                 return null;
             });
-        }
-
-        private static ComboBox NameBox(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                ComboBox box = child as ComboBox;
-                if (box != null && box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown)
-                    return box;
-                box = NameBox(child);
-                if (box != null)
-                    return box;
-            }
-            return null;
         }
 
         /// <summary>Runs a step on the window's thread, failing instead of hanging on a dialog left open.</summary>

@@ -78,6 +78,21 @@ namespace Seldelio.Valmemex.Tests
             }
         }
 
+        /// <summary>The file name box of a file dialog (an editable ComboBox), or null.</summary>
+        public static ComboBox NameBox(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                ComboBox box = child as ComboBox;
+                if (box != null && box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown)
+                    return box;
+                box = NameBox(child);
+                if (box != null)
+                    return box;
+            }
+            return null;
+        }
+
         /// <summary>
         /// Clicks a file dialog's accept button, unless Mono's thumbnail thread of its file view
         /// holds its lock while it waits for this thread: closing takes that lock, so the click
