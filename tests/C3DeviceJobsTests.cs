@@ -429,6 +429,25 @@ namespace Seldelio.Valmemex.Tests
         }
 
         [Fact]
+        public void NetScanStartsFromTheToolsMenuOnce()
+        {
+            TelnoVanDocumentForm doc = c3.Started(c3.AddDevice());
+            c3.Run(doc, "c3NetScanToolStripMenuItem_Click");
+            Process scan = Field<Process>(c3.Helper, "C3NetScan");
+            try
+            {
+                Assert.Equal(main.Ui(() => c3.Helper.GetC3NetScanPath()), scan.StartInfo.FileName);
+                c3.Run(doc, "c3NetScanToolStripMenuItem_Click");
+                Assert.Same(scan, Field<Process>(c3.Helper, "C3NetScan"));
+                Assert.False(scan.HasExited);
+            }
+            finally
+            {
+                scan.Kill();
+            }
+        }
+
+        [Fact]
         public void C3ManagerNotificationsReachTheDocument()
         {
             Device device = c3.AddDevice();

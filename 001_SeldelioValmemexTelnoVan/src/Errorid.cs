@@ -1,9 +1,9 @@
 namespace Seldelio.Valmemex.TelnoVan
 {
     /// <summary>
-    /// Status and error ids. Each member is a row id of the table its caller reads (see
-    /// stubs/Jet/PLUGIN_IDS.md): the GUI status ids are GUISTR rows, TheC3managerFileIsNotFound an
-    /// ERRORSTR row, C3_KNOWLEDGEBASE a SYSCONST row. Nothing clears the status labels.
+    /// Status and error ids. Each member is a row id of the table its caller reads: the GUI status
+    /// ids are GUISTR rows, TheC3managerFileIsNotFound an ERRORSTR row, C3_KNOWLEDGEBASE a SYSCONST
+    /// row. Nothing clears the status labels.
     /// </summary>
     public enum Errorid
     {

@@ -1137,6 +1137,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
         private void c3NetScanToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            c3Helper.ExeStartProcess(c3Helper.GetC3NetScanPath(), "", ref c3Helper.C3NetScan);
         }
 
         private void menuFilePrint2_Click(object sender, EventArgs e)
