@@ -220,6 +220,59 @@ namespace Seldelio.Valmemex.Tests
         }
 
         [Fact]
+        public void CommunicationDialogOffersTheLinkedComPort()
+        {
+            Device device = c3.AddDevice();
+            TelnoVanDocumentForm doc = c3.Started(device);
+            string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".valmemex/dosdevices/com42");
+            Directory.CreateDirectory(Path.GetDirectoryName(link));
+            System.IO.File.WriteAllText(link, "");
+            bool pressed = false;
+            try
+            {
+                c3.Answer(f =>
+                {
+                    C3KomDlg dialog = f as C3KomDlg;
+                    if (dialog != null && !pressed && dialog.cbxCOMx.Items.Contains("COM 42"))
+                    {
+                        pressed = true;
+                        dialog.cbxCOMx.SelectedItem = "COM 42";
+                        dialog.cbxKomMode.SelectedIndex = 0;
+                        dialog.BeginInvoke((MethodInvoker)dialog.btnOK.PerformClick);
+                    }
+                    return null;
+                }, DialogResult.OK);
+                c3.Run(doc, "communicationParamsToolStripMenuItem_Click");
+            }
+            finally
+            {
+                System.IO.File.Delete(link);
+                main.AnswerDialogs(null);
+            }
+            Dictionary<string, string> ini = C3Steps.Ini(device);
+            Assert.Equal(new[] { "1", "42" }, new[] { "KOMMODE", "COMPORTNO" }.Select(k => ini["COM/" + k]));
+            Assert.StartsWith("COM42 ", Field<ToolStripStatusLabel>(doc, "lblComStatus").Text);
+        }
+
+        [Fact]
+        public void KnowledgeBaseHandsTheDatabaseAddressToTheBrowser()
+        {
+            TelnoVanDocumentForm doc = c3.Started(c3.AddDevice());
+            string opened = Path.Combine(dir, "opened");
+            Environment.SetEnvironmentVariable("BROWSER", "sh " + File("browser", "echo \"$1\" > " + opened));
+            try
+            {
+                c3.Run(doc, "menuC3KnowledgeBase_Click");
+                c3.WaitFor(() => System.IO.File.Exists(opened) && System.IO.File.ReadAllText(opened).EndsWith("\n"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BROWSER", null);
+            }
+            Assert.Equal("http://127.0.0.1/c3/knowledgebase/\n", System.IO.File.ReadAllText(opened));
+        }
+
+        [Fact]
         public void ComPortStringsParseAndMatch()
         {
             C3MgrHelper helper = c3.Helper;

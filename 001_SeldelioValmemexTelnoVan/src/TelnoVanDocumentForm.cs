@@ -1147,7 +1147,12 @@ namespace Seldelio.Valmemex.TelnoVan
 
         private void menuC3KnowledgeBase_Click(object sender, EventArgs e)
         {
-            Process.Start(c3Helper.DBGetSystemConstStr((int)Errorid.C3_KNOWLEDGEBASE));
+            string address = c3Helper.DBGetSystemConstStr((int)Errorid.C3_KNOWLEDGEBASE);
+            // Mono cannot start an address itself; the desktop's opener hands it to the browser.
+            if (Type.GetType("Mono.Runtime") != null)
+                Process.Start("xdg-open", address);
+            else
+                Process.Start(address);
         }
 
         private void menuFirmwarePackageManaging_Click(object sender, EventArgs e)

@@ -26,6 +26,9 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+#if COMPORTS
+using SerialPort = Seldelio.Valmemex.TelnoVan.SerialPort;
+#endif
 
 namespace C3Mgr2HostControl
 {
@@ -384,18 +387,16 @@ namespace C3Mgr2HostControl
         }
 
         /// <summary>
-        /// The machine's serial ports as "COM n" (a port named without "COM" counts from COM 1).
+        /// The machine's serial ports COMn (off Windows those of stubs/ComPorts) as "COM n".
         /// </summary>
         public string[] IPC_COM_GetValidComports()
         {
             List<string> ports = new List<string>();
             foreach (string name in SerialPort.GetPortNames())
             {
-                int digits = name.Length;
-                while (digits > 0 && char.IsDigit(name[digits - 1])) digits--;
                 int number;
-                if (!int.TryParse(name.Substring(digits), out number)) continue;
-                string port = "COM " + (name.StartsWith("COM") ? number : number + 1);
+                if (!name.StartsWith("COM") || !int.TryParse(name.Substring(3), out number)) continue;
+                string port = "COM " + number;
                 if (!ports.Contains(port)) ports.Add(port);
             }
             return ports.ToArray();
