@@ -163,8 +163,10 @@ namespace Seldelio.Valmemex.TelnoVan {
         {
             if (c3Helper.C3NetScan != null)
             {
-                // Close releases the Process object only; the scan tool itself keeps running.
+                // Close releases the Process object only; the scan tool itself keeps running. The
+                // released object is dropped, as it can no longer tell whether the tool runs.
                 c3Helper.C3NetScan.Close();
+                c3Helper.C3NetScan = null;
             }
         }
 
