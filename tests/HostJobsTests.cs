@@ -430,6 +430,33 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal(new[] { "New Group1" }, Texts(Ui(() => Tree(devices).Nodes[0])));
             Assert.False(Directory.Exists(clonePath));
             Assert.Empty(Project.Devices);
+
+            // The Properties pane is left on "None"; the project, selected in the Documents pane, is shown again.
+            Assert.False(Ui(() => MainWindowFixture.Field<ProjectControl>(properties, "projectControl").Visible));
+            Select(documents);
+            Assert.True(Ui(() => MainWindowFixture.Field<ProjectControl>(properties, "projectControl").Visible));
+        }
+
+        [Fact]
+        public void DevicesPaneLabelEditRenamesAGroupAndADeviceAndRefusesAnEmptyName()
+        {
+            Select(devices, "New Group1");
+            Device device = Ui(() => devices.AddDevice(C3Type));
+            Func<TreeNode, string, string> edit = (node, label) => Ui(() =>
+            {
+                Tree(devices).SelectedNode = node;
+                node.BeginEdit();
+                MainWindowFixture.Field<TextBox>(Tree(devices), "edit_text_box").Text = label;
+                node.EndEdit(false);
+                return node.Text;
+            });
+            TreeNode group = Select(devices, "New Group1");
+            Assert.Equal("Line A", edit(group, "Line A"));
+            Assert.Equal("Line A", ((Group)group.Tag).Name);
+            TreeNode axis = Select(devices, "Line A", device.Name);
+            Assert.Equal("Axis 1", edit(axis, "Axis 1"));
+            Assert.Equal("Axis 1", edit(axis, ""));
+            Assert.Equal("Axis 1", device.Name);
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace Seldelio.Valmemex.Tests
 {
     /// <summary>
     /// Starts the program's main window as Main does (Application.Run on an STA thread of its
-    /// own) and runs test steps on that thread.
+    /// own), with a project file that does not exist, and runs test steps on that thread.
     /// </summary>
     public class MainWindowFixture : IDisposable
     {
@@ -21,17 +21,29 @@ namespace Seldelio.Valmemex.Tests
 
         public FrameworkForm Form { get; private set; }
 
+        /// <summary>The project file given at the start, and the message that answered it.</summary>
+        public readonly string MissingProject = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pep");
+        public string StartMessage { get; private set; }
+
         public MainWindowFixture()
         {
             ManualResetEvent loaded = new ManualResetEvent(false);
             Thread ui = new Thread(() =>
             {
-                Form = new FrameworkForm(new string[0]);
-                Form.Load += (s, e) => loaded.Set();
                 System.Windows.Forms.Timer dialogs = new System.Windows.Forms.Timer();
                 dialogs.Interval = 200;
                 dialogs.Tick += (s, e) => AnswerOpenDialogs();
                 dialogs.Start();
+                // The message box is answered after it has been open a second, as a person reads it.
+                int ticks = 0;
+                AnswerDialogs(f =>
+                {
+                    StartMessage = Field<string>(f, "msgbox_text");
+                    return ++ticks > 5 ? DialogResult.OK : (DialogResult?)null;
+                });
+                Form = new FrameworkForm(new[] { MissingProject });
+                AnswerDialogs(null);
+                Form.Load += (s, e) => loaded.Set();
                 Application.Run(Form);
             });
             ui.SetApartmentState(ApartmentState.STA);

@@ -33,6 +33,27 @@ namespace Seldelio.Valmemex.Tests
             });
         }
 
+        [Fact]
+        public void StartWithAMissingProjectFileSaysSoAndOpensANewProjectWhoseActionsUpdate()
+        {
+            Assert.Contains(main.MissingProject, main.StartMessage);
+            ToolStripMenuItem save = main.Ui(() => MainWindowFixture.Field<ToolStripMenuItem>(main.Form, "saveProjectToolStripMenuItem"));
+            Assert.Equal(new object[] { "New Project", true }, main.Ui(() => new object[] { main.Form.ActiveProject.Name, save.Enabled }));
+            main.AnswerDialogs(f => DialogResult.No);
+            try
+            {
+                main.Ui(() => MainWindowFixture.Call(main.Form, "actionCloseProject_Execute", null, EventArgs.Empty));
+                for (int i = 0; i < 100 && main.Ui(() => save.Enabled); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.False(main.Ui(() => save.Enabled));
+            }
+            finally
+            {
+                main.Ui(() => MainWindowFixture.Call(main.Form, "actionNewProject_Execute", null, EventArgs.Empty));
+                main.AnswerDialogs(null);
+            }
+        }
+
         private class RefusingPlugin : Plugin
         {
             public override bool Finalise()

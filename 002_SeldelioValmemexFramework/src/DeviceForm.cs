@@ -1746,6 +1746,7 @@ namespace Seldelio.Valmemex.Framework
             this.tvProject.FullRowSelect = true;
             this.tvProject.HideSelection = false;
             this.tvProject.ImageIndex = 0;
+            this.tvProject.LabelEdit = true;
             this.tvProject.ImageList = this.imageListDevices;
             this.tvProject.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.tvProject.Location = new System.Drawing.Point(0, 25);
@@ -1754,6 +1755,7 @@ namespace Seldelio.Valmemex.Framework
             this.tvProject.Size = new System.Drawing.Size(284, 237);
             this.tvProject.TabIndex = 0;
             this.tvProject.AfterCollapse += new System.Windows.Forms.TreeViewEventHandler(this.treeView_AfterCollapse);
+            this.tvProject.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(this.treeView_AfterLabelEdit);
             this.tvProject.AfterExpand += new System.Windows.Forms.TreeViewEventHandler(this.treeView_AfterExpand);
             this.tvProject.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeView_AfterSelect);
             this.tvProject.NodeMouseClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.treeView_NodeMouseClick);

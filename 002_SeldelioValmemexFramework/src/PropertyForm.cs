@@ -221,6 +221,7 @@ namespace Seldelio.Valmemex.Framework
                 // and z-order decide which one shows.
                 generalPanel.Visible = true;
                 generalPanel.BringToFront();
+                projectControl.Visible = true;
                 projectControl.BringToFront();
                 panelFolderInfos.Visible = false;
                 panelFileInfos.Visible = false;

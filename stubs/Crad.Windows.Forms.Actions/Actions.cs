@@ -1,7 +1,8 @@
 // Stands in for the Crad Actions library (Crad.Windows.Forms.Actions), which is not served on NuGet.
 // Only the members this project calls: an item bound with ActionList.SetAction mirrors its action's
 // Text, Image, ToolTipText, Enabled and Visible, and a click on it raises the action's Execute while
-// the action is enabled. The list raises Update (its own, then each action's) on Application.Idle.
+// the action is enabled. The list raises Update (its own, then each action's) on Application.Idle
+// once the form it serves is up.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -94,7 +95,8 @@ namespace Crad.Windows.Forms.Actions
 
     /// <summary>
     /// Holds actions and binds items to them. Update is raised on each Application.Idle while the
-    /// ContainerControl (if one is set) has been created and is not disposed.
+    /// ContainerControl (without one, the form of the bound items) has been created and is not
+    /// disposed.
     /// </summary>
     public class ActionList : Component, ISupportInitialize
     {
@@ -149,15 +151,30 @@ namespace Crad.Windows.Forms.Actions
             if (bindings.TryGetValue((Component)sender, out action)) action.DoExecute();
         }
 
+        /// <summary>The form that a bound item sits on (a menu item through its menu), or null.</summary>
+        private Form BoundForm()
+        {
+            foreach (Component target in bindings.Keys)
+            {
+                ToolStripItem item = target as ToolStripItem;
+                while (item != null && item.Owner is ToolStripDropDown)
+                    item = ((ToolStripDropDown)item.Owner).OwnerItem;
+                Control control = item != null ? item.Owner : target as Control;
+                if (control != null && control.FindForm() != null)
+                    return control.FindForm();
+            }
+            return null;
+        }
+
         private void OnIdle(object sender, EventArgs e)
         {
-            ContainerControl container = ContainerControl;
+            ContainerControl container = ContainerControl ?? BoundForm();
             if (container != null && container.IsDisposed)
             {
                 Application.Idle -= OnIdle;
                 return;
             }
-            if (container != null && !container.IsHandleCreated) return;
+            if (container == null || !container.IsHandleCreated) return;
             if (Update != null) Update(this, EventArgs.Empty);
             foreach (Action action in actions.ToArray()) action.DoUpdate();
         }
