@@ -160,8 +160,9 @@ namespace Crad.Windows.Forms.Actions
                 while (item != null && item.Owner is ToolStripDropDown)
                     item = ((ToolStripDropDown)item.Owner).OwnerItem;
                 Control control = item != null ? item.Owner : target as Control;
-                if (control != null && control.FindForm() != null)
-                    return control.FindForm();
+                Form form = control != null ? control.FindForm() : null;
+                if (form != null)
+                    return form;
             }
             return null;
         }
