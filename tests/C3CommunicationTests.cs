@@ -68,7 +68,7 @@ namespace Seldelio.Valmemex.Tests
         }
 
         [Fact]
-        public void ChangeAllSetsEveryDeviceToTcpWithItsOwnLastOctetThenToSerialCom3()
+        public void ChangeAllSetsEveryDeviceToTcpWithItsOwnLastOctetThenToSerialCom3ThenToTheListedCom4()
         {
             Project project = main.Form.ActiveProject;
             ProjectStatus status = project.Status;
@@ -102,6 +102,25 @@ namespace Seldelio.Valmemex.Tests
                 Assert.Equal(new[] { "1", "1", "1" }, withFile.Select(d => new C3_Inifile(d.AbsolutePath).INI_RdStr("COM", "KOMMODE", "")));
                 Assert.Equal(new[] { "3", "3", "3" }, withFile.Select(d => new C3_Inifile(d.AbsolutePath).INI_RdStr("COM", "COMPORTNO", "")));
                 Assert.Equal(new[] { "COM3 ADR 3", "COM3 ", "COM3 ADR 5" }, withFile.Select(d => d.CommunicationInfo));
+
+                // The port picked from the list: a linked COMn, as stubs/ComPorts names it off Windows.
+                string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".valmemex/dosdevices/com4");
+                Directory.CreateDirectory(Path.GetDirectoryName(link));
+                File.WriteAllText(link, "");
+                try
+                {
+                    ChangeAll(form =>
+                    {
+                        MainWindowFixture.Field<RadioButton>(form, "rbCOM").Checked = true;
+                        MainWindowFixture.Field<CheckBox>(form, "chkUseNewCom").Checked = true;
+                        MainWindowFixture.Field<ComboBox>(form, "cbxComX").SelectedItem = "COM4";
+                    });
+                }
+                finally
+                {
+                    File.Delete(link);
+                }
+                Assert.Equal(new[] { "4", "4", "4" }, withFile.Select(d => new C3_Inifile(d.AbsolutePath).INI_RdStr("COM", "COMPORTNO", "")));
                 Assert.False(new C3_Inifile(noFile.AbsolutePath).IniFileExists);
                 Assert.Equal("as before", noFile.CommunicationInfo);
             }

@@ -2,6 +2,9 @@ using System;
 using System.Drawing;
 using System.IO.Ports;
 using System.Windows.Forms;
+#if COMPORTS
+using SerialPort = Seldelio.Valmemex.TelnoVan.SerialPort;
+#endif
 
 namespace Seldelio.Valmemex.Framework
 {

@@ -3,8 +3,8 @@
 // Mono names ports by their device files, so "COM3" is never listed nor opened. As Wine does, COMn
 // is the device that the link ~/.valmemex/dosdevices/comn points at, else /dev/ttyS(n-1); the real
 // port is opened. Compiled into the plug-in by ComPorts.targets, in the plug-in's namespace, where
-// the plug-in's code finds it before System.IO.Ports.SerialPort; the C3 Manager stand-in, which
-// compiles it in too, lists the same ports.
+// the plug-in's code finds it before System.IO.Ports.SerialPort; the C3 Manager stand-in and the
+// host's change-all dialog (frmC3_Comm), where it is compiled in too, list the same ports.
 using System;
 using System.Collections.Generic;
 using System.IO;
