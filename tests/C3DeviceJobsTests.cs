@@ -6,6 +6,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Seldelio.Valmemex.Framework;
 using Seldelio.Valmemex.TelnoVan;
@@ -252,6 +253,95 @@ namespace Seldelio.Valmemex.Tests
             Dictionary<string, string> ini = C3Steps.Ini(device);
             Assert.Equal(new[] { "1", "42" }, new[] { "KOMMODE", "COMPORTNO" }.Select(k => ini["COM/" + k]));
             Assert.StartsWith("COM42 ", Field<ToolStripStatusLabel>(doc, "lblComStatus").Text);
+        }
+
+        [Fact]
+        public void CommunicationDialogTakesOnlyAWholeAddress()
+        {
+            TelnoVanDocumentForm doc = c3.Started(c3.AddDevice());
+            List<bool> enabled = new List<bool>();
+            c3.Answer(f =>
+            {
+                C3KomDlg dialog = f as C3KomDlg;
+                if (dialog == null)
+                    return null;
+                dialog.cbxKomMode.SelectedIndex = 2;
+                enabled.Clear();
+                foreach (string address in new[] { "127.0.0.1", "300.1.2.3", "1.2.3.4.5" })
+                {
+                    dialog.txtIP.Text = address;
+                    enabled.Add(dialog.btnOK.Enabled);
+                }
+                return DialogResult.Cancel;
+            }, DialogResult.OK);
+            try
+            {
+                c3.Run(doc, "communicationParamsToolStripMenuItem_Click");
+            }
+            finally
+            {
+                main.AnswerDialogs(null);
+            }
+            Assert.Equal(new[] { true, false, false }, enabled);
+        }
+
+        [DllImport("libc")]
+        private static extern int dup(int fd);
+        [DllImport("libc")]
+        private static extern int dup2(int fd, int fd2);
+        [DllImport("libc")]
+        private static extern int open(string path, int flags, int mode);
+        [DllImport("libc")]
+        private static extern int close(int fd);
+
+        [Fact]
+        public void DeviceManagerButtonStartsTheStandInOnThePath()
+        {
+            TelnoVanDocumentForm doc = c3.Started(c3.AddDevice());
+            string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".valmemex/dosdevices/com5");
+            Directory.CreateDirectory(Path.GetDirectoryName(link));
+            System.IO.File.WriteAllText(link, "");
+            // As the README's start command sets it.
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/DeviceManager")) + ":" + path);
+            // The stand-in writes to the standard output it inherits, so that is a file meanwhile.
+            string output = Path.Combine(dir, "stdout");
+            Console.Out.Flush();
+            int saved = dup(1);
+            int fd = open(output, 0x241, 420);
+            dup2(fd, 1);
+            close(fd);
+            Exception thrown = null;
+            try
+            {
+                c3.Answer(f =>
+                {
+                    C3KomDlg dialog = f as C3KomDlg;
+                    if (dialog == null)
+                        return null;
+                    try
+                    {
+                        dialog.btnDeviceManager.PerformClick();
+                    }
+                    catch (Exception e)
+                    {
+                        thrown = e;
+                    }
+                    return DialogResult.Cancel;
+                }, DialogResult.OK);
+                c3.Run(doc, "communicationParamsToolStripMenuItem_Click");
+                if (thrown == null)
+                    c3.WaitFor(() => System.IO.File.ReadAllText(output).Contains("com5"));
+            }
+            finally
+            {
+                dup2(saved, 1);
+                close(saved);
+                main.AnswerDialogs(null);
+                Environment.SetEnvironmentVariable("PATH", path);
+                System.IO.File.Delete(link);
+            }
+            Assert.Null(thrown);
         }
 
         [Fact]

@@ -104,7 +104,7 @@ namespace Seldelio.Valmemex.TelnoVan {
 
         public bool IsValidIP(string IP)
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(IP, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b"); 
+            return System.Text.RegularExpressions.Regex.IsMatch(IP, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b"); 
         }
         private void btnDeviceManager_Click(object sender, EventArgs e)
         {
