@@ -104,8 +104,7 @@ namespace Seldelio.Valmemex.Tests
                 Assert.Equal(new[] { "COM3 ADR 3", "COM3 ", "COM3 ADR 5" }, withFile.Select(d => d.CommunicationInfo));
 
                 // The port picked from the list: a linked COMn, as stubs/ComPorts names it off Windows.
-                string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".valmemex/dosdevices/com4");
-                Directory.CreateDirectory(Path.GetDirectoryName(link));
+                string link = C3Steps.ComLink("com4");
                 File.WriteAllText(link, "");
                 try
                 {

@@ -225,8 +225,7 @@ namespace Seldelio.Valmemex.Tests
         {
             Device device = c3.AddDevice();
             TelnoVanDocumentForm doc = c3.Started(device);
-            string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".valmemex/dosdevices/com42");
-            Directory.CreateDirectory(Path.GetDirectoryName(link));
+            string link = C3Steps.ComLink("com42");
             System.IO.File.WriteAllText(link, "");
             bool pressed = false;
             try
@@ -298,8 +297,7 @@ namespace Seldelio.Valmemex.Tests
         public void DeviceManagerButtonStartsTheStandInOnThePath()
         {
             TelnoVanDocumentForm doc = c3.Started(c3.AddDevice());
-            string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".valmemex/dosdevices/com5");
-            Directory.CreateDirectory(Path.GetDirectoryName(link));
+            string link = C3Steps.ComLink("com5");
             System.IO.File.WriteAllText(link, "");
             // As the README's start command sets it.
             string path = Environment.GetEnvironmentVariable("PATH");

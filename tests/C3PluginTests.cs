@@ -149,6 +149,17 @@ namespace Seldelio.Valmemex.Tests
             main.Ui(() => MainWindowFixture.Call(doc.C3MgrInstance, "RaiseNotify", id, param));
         }
 
+        /// <summary>
+        /// The link that gives the Windows port name (e.g. "com1") a device off Windows, as
+        /// stubs/ComPorts reads it; its folder is made.
+        /// </summary>
+        public static string ComLink(string port)
+        {
+            string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".valmemex/dosdevices/" + port);
+            Directory.CreateDirectory(Path.GetDirectoryName(link));
+            return link;
+        }
+
         /// <summary>An ini file as "SECTION/key" -> value.</summary>
         public static Dictionary<string, string> Ini(string path)
         {

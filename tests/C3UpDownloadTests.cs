@@ -126,8 +126,7 @@ namespace Seldelio.Valmemex.Tests
         /// </summary>
         private void Cable(string port)
         {
-            string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".valmemex/dosdevices/" + port);
-            Directory.CreateDirectory(Path.GetDirectoryName(link));
+            string link = C3Steps.ComLink(port);
             Start("socat", "pty,raw,echo=0,link=" + link + " pty,raw,echo=0");
             for (int i = 0; i < 50 && !File.Exists(link); i++)
                 Thread.Sleep(100);
