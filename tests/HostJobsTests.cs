@@ -238,6 +238,17 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal("two", System.IO.File.ReadAllText(Path.Combine(folderPath, "a.txt")));
             Assert.Equal(new[] { "a.txt" }, Texts(folder));
 
+            // A file copied into the folder from outside the pane has no node: replacing it adds one.
+            System.IO.File.WriteAllText(Path.Combine(folderPath, "b.txt"), "outside");
+            Select(documents, "newFolder1");
+            Answer(DialogResult.Yes, File("b.txt", "three"));
+            Run(documents, "addDocumentAction_Execute");
+            Assert.Equal("three", System.IO.File.ReadAllText(Path.Combine(folderPath, "b.txt")));
+            Assert.Equal(new[] { "a.txt", "b.txt" }, Texts(folder));
+            Answer(DialogResult.Yes);
+            Select(documents, "newFolder1", "b.txt");
+            Run(documents, "removeFileAction_Execute");
+
             // Rename: a name with an invalid character is refused, a valid one renames the copy
             // and its index entry.
             TreeNode file = Select(documents, "newFolder1", "a.txt");

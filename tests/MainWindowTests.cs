@@ -82,5 +82,28 @@ namespace Seldelio.Valmemex.Tests
                 }
             });
         }
+
+        [Fact]
+        public void ADocumentRegisteredHiddenIsDockedAsAskedWhenShown()
+        {
+            main.Ui(() =>
+            {
+                PluginContainer container = MainWindowFixture.Field<PluginContainer>(main.Form, "pluginContainer");
+                DocumentForm document = new DocumentForm();
+                container.RegisterDockContent(document, DockState.Document, false);
+                try
+                {
+                    Assert.False(document.Visible);
+                    document.Show();
+                    Assert.Same(MainWindowFixture.Field<DockPanel>(main.Form, "dockPanel"), document.DockPanel);
+                    Assert.Equal(DockState.Document, document.DockState);
+                }
+                finally
+                {
+                    container.UnRegisterDockContent(document);
+                    document.Close();
+                }
+            });
+        }
     }
 }

@@ -32,6 +32,13 @@ namespace Seldelio.Valmemex.Tests
             Run("");
         }
 
+        /// <summary>Starts the instrument again with these arguments (see start.sh).</summary>
+        public void Restart(string arguments)
+        {
+            Run("stop");
+            Run(arguments);
+        }
+
         private void Run(string argument)
         {
             ProcessStartInfo info = new ProcessStartInfo("bash", "\"" + script + "\" " + argument);
@@ -78,23 +85,32 @@ namespace Seldelio.Valmemex.Tests
             public ushort Tag { get; private set; }
         }
 
-        [Fact]
-        public void ModulReadsAndWritesTheInstrumentsParametersAndReportsItsErrors()
+        private class Messenger : IMessenger
+        {
+            public string Title { get; set; }
+            public string Message { get; set; }
+            public int Value { get; set; }
+        }
+
+        private static Network NetworkOn(string port)
         {
             // RS232 takes port name and baud rate from the settings when it is made.
             string savedPort = RS232Settings.Default.PortName;
-            RS232Settings.Default.PortName = instrument.Port;
-            Network network;
+            RS232Settings.Default.PortName = port;
             try
             {
-                network = new Network(0, new EIASCII(), new RS232());
+                return new Network(0, new EIASCII(), new RS232());
             }
             finally
             {
                 RS232Settings.Default.PortName = savedPort;
             }
+        }
 
-            using (network)
+        [Fact]
+        public void ModulReadsAndWritesTheInstrumentsParametersAndReportsItsErrors()
+        {
+            using (Network network = NetworkOn(instrument.Port))
             {
                 Modul modul = Assert.IsType<Modul>(Assert.Single(network.Explore()));
                 Assert.Equal(0, modul.NodeId);
@@ -113,6 +129,53 @@ namespace Seldelio.Valmemex.Tests
                 Parameter unknown = new Parameter(99, ParameterType.Real, "1");
                 Assert.Equal("Error reported: 'Invalid Mnemonic'.", Assert.Throws<ProtocolException>(() => modul.ReadParameter(unknown, null)).Message);
                 Assert.Equal("Error reported: 'Invalid Mnemonic'.", Assert.Throws<ProtocolException>(() => modul.WriteParameter(unknown, null)).Message);
+            }
+
+            // An 890 reports its family padded like the others and is read through *0/#0.
+            instrument.Restart("family=0890");
+            try
+            {
+                using (Network network = NetworkOn(instrument.Port))
+                {
+                    Modul modul = Assert.IsType<Modul>(Assert.Single(network.Explore()));
+                    Assert.Equal("890 v1.2", modul.Name);
+                    Parameter real = new Parameter(1, ParameterType.Real, null);
+                    modul.ReadParameter(real, null);
+                    Assert.Equal("12.5", real.Value);
+                }
+            }
+            finally
+            {
+                instrument.Restart("");
+            }
+        }
+
+        [Fact]
+        public void AParameterSetThatTimesOutLeavesThePortClosed()
+        {
+            // A cable to nothing: the other end of the pair is never read.
+            string silent = instrument.Port + "-silent";
+            using (Process socat = Process.Start("socat", "pty,raw,echo=0,link=" + silent + " pty,raw,echo=0,link=" + silent + "B"))
+            {
+                for (int i = 0; i < 50 && !File.Exists(silent); i++)
+                    System.Threading.Thread.Sleep(100);
+                try
+                {
+                    using (Network network = NetworkOn(silent))
+                    {
+                        Modul modul = new Modul(network, 0);
+                        Parameter[] set = { new Parameter(1, ParameterType.Real, "1") };
+                        System.IO.Ports.SerialPort port = MainWindowFixture.Field<System.IO.Ports.SerialPort>(network.Transport, "port");
+                        Assert.Throws<TimeoutException>(() => modul.ReadParameterSet(set, new Messenger()));
+                        Assert.False(port.IsOpen);
+                        Assert.Throws<TimeoutException>(() => modul.WriteParameterSet(set, new Messenger()));
+                        Assert.False(port.IsOpen);
+                    }
+                }
+                finally
+                {
+                    socat.Kill();
+                }
             }
         }
 

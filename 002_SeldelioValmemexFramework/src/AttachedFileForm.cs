@@ -270,6 +270,10 @@ namespace Seldelio.Valmemex.Framework
 				DialogResult dr = MessageBox.Show(PluginManager.GetMSGText(TEXT_MSG_OverwriteFile_ID, TEXT_MSG_OverwriteFile), "", MessageBoxButtons.YesNo);
 				if(dr == DialogResult.No) return;
 				ovrwrt = true;
+				// A file that is on disk but has no node (copied in from outside) gets a new node.
+				TreeNodeCollection siblings = nt == nodeType.fileNode ? projectNode.Parent.Nodes : projectNode.Nodes;
+				if (siblings.IndexOfKey(fi.Name) == -1)
+					ovrwrt = false;
 			}
 
 			if (!System.IO.Directory.Exists(groupLocation))
@@ -398,6 +402,15 @@ namespace Seldelio.Valmemex.Framework
 					// is then on disk and in the tree but has no index entry.
 					ExceptionForm.Show(ex);
 					return;
+				}
+			}
+			// An overwritten file's entry is replaced by the new one.
+			foreach (XmlNode old in root.SelectNodes("FileName"))
+			{
+				if (XmlUtils.GetXmlAttributeString(old.Attributes, "Name", "") == newFileRecord.Name)
+				{
+					root.RemoveChild(old);
+					break;
 				}
 			}
 			// Create File's Attributes
@@ -745,7 +758,7 @@ namespace Seldelio.Valmemex.Framework
 					if (e.Node.Tag.GetType() == typeof(FileTreeElement)) 
 					{
 						// Rename folder
-						int pos = e.Label.IndexOfAny(System.IO.Path.GetInvalidPathChars());
+						int pos = e.Label.IndexOfAny(System.IO.Path.GetInvalidFileNameChars());
 						if (pos != -1) 
 						{
 							String msg2 = "'" + e.Label + "' " + PluginManager.GetMSGText(TEXT_MSG_ErrorInvalidFolderName_ID, TEXT_MSG_ErrorInvalidFolderName);
@@ -930,10 +943,22 @@ namespace Seldelio.Valmemex.Framework
 				if (dr == DialogResult.No)
 					return;
 				String file = fileRecord.CurrentPath;
+				// The file is deleted first, so a file that cannot be deleted (open or locked)
+				// keeps its node and index entry.
+				try
+				{
+					if (System.IO.File.Exists(file))
+						System.IO.File.Delete(FILE_RemoveReadOnlyAttr(file));
+				}
+				catch (Exception ex)
+				{
+					ExceptionForm.Show(ex);
+					return;
+				}
 				String theName = Path.GetFileName(file);
 				String indexFilePath = System.IO.Path.Combine(Path.GetDirectoryName(file), "index.valmemex");
-				// The index entry is removed before the node and the file. A failure reading the
-				// index leaves both untouched.
+				// The index entry is removed before the node. A failure reading the index leaves
+				// the node.
 				if (System.IO.File.Exists(indexFilePath))
 				{
 					try
@@ -968,10 +993,6 @@ namespace Seldelio.Valmemex.Framework
 				TreeNode parent = node.Parent;
 				node.Remove();
 				treeViewFileForm.SelectedNode = parent;
-				if (System.IO.File.Exists(file))
-				{
-					System.IO.File.Delete(FILE_RemoveReadOnlyAttr(file));
-				}
 			}
 			else if (node.Tag.GetType() == typeof(FileTreeElement))// folders are FileTree elements !
 			{

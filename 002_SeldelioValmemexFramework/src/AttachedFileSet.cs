@@ -88,8 +88,8 @@ namespace Seldelio.Valmemex.Framework
                 if (System.IO.File.Exists(path))
                 {
                     System.IO.FileInfo fi = new System.IO.FileInfo(path);
-                    // Writes the stored time onto the disk file, not the other way round.
-                    fi.LastWriteTime = af.LastWriteTime;
+                    // The record takes the time of the file on disk.
+                    af.LastWriteTime = fi.LastWriteTime;
                 }
             }
 

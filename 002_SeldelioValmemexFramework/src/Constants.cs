@@ -464,9 +464,8 @@ namespace Seldelio.Valmemex.Framework
 			{	string		str = node.Value;
 
 				// Unlike the scalar getters, a bad element here throws and is not replaced by a
-				// default. An empty attribute splits into one empty string, so the parse below
-				// throws FormatException.
-				string[]	strArr = str.Split(new char[]{','});
+				// default. An empty attribute is an empty array.
+				string[]	strArr = str.Length == 0 ? new string[0] : str.Split(new char[]{','});
 				int			strArrLength = strArr.Length;
 				ushort[]	value = new ushort[strArrLength];
 				for(int i = 0; i < strArrLength; i++)
@@ -523,9 +522,8 @@ namespace Seldelio.Valmemex.Framework
 			if(node != null)
 			{	string		str = node.Value;
 
-				// A bad element throws here as well, and an empty attribute value cannot be read
-				// back as an empty array.
-				string[]	strArr = str.Split(new char[]{','});
+				// A bad element throws here as well; an empty attribute value is an empty array.
+				string[]	strArr = str.Length == 0 ? new string[0] : str.Split(new char[]{','});
 				int			strArrLength = strArr.Length;
 				int[]		value = new int[strArrLength];
 				for(int i = 0; i < strArrLength; i++)

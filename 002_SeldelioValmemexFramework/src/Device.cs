@@ -52,7 +52,7 @@ namespace Seldelio.Valmemex.Framework
         {
             get
             {
-                return this.ParentSet.Project;
+                return this.ParentSet != null ? this.ParentSet.Project : null;
             }
         }
 

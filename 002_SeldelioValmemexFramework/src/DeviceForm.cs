@@ -316,8 +316,9 @@ namespace Seldelio.Valmemex.Framework
                 }
                 catch
                 {
-                    // If the Item rejects the name by throwing, the edit box reopens so the user
-                    // can correct it. The exception itself is swallowed.
+                    // If the Item rejects the name by throwing, the node keeps the old name and
+                    // the edit box reopens so the user can correct it.
+                    e.CancelEdit = true;
                     e.Node.BeginEdit();
                 }
             }

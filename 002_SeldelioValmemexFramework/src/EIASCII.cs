@@ -662,6 +662,10 @@ namespace Seldelio.Valmemex.Framework
             {
                 result = "880";
             }
+            else if (result == "0890")
+            {
+                result = "890";
+            }
 
             // Configure handlers for 8X0/6X0
             if (result == "890" || result == "880")

@@ -59,6 +59,7 @@ namespace Seldelio.Valmemex.Framework
             form.textBoxStack.Text = exception.StackTrace;
             // Modal: the caller is blocked until the dialog closes.
             form.ShowDialog();
+            form.Dispose();
             return;
         }
 
@@ -96,6 +97,8 @@ namespace Seldelio.Valmemex.Framework
             {
                 MessageBox.Show(exc.Message);
             }
+            msg.Dispose();
+            smtp.Dispose();
 
             this.Close();
             return;

@@ -728,12 +728,14 @@ namespace Seldelio.Valmemex.Framework {
             foreach (Screen s in screens) {
                 if (s.Primary)
                     iPrimary = i;
-                int x = (s as Screen).DeviceName.IndexOf('\0');
-                if (x > 0) {
-                    if ((s as Screen).DeviceName.Substring(0, x) == screenName) {
-                        iScreenName = i;
-                        break;
-                    }
+                // Cut at the first NUL, as the name was when it was saved.
+                string deviceName = (s as Screen).DeviceName;
+                int x = deviceName.IndexOf('\0');
+                if (x > 0)
+                    deviceName = deviceName.Substring(0, x);
+                if (deviceName == screenName) {
+                    iScreenName = i;
+                    break;
                 }
                 i++;
             }
@@ -1151,6 +1153,9 @@ namespace Seldelio.Valmemex.Framework {
                         documentForm.VisibleChanged += new EventHandler(documentForm_VisibleChanged);
                         pane.Show(dockPanel, dockState);
                     } else {
+                        // Shown once, as a plugin pane is, so it gets attached to the dock panel
+                        // at the requested dock state.
+                        pane.Show(dockPanel, dockState);
                         pane.Hide();
                         // Subscribed after Hide, so hiding the pane here does not remove handlers
                         // or decrement counters that were never added.

@@ -119,11 +119,10 @@ namespace Seldelio.Valmemex.Framework
 		/// </summary>
 		public static string GetIniFileString(string iniFile, string category, string key, string defaultValue)
 		{
-			string val = new string(' ', 1024);
+			System.Text.StringBuilder val = new System.Text.StringBuilder(1024);
 			SafeNativeMethods.GetPrivateProfileString(category, key, defaultValue, val, 1024, iniFile);
-			// The native call ends the value with a null character. Splitting on '\0' keeps only
-			// the text before it, so "abc\0" followed by leftover spaces becomes "abc".
-			return val.Split(new char[1])[0];
+			// The native call ends the value with a null character, where the text ends.
+			return val.ToString();
 		}
 	}
 }

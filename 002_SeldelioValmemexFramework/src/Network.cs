@@ -52,22 +52,26 @@ namespace Seldelio.Valmemex.Framework
         /// <summary>
         /// System.Timers.Timer raises this on a thread pool thread, so p.Value is set off the UI
         /// thread. A failed read is swallowed: the parameter keeps its previous value and is read
-        /// again on the next tick.
+        /// again on the next tick. The maps are locked, so ticks do not overlap each other or a
+        /// subscription change.
         /// </summary>
         private void onlineTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            // read online parameters
-            foreach(Modul m in subscribedModulesMap.Keys)
+            lock(subscribedModulesMap)
             {
-                Hashtable parameterMap = subscribedModulesMap[m] as Hashtable;
-                foreach(IParameter p in parameterMap.Keys)
+                // read online parameters
+                foreach(Modul m in subscribedModulesMap.Keys)
                 {
-                    try
+                    Hashtable parameterMap = subscribedModulesMap[m] as Hashtable;
+                    foreach(IParameter p in parameterMap.Keys)
                     {
-                        p.Value = protocol.ReadParameter(m.NodeId, p.Tag, p.ParameterType);
-                    }
-                    catch
-                    { // do nothing
+                        try
+                        {
+                            p.Value = protocol.ReadParameter(m.NodeId, p.Tag, p.ParameterType);
+                        }
+                        catch
+                        { // do nothing
+                        }
                     }
                 }
             }
@@ -102,9 +106,8 @@ namespace Seldelio.Valmemex.Framework
         #region Methods
 
         /// <summary>
-        /// Adds client to the client list of every parameter in parameterList for modul. The same
-        /// client can be listed twice for one parameter, and ArrayList.Remove in DoUnSubscribe
-        /// takes out only one entry per call.
+        /// Adds client to the client list of every parameter in parameterList for modul. A client
+        /// is listed once per parameter, so one DoUnSubscribe takes it out.
         /// </summary>
         public void DoSubscribe(object client, Modul modul, ICollection parameterList)
         {
@@ -113,41 +116,45 @@ namespace Seldelio.Valmemex.Framework
             if(parameterList == null)
                 throw new ArgumentNullException("parameterList");
 
-            Hashtable parameterMap;
+            lock(subscribedModulesMap)
+            {
+                Hashtable parameterMap;
 
-            // retrive exisiting parameterMap otherwise create a new one
-            if(subscribedModulesMap.ContainsKey(modul))
-            {
-                parameterMap = subscribedModulesMap[modul] as Hashtable;
-            }
-            else
-            {
-                parameterMap = new Hashtable();
-                subscribedModulesMap.Add(modul, parameterMap);
-            }
-
-            foreach(IParameter p in parameterList)
-            {
-                // retrieve existing or create new client list
-                ArrayList clientlist;
-                if(parameterMap.ContainsKey(p))
+                // retrive exisiting parameterMap otherwise create a new one
+                if(subscribedModulesMap.ContainsKey(modul))
                 {
-                    clientlist = parameterMap[p] as ArrayList;
+                    parameterMap = subscribedModulesMap[modul] as Hashtable;
                 }
                 else
                 {
-                    clientlist = new ArrayList();
-                    parameterMap.Add(p, clientlist);
+                    parameterMap = new Hashtable();
+                    subscribedModulesMap.Add(modul, parameterMap);
                 }
-                // add client
-                clientlist.Add(client);
-            }
 
-            // start online communication
-            if(subscribedModulesMap.Count > 0)
-            {
-                protocol.Open();
-                onlineTimer.Start();
+                foreach(IParameter p in parameterList)
+                {
+                    // retrieve existing or create new client list
+                    ArrayList clientlist;
+                    if(parameterMap.ContainsKey(p))
+                    {
+                        clientlist = parameterMap[p] as ArrayList;
+                    }
+                    else
+                    {
+                        clientlist = new ArrayList();
+                        parameterMap.Add(p, clientlist);
+                    }
+                    // add client
+                    if(!clientlist.Contains(client))
+                        clientlist.Add(client);
+                }
+
+                // start online communication
+                if(subscribedModulesMap.Count > 0)
+                {
+                    protocol.Open();
+                    onlineTimer.Start();
+                }
             }
         }
 
@@ -157,36 +164,39 @@ namespace Seldelio.Valmemex.Framework
         /// </summary>
         public void DoUnSubscribe(object client)
         {
-            ArrayList List = new ArrayList();
-
-            foreach(Modul m in subscribedModulesMap.Keys)
+            lock(subscribedModulesMap)
             {
-                ArrayList ParameterList = new ArrayList();
+                ArrayList List = new ArrayList();
 
-                Hashtable ParameterMap = subscribedModulesMap[m] as Hashtable;
-                foreach(IParameter p in ParameterMap.Keys)
+                foreach(Modul m in subscribedModulesMap.Keys)
                 {
-                    ArrayList clientlist = ParameterMap[p] as ArrayList;
-                    clientlist.Remove(client);
-                    if(clientlist.Count == 0)
-                        ParameterList .Add(p);
-                }
+                    ArrayList ParameterList = new ArrayList();
+
+                    Hashtable ParameterMap = subscribedModulesMap[m] as Hashtable;
+                    foreach(IParameter p in ParameterMap.Keys)
+                    {
+                        ArrayList clientlist = ParameterMap[p] as ArrayList;
+                        clientlist.Remove(client);
+                        if(clientlist.Count == 0)
+                            ParameterList .Add(p);
+                    }
             
-                foreach(IParameter p in ParameterList)
-                    ParameterMap.Remove(p);
+                    foreach(IParameter p in ParameterList)
+                        ParameterMap.Remove(p);
 
-                if(ParameterMap.Count == 0)
-                    List.Add(m);
-            }
+                    if(ParameterMap.Count == 0)
+                        List.Add(m);
+                }
 
-            foreach(Modul m in List)
-                subscribedModulesMap.Remove(m);
+                foreach(Modul m in List)
+                    subscribedModulesMap.Remove(m);
 
-            // stop online communication
-            if(subscribedModulesMap.Count == 0)
-            {
-                onlineTimer.Stop();
-                protocol.Close();
+                // stop online communication
+                if(subscribedModulesMap.Count == 0)
+                {
+                    onlineTimer.Stop();
+                    protocol.Close();
+                }
             }
         }
 
@@ -291,6 +301,7 @@ namespace Seldelio.Valmemex.Framework
                 }
                 catch(System.TimeoutException te)
                 {
+                    protocol.Close();
                     throw te;
                 }
                 catch
@@ -363,6 +374,7 @@ namespace Seldelio.Valmemex.Framework
                 }
                 catch(System.TimeoutException te)
                 {
+                    protocol.Close();
                     throw te; 
                 }
                 catch

@@ -188,6 +188,7 @@ namespace Seldelio.Valmemex.Framework {
             labelFamily.Text = PluginManager.GetMSGText( TEXT_UI_Family_ID, TEXT_UI_Family );
             labelVersion.Text = PluginManager.GetMSGText( TEXT_UI_Version_ID, TEXT_UI_Version );
             labelRevision.Text = PluginManager.GetMSGText( TEXT_UI_Revision_ID, TEXT_UI_Revision );
+            buttonClose.Text = PluginManager.GetMSGText( TEXT_UI_Close_ID, TEXT_UI_Close );
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace Seldelio.Valmemex.Framework
 			set
             {
                 if (value == null) throw new ArgumentNullException("value");
-				if (value.Length == 0) throw new AccessViolationException();
+				if (value.Length == 0) throw new ArgumentException("The project name must not be empty.", "value");
                 base.Name = value;
                 Status = ProjectStatus.Modified;
             }
@@ -812,7 +812,10 @@ namespace Seldelio.Valmemex.Framework
 				if (res == System.Windows.Forms.DialogResult.Cancel)
 					return false;
 				else if (res == System.Windows.Forms.DialogResult.No)
+				{
+					MiscUtils.DeleteDirectory(Location);
 					return true;
+				}
 				else if (res == System.Windows.Forms.DialogResult.Yes)
 				{
 					if (Save())
@@ -831,7 +834,10 @@ namespace Seldelio.Valmemex.Framework
 					MiscUtils.DeleteDirectory(Location);
 					return true;
 				}
+				else
+					return false;
 			}
+			MiscUtils.DeleteDirectory(Location);
 			return true;
 		}
 	}

@@ -623,6 +623,8 @@ namespace Seldelio.Valmemex.Framework
             labelLastWriteAccess.Text = PluginManager.GetUIText(TEXT_UI_LastWriteTime_ID, TEXT_UI_LastWriteTime);
             labelFolderName.Text = PluginManager.GetUIText(TEXT_UI_Name_ID, TEXT_UI_Name);
             labelFolderDescription.Text = PluginManager.GetUIText(TEXT_UI_Description_ID, TEXT_UI_Description);
+            labelFileName.Text = PluginManager.GetUIText(TEXT_UI_Name_ID, TEXT_UI_Name);
+            labelFileDescription.Text = PluginManager.GetUIText(TEXT_UI_Description_ID, TEXT_UI_Description);
             
         }
 	}

@@ -62,16 +62,17 @@ namespace Seldelio.Valmemex.Framework
 
         public override int Read(byte[] bytes, int number)
 		{
+            int read;
             try
 			{
-                port.Read(bytes, 0, number);
+                read = port.Read(bytes, 0, number);
 			}
 			catch
 			{
 				throw; // leave this here
 			}
 
-            return number;
+            return read;
 		}
 
         public override int Write(byte[] bytes, int number)
@@ -99,24 +100,26 @@ namespace Seldelio.Valmemex.Framework
         // The Insideform to Configure the Transport
         public override bool Configure()
         {
-            RS232Form f = new RS232Form();
-            f.PortName = port.PortName;
-            f.BaudRate = port.BaudRate;
-            f.DataBits = port.DataBits;
-            f.StopBits = port.StopBits;
-            f.Parity = port.Parity;
-
-            if(f.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using(RS232Form f = new RS232Form())
             {
-                port.PortName = f.PortName;
-                port.BaudRate = f.BaudRate;
-                port.DataBits = f.DataBits;
-                port.StopBits = f.StopBits;
-                port.Parity = f.Parity;
-                return true;
+                f.PortName = port.PortName;
+                f.BaudRate = port.BaudRate;
+                f.DataBits = port.DataBits;
+                f.StopBits = port.StopBits;
+                f.Parity = port.Parity;
+
+                if(f.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    port.PortName = f.PortName;
+                    port.BaudRate = f.BaudRate;
+                    port.DataBits = f.DataBits;
+                    port.StopBits = f.StopBits;
+                    port.Parity = f.Parity;
+                    return true;
+                }
+                else
+                    return false;
             }
-            else
-                return false;
         }
 
         // Dispose

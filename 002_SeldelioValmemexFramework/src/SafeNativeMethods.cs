@@ -14,7 +14,7 @@ namespace Seldelio.Valmemex.Framework
         /// configuration sends "KERNEL32.DLL" to its runtime, which lacks the profile functions.
         /// </summary>
         [DllImport("kernel32", EntryPoint = "GetPrivateProfileStringW", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
-        internal static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, string lpReturnString, int nSize, string lpFilename);
+        internal static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, System.Text.StringBuilder lpReturnString, int nSize, string lpFilename);
 
         /// <summary>
         /// Writes a key to an ini file, creating the file and the section when they are missing.

@@ -94,7 +94,7 @@ namespace Seldelio.Valmemex.Stubs
                 instrument.parameters[4] = "'EIASCII";
             }
             // The host switches to *0/#0 access for these families (EIASCII.GetModuleFamily)
-            instrument.is8X0 = instrument.family == "0880" || instrument.family == "890";
+            instrument.is8X0 = instrument.family == "0880" || instrument.family == "0890";
             instrument.Run(args[0]);
             return 0;
         }

@@ -60,9 +60,10 @@ namespace Seldelio.Valmemex.Framework.Localisation
 
         private void CreateMDBConnection(string mdbfilepath) {
             // The old connection is disposed before it is replaced, so a second OpenDatabase call
-            // does not leave it open.
+            // does not leave it open, and opens the new one.
             if (mdbCon != null)
                 mdbCon.Dispose();
+            mdbIsOpen = false;
 
             // generate the connectionstring
             mdbFilePath = mdbfilepath;
@@ -215,7 +216,8 @@ namespace Seldelio.Valmemex.Framework.Localisation
                 ret = "";
                 System.Diagnostics.Debug.WriteLine(ret);
             }
-            // The reader and command are not closed on this path.
+            myDataReader.Close();
+            myCommand.Dispose();
             return ret;
         }
     }
