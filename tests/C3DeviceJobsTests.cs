@@ -259,6 +259,7 @@ namespace Seldelio.Valmemex.Tests
         {
             TelnoVanDocumentForm doc = c3.Started(c3.AddDevice());
             List<bool> enabled = new List<bool>();
+            bool modemPort = false;
             c3.Answer(f =>
             {
                 C3KomDlg dialog = f as C3KomDlg;
@@ -271,6 +272,9 @@ namespace Seldelio.Valmemex.Tests
                     dialog.txtIP.Text = address;
                     enabled.Add(dialog.btnOK.Enabled);
                 }
+                // Modem mode needs the modem's port, so its list is offered.
+                dialog.cbxKomMode.SelectedIndex = 1;
+                modemPort = dialog.cbxCOMx.Visible;
                 return DialogResult.Cancel;
             }, DialogResult.OK);
             try
@@ -282,6 +286,7 @@ namespace Seldelio.Valmemex.Tests
                 main.AnswerDialogs(null);
             }
             Assert.Equal(new[] { true, false, false }, enabled);
+            Assert.True(modemPort);
         }
 
         [DllImport("libc")]
@@ -364,7 +369,7 @@ namespace Seldelio.Valmemex.Tests
         public void ComPortStringsParseAndMatch()
         {
             C3MgrHelper helper = c3.Helper;
-            Assert.Equal(new[] { 3, 12, 4, 0 }, new[] { "COM3", "COM12 - USB Serial Port", "COM 4", "LPT1" }.Select(helper.COM_GetPortnoFromString));
+            Assert.Equal(new[] { 3, 12, 4, 0, 3 }, new[] { "COM3", "COM12 - USB Serial Port", "COM 4", "LPT1", "COM3 - Communications Port" }.Select(helper.COM_GetPortnoFromString));
             ComboBox box = new ComboBox();
             box.Items.AddRange(new object[] { "COM 1", "COM12 - USB" });
             Assert.Equal(new[] { 1, -1 }, new[] { helper.COM_SelectComPortIndex(box, 12), helper.COM_SelectComPortIndex(box, 2) });
@@ -408,7 +413,8 @@ namespace Seldelio.Valmemex.Tests
             main.Ui(() => to.C3MgrInstance.IPC_RdCFGStrValue(50, ref value, ""));
             Assert.Equal("exported", value);
             Dictionary<string, string> live = C3Steps.Ini(c3.Helper.LiveDataPath);
-            Assert.Equal(new[] { file, file }, new[] { live["FILE/EXPORT"], live["FILE/IMPORT"] });
+            // The file's folder is kept, to open the next file dialog in.
+            Assert.Equal(new[] { dir, dir }, new[] { live["FILE/EXPORT"], live["FILE/IMPORT"] });
         }
 
         [Fact]
@@ -533,7 +539,9 @@ namespace Seldelio.Valmemex.Tests
             c3.Run(doc, "c3MgrInfoToolStripMenuItem_Click");
             Assert.Contains("IPC_CHM_StartHelpFile", Overview(doc));
 
-            // Without the modem configurator the communication dialog comes back.
+            // Without the modem configurator the communication dialog comes back; a NetScan that
+            // does not start (not a program) may be pressed again.
+            File("C3NetScan.exe", "not a program");
             string exe = helper.C3MGR_ExePath;
             Exception error = null;
             bool? shown = null;
@@ -549,6 +557,8 @@ namespace Seldelio.Valmemex.Tests
                         try
                         {
                             MainWindowFixture.Call(f, "btnModemCfg_Click", null, EventArgs.Empty);
+                            MainWindowFixture.Call(f, "btnC3NetScan_Click", null, EventArgs.Empty);
+                            MainWindowFixture.Call(f, "btnC3NetScan_Click", null, EventArgs.Empty);
                             shown = f.Visible;
                         }
                         catch (Exception e)

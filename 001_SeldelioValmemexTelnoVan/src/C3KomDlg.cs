@@ -60,8 +60,9 @@ namespace Seldelio.Valmemex.TelnoVan {
             bool modem = (newmode == 2 );
             btnModemCfg.Visible = modem;
             
+            // The modem sits on a COM port, so its port is picked in modem mode too.
             bool COMx = newmode == ( 1 );
-            cbxCOMx.Visible = COMx; lblCOMx.Visible = COMx; lblTimeout.Visible = COMx; txtTimeout.Visible = COMx;
+            cbxCOMx.Visible = COMx || modem; lblCOMx.Visible = COMx || modem; lblTimeout.Visible = COMx; txtTimeout.Visible = COMx;
 
             if ( tcp )
             {
@@ -154,6 +155,8 @@ namespace Seldelio.Valmemex.TelnoVan {
             {
                 System.Diagnostics.Debug.WriteLine("Couldn't start " + path.ToString()) ;
                 System.Diagnostics.Debug.WriteLine(exc.Message) ;
+                // The object of a tool that did not start has no process to ask about later.
+                c3Helper.C3NetScan  = null;
                 return (-3); // unknown error 
             }
             return 0;
@@ -177,21 +180,23 @@ namespace Seldelio.Valmemex.TelnoVan {
         }
 
         private void TcpIpScanClosed(  object sender, EventArgs e ) 
-        {   try {
-                RegistryKey key ;
+        {   RegistryKey key = null;
+            try {
                 // The scan tool stores its selection under a key named by its own process id, so
                 // the Id of this very instance is needed.
                 string subkeystr = string.Format("Software\\Seldelio Fennotor GmbH\\EMD COMMON\\PrcID\\{0}\\NetScan",c3Helper.C3NetScan.Id) ;
                 key =  Registry.CurrentUser.OpenSubKey(subkeystr);
                 // A missing key or value throws here and lands in the catch, leaving txtIP
-                // unchanged.
+                // unchanged; the key is closed either way.
                 TCP_SetNewIpAdr(key.GetValue("SelectedIP").ToString());
-
-                key.Close();
             }
             catch (Exception exc)
             {
                 System.Diagnostics.Debug.WriteLine(exc.Message);
+            }
+            finally
+            {
+                if (key != null) key.Close();
             }
         }
         private void TCP_SetNewIpAdr(string SelectedIpAdr)

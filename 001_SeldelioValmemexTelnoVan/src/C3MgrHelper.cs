@@ -587,6 +587,7 @@ namespace Seldelio.Valmemex.TelnoVan
                 // string.
                 txt = "DB ERROR: couldn't find string " + id.ToString() + " from " + tabname.ToString();
                 Debug.WriteLine(txt);
+                reader.Close();
             }
             comPathWhere.Dispose();
 
@@ -621,6 +622,7 @@ namespace Seldelio.Valmemex.TelnoVan
             {
                 txt = "DB ERROR: couldn't find string " + id.ToString() + " from SYSCONST";
                 Debug.WriteLine(txt);
+                reader.Close();
             }
             comPathWhere.Dispose();
 
@@ -660,6 +662,7 @@ namespace Seldelio.Valmemex.TelnoVan
             if (p != null)
             {
                 if (!p.HasExited) return -1;
+                p.Close();
                 p = null;
             }
 
@@ -959,10 +962,10 @@ namespace Seldelio.Valmemex.TelnoVan
                     return;
                 }
 
-                // Asks the program to close and waits with no timeout, so a program ignoring the
-                // request blocks here.
+                // Asks the program to close and waits at most 5 s, so a program ignoring the
+                // request (or without a window) does not block here.
                 p.CloseMainWindow();
-                p.WaitForExit();
+                p.WaitForExit(5000);
                 p = null;
             }
             catch
@@ -1504,9 +1507,11 @@ namespace Seldelio.Valmemex.TelnoVan
                 // Saving happens only on OK; Cancel leaves the file unchanged.
                 PROJECT_SaveKomParams(device, cs);
 
+                kdlg.Dispose();
                 return DialogResult.OK;
             }
 
+            kdlg.Dispose();
             return DialogResult.Cancel;
         }
 
@@ -1602,7 +1607,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
             if (OpenFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                WIN32_API_IniWrStr("FILE", "IMPORTIEC", OpenFileDialog1.FileName);
+                WIN32_API_IniWrStr("FILE", "IMPORTIEC", Path.GetDirectoryName(OpenFileDialog1.FileName));
                 this.IMPORT_ImportIec61131_Project(OpenFileDialog1.FileName.ToString());
             }
             // Always returns false, even after a successful import.
@@ -1716,7 +1721,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
         public bool IMPORT_ImportFirmwarePackage(Device device, string fwp)
         {
-            WIN32_API_IniWrStr("FILE", "IMPORTFWP", fwp);
+            WIN32_API_IniWrStr("FILE", "IMPORTFWP", Path.GetDirectoryName(fwp));
             return this.IMPORT_ImportFirmwarePackage(fwp, true, device);
         }
 
@@ -1742,7 +1747,7 @@ namespace Seldelio.Valmemex.TelnoVan
             string fwp = this.FWP_GetSelectedFwp(0, "");
             if (fwp != "")
             {
-                this.WIN32_API_IniWrStr("FILE", "IMPORTFWP", fwp);
+                this.WIN32_API_IniWrStr("FILE", "IMPORTFWP", Path.GetDirectoryName(fwp));
                 return this.IMPORT_ImportFirmwarePackage(fwp, linktodevice, device);
             }
             return false;
@@ -1887,15 +1892,14 @@ namespace Seldelio.Valmemex.TelnoVan
 
         public int COM_GetPortnoFromString(string s)
         {
-            // Accepts entries like "COM3" or "COM12 - USB Serial": the prefix and a trailing " -"
-            // description are removed, then spaces; an unparsable rest yields 0.
+            // Accepts entries like "COM3 - name" or "COM12 - USB Serial": the prefix and a trailing
+            // " -" description are removed, then spaces; an unparsable rest yields 0.
             s = s.Replace("COM", "");
             int starobisznak;
 
             int idx = s.LastIndexOf(" -");
-            // idx > 1 keeps a string whose " -" starts at position 0 or 1 from being cut down to
-            // nothing.
-            if (idx > 1)
+            // After the prefix, a one-digit port leaves " -" at index 1.
+            if (idx > 0)
             {
                 s = s.Remove(idx);
             }

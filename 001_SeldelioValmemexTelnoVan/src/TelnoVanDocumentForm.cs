@@ -954,8 +954,8 @@ namespace Seldelio.Valmemex.TelnoVan
                 this.C3MGR2.IPC_PRJ_ResetModifiedFlag();
                 this.C3MGR2.IPC_PRJ_LoadProject(dialog.FileName);
 
-                // The full file name is stored and read back as the next InitialDirectory.
-                this.c3Helper.WIN32_API_IniWrStr("FILE", "IMPORT", dialog.FileName, c3Helper.LiveDataPath);
+                // The file's folder is stored and read back as the next InitialDirectory.
+                this.c3Helper.WIN32_API_IniWrStr("FILE", "IMPORT", Path.GetDirectoryName(dialog.FileName), c3Helper.LiveDataPath);
 
                 // Built before the rename below, so the history line keeps the device's old name.
                 // Each import prepends a line, so the newest comes first.
@@ -989,7 +989,7 @@ namespace Seldelio.Valmemex.TelnoVan
                 if (c3Helper.FILE_FilePathIsWritable(filename))
                 {
                     this.C3MGR2.IPC_PRJ_SaveAsProject(filename);
-                    this.c3Helper.WIN32_API_IniWrStr("FILE", "EXPORT", filename, c3Helper.LiveDataPath);
+                    this.c3Helper.WIN32_API_IniWrStr("FILE", "EXPORT", Path.GetDirectoryName(filename), c3Helper.LiveDataPath);
                 }
                 else
                 {
