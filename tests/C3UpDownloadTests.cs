@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Seldelio.Valmemex.Framework;
@@ -274,6 +277,12 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal("C3S025V2F12I11T30M00", a.DeviceTypeInfo);
             Assert.Equal(ProjectStatus.Modified, Project.Status);
 
+            // The same in the single-device upload mode for a new device.
+            rows.Clear();
+            RunDialog(() => Helper.DLG_UpDownload(new ArrayList { a }, C3UpDownloadDialog.UpDownloadMode.DeviceUploadModeNew),
+                StartAndWait(C3UpDownloadDialog.StateMachine.UploadFinished, rows), f => f is C3KomDlg ? DialogResult.OK : (DialogResult?)null, 20);
+            Assert.Equal(new[] { "LightGreen " + TextOf(20010) }, rows);
+
             // Upload of the group: each device in turn.
             Select(group);
             rows.Clear();
@@ -281,7 +290,7 @@ namespace Seldelio.Valmemex.Tests
                 StartAndWait(C3UpDownloadDialog.StateMachine.UploadFinished, rows), f => f is C3KomDlg ? DialogResult.OK : (DialogResult?)null);
             Assert.Equal(2, rows.Count(r => r == "LightGreen " + TextOf(20010)));
             Assert.Equal("C3S063V4F12I20T40M00", b.DeviceTypeInfo);
-            Assert.Equal(2, a.Description.Split('\n').Count(l => l.StartsWith(history)));
+            Assert.Equal(3, a.Description.Split('\n').Count(l => l.StartsWith(history)));
 
             // Upload new in the group: the new device is kept and shown in the group.
             rows.Clear();
@@ -347,6 +356,31 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal(new[] { type, type }, created.Select(d => d.DeviceTypeInfo));
             Assert.Equal(new[] { "TCP/IP 127.0.0.1  44822", "TCP/IP 127.0.0.2  44822" }, created.Select(d => d.CommunicationInfo));
             Assert.Equal(2, rows.Count(r => r == "LightGreen " + TextOf(20010)));
+
+            // A drive that answers the identity request but refuses the TCP connection is listed
+            // without its info.
+            using (UdpClient refusing = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.3"), 44820)))
+            {
+                Thread answer = new Thread(() =>
+                {
+                    try
+                    {
+                        IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                        refusing.Receive(ref from);
+                        byte[] reply = new byte[34].Concat(System.Text.Encoding.ASCII.GetBytes("Press 5")).ToArray();
+                        refusing.Send(reply, reply.Length, from);
+                    }
+                    catch (SocketException)
+                    {
+                    }
+                });
+                answer.Start();
+                PH_Netscan scan = new PH_Netscan();
+                scan.TargetAddress = IPAddress.Parse("127.0.0.3");
+                Assert.Equal(1, scan.DDX_SendIdentityRequest());
+                Assert.Equal(new[] { "127.0.0.3", "Press 5", "Couldn't retrieve info from device" }, new[] { scan.FoundDevices[0].IP, scan.FoundDevices[0].Devicename, scan.FoundDevices[0].OrderCode });
+                answer.Join();
+            }
         }
 
         [Fact]
@@ -396,25 +430,38 @@ namespace Seldelio.Valmemex.Tests
             {
                 Helper.PROJECT_SetProjectPath(a);
                 File.WriteAllText(Helper.EME_FirmwarePath("C3F_R09-62.fwp"), "package");
-                foreach (Device d in new[] { a, b })
-                    Helper.WIN32_API_IniWrStr(Helper.StrDevice, Helper.StrFWP, "C3F_R09-62.fwp", d);
+                File.WriteAllText(Helper.EME_FirmwarePath("C3F_R09-70.fwp"), "package");
+                Helper.WIN32_API_IniWrStr(Helper.StrDevice, Helper.StrFWP, "C3F_R09-62.fwp", a);
             });
 
+            // b has no package: it is picked from the library during the run, no row selected.
             Select(group);
             List<string> rows = new List<string>();
             List<string> log = new List<string>();
+            string[] packages = null;
             Func<C3UpDownloadDialog, DialogResult?> run = StartAndWait(C3UpDownloadDialog.StateMachine.FwpDl_Finished, rows);
             RunDialog(OpenDownload(1), d =>
             {
                 MainWindowFixture.Field<TreeNode>(d, "nodeAskComSettings").Checked = false;
                 DialogResult? result = run(d);
                 if (result.HasValue)
+                {
                     log.AddRange(MainWindowFixture.Field<ListView>(d, "logview").Items.Cast<ListViewItem>().Select(i => i.Text));
+                    packages = Rows(d).Items.Cast<ListViewItem>().Select(r => r.SubItems[4].Text).ToArray();
+                }
                 return result;
-            }, null);
+            }, f =>
+            {
+                C3ListSelectionBox box = f as C3ListSelectionBox;
+                if (box == null)
+                    return null;
+                box.lbx.SelectedItem = "C3F_R09-70.fwp";
+                return DialogResult.OK;
+            });
 
             string ok = "LightGreen " + TextOf(20000);
             Assert.Equal(new[] { ok, ok }, rows);
+            Assert.Equal(new[] { "C3F_R09-62.fwp", "C3F_R09-70.fwp" }, packages);
             string[] steps = { TextOf(10532), TextOf(11404), TextOf(10501) };
             foreach (Device d in new[] { a, b })
                 Assert.Equal(steps.Select(t => t + " " + d.Name), log.Where(l => l.EndsWith(" " + d.Name) && steps.Any(l.StartsWith)));

@@ -184,6 +184,7 @@ namespace Seldelio.Valmemex.TelnoVan
 		}
 		bool MODE_IsUpload() {
 			if (UpDownloadMode.DeviceUploadMode == this.updownloadMode) return true;
+			else if (UpDownloadMode.DeviceUploadModeNew == this.updownloadMode) return true;
 			else if (UpDownloadMode.GroupUploadMode == this.updownloadMode) return true;
 			else if (UpDownloadMode.GroupUploadModeNew == this.updownloadMode) return true;
 			else if (UpDownloadMode.ProjectUploadMode == this.updownloadMode) return true;
@@ -733,7 +734,7 @@ namespace Seldelio.Valmemex.TelnoVan
 			ProgressBar.Visible = true;
 			ProgressBar.Minimum = 0;
 			ProgressBar.Maximum = deviceList.Count;
-			ProgressBar.Style = ProgressBarStyle.Marquee;
+			ProgressBar.Style = ProgressBarStyle.Continuous;
 			tabControl.SelectedIndex = 1;
 			updnloadActive = true;
 			this.Opacity = 0.5;
@@ -743,6 +744,9 @@ namespace Seldelio.Valmemex.TelnoVan
 		private void ACTION__Finished(int statusguistrid)
 		{
 			ProgressBar.Visible = false;
+			// A run is over: Start may run it again (or close), and a cancel request is served.
+			btnSTART.Enabled = true;
+			RequestCancel = false;
 			updnloadActive = false;
 			this.Opacity = 1.0;
 			this.TopMost = true;
@@ -946,6 +950,7 @@ namespace Seldelio.Valmemex.TelnoVan
 				// (mode 1).
 				if (!c3Helper.PROJECT_CheckExistingFwpPath(this.ActiveDevice)) {
 					this.SelectedDevice = this.ActiveDevice;
+					this.SelectedIndex = ActiveDeviceSelector;
 					ACTION_ImportFirmwarePackage(1);  //Replace form Library
 				}
 				// Blocks the UI thread for one second before the firmware download starts.
@@ -1593,8 +1598,8 @@ namespace Seldelio.Valmemex.TelnoVan
 
     private void btnSTART_Click(object sender, EventArgs e) {
       // Disabled first to block a second start. It is enabled again here only when no branch
-      // matched and the mode is not firmware. Otherwise the scan or identification steps enable it
-      // again.
+      // matched and the mode is not firmware. Otherwise the scan or identification steps, or the
+      // end of a run, enable it again.
       btnSTART.Enabled = false;
       if (MODE_IsDownload()) {
         if ((StateMachine.DialogInitialized == this.stateMachine) || (StateMachine.DownloadFinished == this.stateMachine)) {
@@ -1859,7 +1864,7 @@ namespace Seldelio.Valmemex.TelnoVan
       }
 
       if (Break_On_ULDLError) {
-        SetStateMachine(StateMachine.DownloadFinished);
+        SetStateMachine(MODE_Is_FWPDownload() ? StateMachine.FwpDl_Finished : StateMachine.DownloadFinished);
       } else {
         // In firmware mode the configuration download after the package ends here too, so the next
         // device is taken directly from this point.
@@ -1967,6 +1972,7 @@ namespace Seldelio.Valmemex.TelnoVan
         Seldelio.Valmemex.Framework.FrameworkForm.COM_SelectC3Communication(this.DeviceList, frmcomm.COMM_GetSelectedMode(), frmcomm.COMM_GetSelectedComX(), frmcomm.TCP_PresetIpStr, frmcomm.TCP_ValidIpStr);
         this.DEVICE_BuildList();
       }
+      frmcomm.Dispose();
       this.TopMost = true;
 
     }

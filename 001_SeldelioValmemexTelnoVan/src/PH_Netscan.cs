@@ -84,7 +84,7 @@ namespace Seldelio.Valmemex.TelnoVan
                                               0x00, 0x00, 0x02, 0x0D,                          // Identity Request
                                               0x00, 0x00, 0x00, 0x00 };
         static private UdpClient sendClient;
-        static private bool ThreadRunning;
+        static private volatile bool ThreadRunning;
         static PH_DeviceInfo[] c3Devices;
         static private System.Threading.Thread receiveThread;
         static private string IdentifiedIPs;
@@ -113,6 +113,7 @@ namespace Seldelio.Valmemex.TelnoVan
         {
             System.Net.NetworkInformation.NetworkInterface[] allInterfaces = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces();
 
+            if (sendClient != null) sendClient.Close();
             sendClient = new UdpClient();
             ThreadRunning = false;
         }
@@ -160,6 +161,8 @@ namespace Seldelio.Valmemex.TelnoVan
             sendClient.Send(ddxIDENTITYREQUEST, 14, SendIP);
             System.Threading.Thread.Sleep(700);
             ThreadRunning = false;
+            // The receive thread has ended before its list and count are read.
+            receiveThread.Join();
 
             string[] devices = IdentifiedIPs.Split(';');
             int x = 0;
@@ -314,45 +317,56 @@ namespace Seldelio.Valmemex.TelnoVan
             string resp;
             byte[] sendbuf = StrToByteArrCR(cmd);
             byte[] recbuf = new byte[300];
-#if DEBUG
-            System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (OrderCode 1)");
-#endif
-            clientSocket.Send(sendbuf);
-            clientSocket.Receive(recbuf);
-            resp = ByteArrToStr(recbuf, 0);
-            cmd = "o1,3";
-#if DEBUG
-            System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (OrderCode 2)");
-#endif
-            clientSocket.Send(StrToByteArrCR(cmd));
-            clientSocket.Receive(recbuf);
-            resp += ByteArrToStr(recbuf, 0);
-
-            if (resp.StartsWith("C3M"))
+            // A device that refuses the connection or does not answer in time is listed without
+            // its info; the scan goes on with the next one.
+            try
             {
-                cmd = "o1,24";                  // get s-option
 #if DEBUG
-                System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (S-Option)");
+                System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (OrderCode 1)");
+#endif
+                clientSocket.Send(sendbuf);
+                clientSocket.Receive(recbuf);
+                resp = ByteArrToStr(recbuf, 0);
+                cmd = "o1,3";
+#if DEBUG
+                System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (OrderCode 2)");
 #endif
                 clientSocket.Send(StrToByteArrCR(cmd));
                 clientSocket.Receive(recbuf);
                 resp += ByteArrToStr(recbuf, 0);
-            }
 
-            cmd = "o860,1";
+                if (resp.StartsWith("C3M"))
+                {
+                    cmd = "o1,24";                  // get s-option
 #if DEBUG
-            System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (MacID)");
+                    System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (S-Option)");
 #endif
-            clientSocket.Send(StrToByteArrCR(cmd));
-            clientSocket.Receive(recbuf);
-            di.MacID = ByteArrToStr(recbuf, 0);
-            di.OrderCode = resp;
+                    clientSocket.Send(StrToByteArrCR(cmd));
+                    clientSocket.Receive(recbuf);
+                    resp += ByteArrToStr(recbuf, 0);
+                }
 
-            cmd = "o1,4";
-            System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (SerialNo)");
-            clientSocket.Send(StrToByteArrCR(cmd));
-            clientSocket.Receive(recbuf);
-            di.SerialNo = ByteArrToStr(recbuf, 0);
+                cmd = "o860,1";
+#if DEBUG
+                System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (MacID)");
+#endif
+                clientSocket.Send(StrToByteArrCR(cmd));
+                clientSocket.Receive(recbuf);
+                di.MacID = ByteArrToStr(recbuf, 0);
+                di.OrderCode = resp;
+
+                cmd = "o1,4";
+                System.Diagnostics.Debug.WriteLine(cmd + " -> C3 (SerialNo)");
+                clientSocket.Send(StrToByteArrCR(cmd));
+                clientSocket.Receive(recbuf);
+                di.SerialNo = ByteArrToStr(recbuf, 0);
+            }
+            catch (SocketException)
+            {
+                clientSocket.Close();
+                di.OrderCode = "Couldn't retrieve info from device";
+                return false;
+            }
 
             clientSocket.Close();
 
