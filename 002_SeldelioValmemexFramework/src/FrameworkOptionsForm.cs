@@ -103,6 +103,8 @@ namespace Seldelio.Valmemex.Framework
 			Size imageSize = this.flagImageList.ImageSize;
 			Rectangle bounds = e.Bounds;
 			string value = null;
+			// One brush for the item, released when it is drawn.
+			SolidBrush brush = new SolidBrush(e.ForeColor);
 			try
 			{
 				value = this.comboBoxLanguages.Items[e.Index] as string;
@@ -111,13 +113,13 @@ namespace Seldelio.Valmemex.Framework
 				if (num != -1)
 				{
 					this.flagImageList.Draw(e.Graphics, bounds.Left, bounds.Top + (bounds.Height - imageSize.Height) / 2, num);
-					e.Graphics.DrawString(value, e.Font, new SolidBrush(e.ForeColor), bounds.Left + (float)imageSize.Width, bounds.Top);
+					e.Graphics.DrawString(value, e.Font, brush, bounds.Left + (float)imageSize.Width, bounds.Top);
 				}
 				else
 				{
 					// Without a flag the text still starts after the flag width, so names stay
 					// aligned.
-					e.Graphics.DrawString(value, e.Font, new SolidBrush(e.ForeColor), bounds.Left + (float)imageSize.Width, bounds.Top);
+					e.Graphics.DrawString(value, e.Font, brush, bounds.Left + (float)imageSize.Width, bounds.Top);
 				}
 				return;
 			}
@@ -126,12 +128,16 @@ namespace Seldelio.Valmemex.Framework
 				// Items[-1] throws when nothing is selected, so this path draws "----" instead.
 				if (e.Index != -1)
 				{
-					e.Graphics.DrawString(value, e.Font, new SolidBrush(e.ForeColor), (float)bounds.Left, (float)bounds.Top);
+					e.Graphics.DrawString(value, e.Font, brush, (float)bounds.Left, (float)bounds.Top);
 				}
 				else
 				{
-					e.Graphics.DrawString("----", e.Font, new SolidBrush(e.ForeColor), (float)bounds.Left, (float)bounds.Top);
+					e.Graphics.DrawString("----", e.Font, brush, (float)bounds.Left, (float)bounds.Top);
 				}
+			}
+			finally
+			{
+				brush.Dispose();
 			}
 		}
 		protected override void Dispose(bool disposing)
