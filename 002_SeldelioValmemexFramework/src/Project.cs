@@ -463,7 +463,7 @@ namespace Seldelio.Valmemex.Framework
 			}
 		}
 
-		public void SaveIndexFile()
+		public bool SaveIndexFile()
 		{
 			XmlDocument xmlDoc=new XmlDocument();
 
@@ -503,8 +503,11 @@ namespace Seldelio.Valmemex.Framework
 			}
 			catch (Exception ex)
 			{
+				// The project is not saved without its index.
 				ExceptionForm.Show(ex);
+				return false;
 			}
+			return true;
 		}
 
 		public bool LoadIndexFile()
@@ -720,7 +723,8 @@ namespace Seldelio.Valmemex.Framework
                 if (fileName.Length == 0)
                     return false;
 			}
-			SaveIndexFile();
+			if (!SaveIndexFile())
+				return false;
 			SaveAll();
 			if (ZipIt())
             {
@@ -739,7 +743,8 @@ namespace Seldelio.Valmemex.Framework
 
             fileName = newFileName;
             CreatedOn = lastModified = DateTime.Now;
-			SaveIndexFile();
+			if (!SaveIndexFile())
+				return false;
 			SaveAll();
             if (ZipIt())
             {
