@@ -490,6 +490,8 @@ namespace Seldelio.Valmemex.Tests
             Assert.Equal("First spec", Ui(() => ((FileTreeElement)Select(documents, "Specs", "spec.txt").Tag).Description));
             string specs = Path.Combine(Project.Location, "Files", "Specs");
             Assert.Equal("spec", System.IO.File.ReadAllText(Path.Combine(specs, "spec.txt")));
+            // The file on disk keeps its own time; the stored one does not overwrite it.
+            Assert.NotEqual(2019, System.IO.File.GetLastWriteTime(Path.Combine(specs, "spec.txt")).Year);
             Assert.False(Directory.Exists(Path.Combine(Project.Location, "Files", "7")));
 
             // Saved, it opens in the new format with the same documents.
