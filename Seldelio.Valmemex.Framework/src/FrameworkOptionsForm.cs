@@ -78,21 +78,20 @@ namespace Seldelio.Valmemex.Framework
 			this.ISONameList = languagesList;
 			// Stays on the first entry when currentLanguage is not in the list.
 			int selectedIndex = 0;
-			int num = 0;
-			string[] array = languagesList;
-			for (int i = 0; i < array.Length; i++)
+			int index = 0;
+			for (int i = 0; i < languagesList.Length; i++)
 			{
-				string text = array[i];
-				if (text == currentLanguage)
+				string isoName = languagesList[i];
+				if (isoName == currentLanguage)
 				{
-					selectedIndex = num;
+					selectedIndex = index;
 				}
-				CultureInfo cultureInfo = CultureInfo.GetCultureInfo(text);
-				string text2 = cultureInfo.NativeName;
+				CultureInfo cultureInfo = CultureInfo.GetCultureInfo(isoName);
+				string nativeName = cultureInfo.NativeName;
 				// Upper-cases only the first character, e.g. "français" becomes "Français".
-				text2 = text2.Substring(0, 1).ToUpper(FrameworkOptionsForm.EnUsCI) + text2.Substring(1, text2.Length - 1);
-				this.comboBoxLanguages.Items.Add(text2);
-				num++;
+				nativeName = nativeName.Substring(0, 1).ToUpper(FrameworkOptionsForm.EnUsCI) + nativeName.Substring(1, nativeName.Length - 1);
+				this.comboBoxLanguages.Items.Add(nativeName);
+				index++;
 			}
 			this.comboBoxLanguages.SelectedIndex = selectedIndex;
 		}
@@ -109,17 +108,17 @@ namespace Seldelio.Valmemex.Framework
 			{
 				value = this.comboBoxLanguages.Items[e.Index] as string;
 				// Keys are the culture name plus ".png", matching the names set on the image list.
-				int num = this.flagImageList.Images.IndexOfKey(this.ISONameList[e.Index] + ".png");
-				if (num != -1)
+				int imageIndex = this.flagImageList.Images.IndexOfKey(this.ISONameList[e.Index] + ".png");
+				if (imageIndex != -1)
 				{
-					this.flagImageList.Draw(e.Graphics, bounds.Left, bounds.Top + (bounds.Height - imageSize.Height) / 2, num);
-					e.Graphics.DrawString(value, e.Font, brush, bounds.Left + (float)imageSize.Width, bounds.Top);
+					this.flagImageList.Draw(e.Graphics, bounds.Left, bounds.Top + (bounds.Height - imageSize.Height) / 2, imageIndex);
+					e.Graphics.DrawString(value, e.Font, brush, bounds.Left + imageSize.Width, bounds.Top);
 				}
 				else
 				{
 					// Without a flag the text still starts after the flag width, so names stay
 					// aligned.
-					e.Graphics.DrawString(value, e.Font, brush, bounds.Left + (float)imageSize.Width, bounds.Top);
+					e.Graphics.DrawString(value, e.Font, brush, bounds.Left + imageSize.Width, bounds.Top);
 				}
 				return;
 			}
@@ -128,11 +127,11 @@ namespace Seldelio.Valmemex.Framework
 				// Items[-1] throws when nothing is selected, so this path draws "----" instead.
 				if (e.Index != -1)
 				{
-					e.Graphics.DrawString(value, e.Font, brush, (float)bounds.Left, (float)bounds.Top);
+					e.Graphics.DrawString(value, e.Font, brush, bounds.Left, bounds.Top);
 				}
 				else
 				{
-					e.Graphics.DrawString("----", e.Font, brush, (float)bounds.Left, (float)bounds.Top);
+					e.Graphics.DrawString("----", e.Font, brush, bounds.Left, bounds.Top);
 				}
 			}
 			finally
