@@ -138,7 +138,7 @@ namespace Seldelio.Valmemex.Framework
             this.cbxComX.Name = "cbxComX";
             this.cbxComX.Size = new System.Drawing.Size(157, 21);
             this.cbxComX.TabIndex = 1;
-            this.cbxComX.SelectedIndexChanged += new System.EventHandler(this.colComX_SelectedIndexChanged);
+            this.cbxComX.SelectedIndexChanged += new System.EventHandler(this.cbxComX_SelectedIndexChanged);
             // 
             // rbTCP
             // 

@@ -223,7 +223,7 @@ namespace Seldelio.Valmemex.Framework
             }
         }
 
-        private void colComX_SelectedIndexChanged(object sender, EventArgs e)
+        private void cbxComX_SelectedIndexChanged(object sender, EventArgs e)
         {
             btnOK_Enabled_if_ComSelected();
         }
@@ -266,7 +266,7 @@ namespace Seldelio.Valmemex.Framework
                 if (c < 0) return false;
                 if (c>255) return false;
 
-                validIPstr = String.Format("{1}{0}{2}{0}{3}{0}000", '.', a, b, c); ;
+                validIPstr = String.Format("{1}{0}{2}{0}{3}{0}000", '.', a, b, c);
                 retv = true;
             }
             catch
