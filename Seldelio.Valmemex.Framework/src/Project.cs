@@ -29,7 +29,7 @@ namespace Seldelio.Valmemex.Framework
 		private const string TEXT_MSG_DeviceHasNoProvider="Devices has no provider";
 
 		private const int TEXT_MSG_DeviceListEmpty_ID=114;
-		private const string TEXT_MSG_GroupEmpty="Device list is empty";
+		private const string TEXT_MSG_DeviceListEmpty="Device list is empty";
 
 
 		//Culture
@@ -56,7 +56,7 @@ namespace Seldelio.Valmemex.Framework
 
 		private ProjectManager projectManager;
 
-		private FieldBusSet fieldBuss;
+		private FieldBusSet fieldBuses;
 		private GroupSet groups;
 
 		private DeviceSet deviceSet;
@@ -162,7 +162,7 @@ namespace Seldelio.Valmemex.Framework
 		{
 			get
             {
-                return fieldBuss.NewItemId;
+                return fieldBuses.NewItemId;
             }
 		}
 
@@ -243,8 +243,8 @@ namespace Seldelio.Valmemex.Framework
 
 		public Project()
 		{
-			fieldBuss=new FieldBusSet();
-			fieldBuss.Project=this;
+			fieldBuses=new FieldBusSet();
+			fieldBuses.Project=this;
 
 			groups=new GroupSet();
 			groups.NameChanged+=new EventHandler<ProjectEventArgs>(groups_NameChanged);
@@ -293,7 +293,7 @@ namespace Seldelio.Valmemex.Framework
 		{
 			get
             {
-                return fieldBuss.Items;
+                return fieldBuses.Items;
             }
 		}
 		public ICollection AttachedDocuments
@@ -475,7 +475,7 @@ namespace Seldelio.Valmemex.Framework
 			Save(projectNode, xmlDoc);
 
 			XmlNode fieldBusesNode=xmlDoc.CreateElement("", "FieldBuses", "");
-			fieldBuss.Save(fieldBusesNode, xmlDoc);
+			fieldBuses.Save(fieldBusesNode, xmlDoc);
 			projectNode.AppendChild(fieldBusesNode);
 
 			XmlNode fileGroupsNode = xmlDoc.CreateElement("", "AttachedFilesGroups", "");
@@ -536,7 +536,7 @@ namespace Seldelio.Valmemex.Framework
 
 			XmlNode fieldBusesNode=projectNode.SelectSingleNode("FieldBuses");
 			if (fieldBusesNode != null)
-				fieldBuss.Load(fieldBusesNode);
+				fieldBuses.Load(fieldBusesNode);
 
 			XmlNode attachedFileGroupsNode=projectNode.SelectSingleNode("AttachedFilesGroups");
 			if (attachedFileGroupsNode != null)
@@ -634,11 +634,11 @@ namespace Seldelio.Valmemex.Framework
 		{
 			AttachedFile newAttachedFile=new AttachedFile();
 			newAttachedFile.FilePath=fileName;
-			FileInfo altInfo=new FileInfo(newAttachedFile.FilePath);
-			newAttachedFile.Name=altInfo.Name;
+			FileInfo fileInfo=new FileInfo(newAttachedFile.FilePath);
+			newAttachedFile.Name=fileInfo.Name;
 			newAttachedFile.Group=group;
-			newAttachedFile.FileSize=altInfo.Length;
-			newAttachedFile.LastWriteTime=altInfo.LastWriteTime;
+			newAttachedFile.FileSize=fileInfo.Length;
+			newAttachedFile.LastWriteTime=fileInfo.LastWriteTime;
 			newAttachedFile.Id=NewAttachedDocumentId;
 			attachedDocumentSet.Add(newAttachedFile);
 			Directory.CreateDirectory(newAttachedFile.AbsolutePath);
@@ -711,7 +711,7 @@ namespace Seldelio.Valmemex.Framework
 
 		public void AddFieldBus(FieldBus fieldBus)
 		{
-			fieldBuss.Add(fieldBus);
+			fieldBuses.Add(fieldBus);
 			Status=ProjectStatus.Modified;
 		}
 
