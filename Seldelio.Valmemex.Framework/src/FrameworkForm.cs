@@ -462,27 +462,27 @@ namespace Seldelio.Valmemex.Framework {
                     PluginManager.UnRegisterPluginContainer(pluginContainer);
 
                     // Save the settings
-                    string screenIndex = (Screen.FromControl(this) as Screen).DeviceName.ToString();
+                    string screenName = Screen.FromControl(this).DeviceName;
                     // DeviceName can carry trailing NUL characters; it is cut at the first one so
                     // the stored name matches the trimmed name that FrameworkForm_Load compares
                     // against.
-                    int x = screenIndex.IndexOf('\0');
+                    int x = screenName.IndexOf('\0');
                     if (x > 0)
-                        screenIndex = screenIndex.Substring(0, x);
+                        screenName = screenName.Substring(0, x);
 
-                    FrameworkFormSettings.Default.ScreenName = screenIndex;
+                    FrameworkFormSettings.Default.ScreenName = screenName;
 
                     // Position is stored relative to the working-area origin of the current
                     // screen, so FrameworkForm_Load can add it back to the same screen's origin.
                     // With a negative origin the stored value is |X| - |Left|; for X = -1920 and
                     // Left = -1800 that gives 120, and loading gives -1920 + 120 = -1800 again.
                     if (Screen.GetWorkingArea(this).X < 0)
-                        FrameworkFormSettings.Default.LocationX = (int)Math.Abs(Screen.GetWorkingArea(this).X) - (int)Math.Abs(this.Left);
+                        FrameworkFormSettings.Default.LocationX = Math.Abs(Screen.GetWorkingArea(this).X) - Math.Abs(this.Left);
                     else
                         FrameworkFormSettings.Default.LocationX = this.Left - Screen.GetWorkingArea(this).X;
 
                     if (Screen.GetWorkingArea(this).Y < 0)
-                        FrameworkFormSettings.Default.LocationY = (int)Math.Abs(Screen.GetWorkingArea(this).Y) - (int)Math.Abs(this.Top);
+                        FrameworkFormSettings.Default.LocationY = Math.Abs(Screen.GetWorkingArea(this).Y) - Math.Abs(this.Top);
                     else
                         FrameworkFormSettings.Default.LocationY = this.Top - Screen.GetWorkingArea(this).Y;
 
@@ -729,7 +729,7 @@ namespace Seldelio.Valmemex.Framework {
                 if (s.Primary)
                     iPrimary = i;
                 // Cut at the first NUL, as the name was when it was saved.
-                string deviceName = (s as Screen).DeviceName;
+                string deviceName = s.DeviceName;
                 int x = deviceName.IndexOf('\0');
                 if (x > 0)
                     deviceName = deviceName.Substring(0, x);
@@ -1496,7 +1496,7 @@ namespace Seldelio.Valmemex.Framework {
         /// <param name="ini">ini file of the device</param>
         public static string COM_GetCommunication(int comID, C3_Inifile ini) {
             string resultstr = "COM";
-            int comport = ini.INI_RdInt("COM", "ComPortNo", (int)0);
+            int comport = ini.INI_RdInt("COM", "ComPortNo", 0);
             int adr = ini.INI_RdInt("RS485ADR", 0);
             string ip = ini.INI_RdStr("IPADR", "?");
             string port = ini.INI_RdStr("tcpport", "?");
