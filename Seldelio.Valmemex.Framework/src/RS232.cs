@@ -93,7 +93,7 @@ namespace Seldelio.Valmemex.Framework
             int length = message.Length;
 
             byte[] msg;
-            msg = msg = System.Text.Encoding.ASCII.GetBytes(message);
+            msg = System.Text.Encoding.ASCII.GetBytes(message);
             return Write(msg, length);
         }
 
