@@ -38,7 +38,7 @@ namespace Seldelio.Valmemex.Framework.Localisation
         public string MdbLanguageIsoName {
             set {
                 // A null value throws here.
-                mdbLanguageIsoName = value.ToString().ToUpper();
+                mdbLanguageIsoName = value.ToUpper();
             }
             get {
                 return mdbLanguageIsoName;
@@ -129,8 +129,8 @@ namespace Seldelio.Valmemex.Framework.Localisation
                     }
 
                     return true;
-                } catch (OleDbException p) {
-                    System.Windows.Forms.MessageBox.Show(p.Message);
+                } catch (OleDbException e) {
+                    System.Windows.Forms.MessageBox.Show(e.Message);
                     return false;
                 }
             } else
