@@ -55,7 +55,7 @@ namespace Seldelio.Valmemex.Framework
 
         #endregion Fields
 
-        #region Connstructor
+        #region Constructor
 
         public NetworkForm()
 		{
@@ -64,7 +64,7 @@ namespace Seldelio.Valmemex.Framework
             UpdateUILocal();
         }
 
-		#endregion Connstructor
+		#endregion Constructor
 
 		#region Action
 

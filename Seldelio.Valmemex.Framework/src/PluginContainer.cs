@@ -1,4 +1,4 @@
-#region Usingss
+#region Usings
 
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,7 @@ namespace Seldelio.Valmemex.Framework
     using Seldelio.Valmemex.Framework.Localisation;
 
     /// <summary>
-    /// The backtier coommunication between VALMEMEX and plug-ins.
+    /// The backtier communication between VALMEMEX and plug-ins.
     /// </summary>
     public sealed class PluginManager
     {
