@@ -452,8 +452,8 @@ namespace Seldelio.Valmemex.TelnoVan
                 // dialog; any exception, including a missing form, is swallowed.
                 if (tag.FunctionID == 1010)
                 {
-                    TelnoVanDocumentForm docjschau = DOCFORM_FindDeviceDocument(DOCFORM_FindDevice(tag.DeviceID), 1000);
-                    docjschau.DLG__EditKomParams("", 1);
+                    TelnoVanDocumentForm docform = DOCFORM_FindDeviceDocument(DOCFORM_FindDevice(tag.DeviceID), 1000);
+                    docform.DLG__EditKomParams("", 1);
                 }
             }
             catch
@@ -897,14 +897,12 @@ namespace Seldelio.Valmemex.TelnoVan
 
             Debug.WriteLine("COM Notify " + deviceid.ToString() + "/" + param.ToString());
 
-            int rawParam = param;
-
             // The notify parameter packs several decimal fields; for example 12340051 splits into
             // 1 (ten millions), 2 (millions), 340 (thousands block), 5 (COM port number, tens
             // digit) and 1 (units digit, port state).
             int zehnMio = (param / 10000000); param -= (zehnMio * 10000000);
             int eineMio = (param / 1000000); param -= (eineMio * 1000000);
-            int teuTau = (param / 1000); param -= (teuTau * 1000);
+            int tausend = (param / 1000); param -= (tausend * 1000);
             // Only the tens digit survives here, so COM port numbers above 9 cannot be carried by
             // this field; a param of 125 yields comNo 12 only because the thousands block already
             // absorbed nothing above it.
@@ -1369,14 +1367,14 @@ namespace Seldelio.Valmemex.TelnoVan
         {
             string mypath = this.C3MGR_DeviceSettingsPath(device);
             C3MGR_Settings connSettings = new C3MGR_Settings();
-            TelnoVanDocumentForm docjschau = null;
+            TelnoVanDocumentForm docform = null;
 
             try
             {
-                docjschau = this.DOCFORM_FindDeviceDocument(device);
+                docform = this.DOCFORM_FindDeviceDocument(device);
                 // Missing form or instance leaves the timeout at its default; the dialog is still
                 // shown.
-                connSettings.KomTimeOut = docjschau.C3MGR_GetTimeoutValue();
+                connSettings.KomTimeOut = docform.C3MGR_GetTimeoutValue();
             }
             catch
             {
@@ -1396,9 +1394,9 @@ namespace Seldelio.Valmemex.TelnoVan
             DialogResult rval = DLG_EditKomParams(device, ref connSettings, text, string.Empty, mode);
             if (rval == DialogResult.OK)
             {
-                if (docjschau != null)
+                if (docform != null)
                 {
-                    docjschau.C3MGR_SetTimeoutValue(connSettings.KomTimeOut);
+                    docform.C3MGR_SetTimeoutValue(connSettings.KomTimeOut);
                 }
             }
             return rval;
@@ -1621,7 +1619,7 @@ namespace Seldelio.Valmemex.TelnoVan
             // Copies every file sharing the project's base name, whatever its extension, so all
             // parts of a project move together; failures per file are skipped.
             string[] files = Directory.GetFiles(sourcepath, Path.GetFileNameWithoutExtension(projectfilename) + ".*");
-            string trgetpath = this.EME_IEC61131Path();
+            string targetpath = this.EME_IEC61131Path();
 
             string filename;
 
@@ -1630,7 +1628,7 @@ namespace Seldelio.Valmemex.TelnoVan
                 filename = Path.GetFileName(f);
                 try
                 {
-                    this.FILE_CopyFile(sourcepath + "\\" + filename, trgetpath + "\\" + filename, true);
+                    this.FILE_CopyFile(sourcepath + "\\" + filename, targetpath + "\\" + filename, true);
                 }
                 catch
                 {
@@ -1895,7 +1893,7 @@ namespace Seldelio.Valmemex.TelnoVan
             // Accepts entries like "COM3 - name" or "COM12 - USB Serial": the prefix and a trailing
             // " -" description are removed, then spaces; an unparsable rest yields 0.
             s = s.Replace("COM", "");
-            int starobisznak;
+            int portno;
 
             int idx = s.LastIndexOf(" -");
             // After the prefix, a one-digit port leaves " -" at index 1.
@@ -1908,14 +1906,14 @@ namespace Seldelio.Valmemex.TelnoVan
 
             try
             {
-                starobisznak = int.Parse(s);
+                portno = int.Parse(s);
             }
             catch
             {
-                starobisznak = 0;
+                portno = 0;
             }
 
-            return starobisznak;
+            return portno;
         }
 
         public int COM_SelectComPortIndex(ComboBox cbx, int comNO)
