@@ -345,7 +345,7 @@ namespace Seldelio.Valmemex.TelnoVan
 			this.Text = "C3UpDownloadDialog";
 			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.C3UpDownloadDialog_FormClosing);
 			this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.C3UpDownloadDialog_FormClosed);
-			this.Load += new System.EventHandler(this.C3UpDownlodDialog_Load);
+			this.Load += new System.EventHandler(this.C3UpDownloadDialog_Load);
 			this.splitContainer1.Panel1.ResumeLayout(false);
 			this.splitContainer1.Panel2.ResumeLayout(false);
 			this.splitContainer1.ResumeLayout(false);

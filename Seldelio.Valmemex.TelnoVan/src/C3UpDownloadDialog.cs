@@ -94,7 +94,7 @@ namespace Seldelio.Valmemex.TelnoVan
 		}
 
 		/// <summary>
-		/// True from ACTION_ProgessbarInit until ACTION__Finished, meaning while a run is in
+		/// True from ACTION_ProgressbarInit until ACTION__Finished, meaning while a run is in
 		/// progress.
 		/// </summary>
 		public bool UpDnloadActive
@@ -216,7 +216,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
 		#region LOAD_CLOSE_EVENT
 
-		private void C3UpDownlodDialog_Load(object sender, EventArgs e)
+		private void C3UpDownloadDialog_Load(object sender, EventArgs e)
 		{
 			this.InitializeMain();
 		}
@@ -581,7 +581,7 @@ namespace Seldelio.Valmemex.TelnoVan
 			ListViewItem newitem = DeviceListView.Items.Add(c3Helper.DbGetConstStr(1));
 			newitem.Tag = null;
 			newitem.Checked = true;
-			ListViewItem.ListViewSubItem subitem = newitem.SubItems.Add(fieldvalues[0]);
+			newitem.SubItems.Add(fieldvalues[0]);
 			ListViewItem.ListViewSubItem rs485adritem = newitem.SubItems.Add(fieldvalues[3]);
 			rs485adritem.Tag = rs485adr;
 			newitem.SubItems.Add(string.Empty);
@@ -675,13 +675,13 @@ namespace Seldelio.Valmemex.TelnoVan
 			TelnoVanDocumentForm form = c3Helper.DOCFORM_FindDeviceDocument(ActiveDevice);
 			if (form != null) {
 				int i;
-				int status;
+				int msrid;
 				string IdentString = string.Empty;
 				// Reads 251 identification slots (0..250) next to DdxIdentOk. The slot index is
 				// used as the RS485 address, and only entries containing "C3" are listed.
 				for (i = 0; i <= 250; i++) {
-					status = (int)Compax3Msrs.DdxIdentOk + i;
-					if (form.C3MgrInstance.IPC_RdCFGMsrValue(status, ref IdentString, string.Empty)) {
+					msrid = (int)Compax3Msrs.DdxIdentOk + i;
+					if (form.C3MgrInstance.IPC_RdCFGMsrValue(msrid, ref IdentString, string.Empty)) {
 						if (IdentString.Contains("C3")) {
 							IdentString = IdentString + ";" + form.COMM_GetKomStr(i) + ";" +i.ToString();
 							DEVICE_AddDevice(IdentString, form.COMM_GetComPortNo, i);
@@ -722,14 +722,14 @@ namespace Seldelio.Valmemex.TelnoVan
 		/// Raises Maximum first, so a value above the device count or ping count does not exceed
 		/// the bar's range.
 		/// </summary>
-		private void ACTION_ProgessbarSetValue(int value)
+		private void ACTION_ProgressbarSetValue(int value)
 		{
 			if (value > ProgressBar.Maximum)
 				ProgressBar.Maximum = value;
 			ProgressBar.Value = value;
 		}
 
-		private void ACTION_ProgessbarInit()
+		private void ACTION_ProgressbarInit()
 		{
 			ProgressBar.Visible = true;
 			ProgressBar.Minimum = 0;
@@ -860,7 +860,7 @@ namespace Seldelio.Valmemex.TelnoVan
 		{
 			if (StateMachine.FwpDl_Started != this.stateMachine) return false;
 			else {
-				ACTION_ProgessbarInit();
+				ACTION_ProgressbarInit();
 				if (ACTION_GetNextDeviceToFwpDownload(-1)) {
 					return true;
 				} else {
@@ -881,7 +881,7 @@ namespace Seldelio.Valmemex.TelnoVan
 				ActiveDeviceSelector = i;
 				this.UlDlError = false;
 				this.ActiveDevice = (Device)this.DeviceListView.Items[ActiveDeviceSelector].Tag;
-				ACTION_ProgessbarSetValue(ActiveDeviceSelector);
+				ACTION_ProgressbarSetValue(ActiveDeviceSelector);
 				if (this.DeviceListView.Items[ActiveDeviceSelector].Checked) {
 					this.ActiveC3Form = c3Helper.DOCFORM_FindDeviceDocument(ActiveDevice);
 
@@ -1009,7 +1009,7 @@ namespace Seldelio.Valmemex.TelnoVan
 		{
 			if (StateMachine.DownloadStarted != this.stateMachine) return false;
 			else {
-				ACTION_ProgessbarInit();
+				ACTION_ProgressbarInit();
 				if (ACTION_GetNextDeviceToDownload(-1)) {
 					return true;
 				} else {
@@ -1054,7 +1054,7 @@ namespace Seldelio.Valmemex.TelnoVan
 				ActiveDeviceSelector = i;
 				this.UlDlError = false;
 				this.ActiveDevice = (Device)this.DeviceListView.Items[ActiveDeviceSelector].Tag;
-				ACTION_ProgessbarSetValue(ActiveDeviceSelector);
+				ACTION_ProgressbarSetValue(ActiveDeviceSelector);
 				if (this.DeviceListView.Items[ActiveDeviceSelector].Checked) {
 					this.ActiveC3Form = c3Helper.DOCFORM_FindDeviceDocument(ActiveDevice);
 
@@ -1098,7 +1098,7 @@ namespace Seldelio.Valmemex.TelnoVan
 				ActiveDeviceSelector = i;
 				this.UlDlError = false;
 				this.ActiveDevice = (Device)this.DeviceListView.Items[ActiveDeviceSelector].Tag;
-				ACTION_ProgessbarSetValue(ActiveDeviceSelector);
+				ACTION_ProgressbarSetValue(ActiveDeviceSelector);
 				if (this.DeviceListView.Items[ActiveDeviceSelector].Checked) {
 					this.ActiveC3Form = c3Helper.DOCFORM_FindDeviceDocument(ActiveDevice);
 
@@ -1137,7 +1137,7 @@ namespace Seldelio.Valmemex.TelnoVan
 				}
 
 				this.ActiveDevice = (Device)this.DeviceListView.Items[ActiveDeviceSelector].Tag;
-				ACTION_ProgessbarSetValue(ActiveDeviceSelector);
+				ACTION_ProgressbarSetValue(ActiveDeviceSelector);
 				if (this.DeviceListView.Items[ActiveDeviceSelector].Checked) {
 					this.ActiveC3Form = c3Helper.DOCFORM_FindDeviceDocument(ActiveDevice);
 
@@ -1182,7 +1182,7 @@ namespace Seldelio.Valmemex.TelnoVan
 		{
 			if (StateMachine.UploadStarted != this.stateMachine) return false;
 			else {
-				ACTION_ProgessbarInit();
+				ACTION_ProgressbarInit();
 				if (ACTION_GetNextDeviceToUpload(-1)) {
 					return true;
 				} else {
@@ -1339,7 +1339,7 @@ namespace Seldelio.Valmemex.TelnoVan
 		private bool ACTION_GroupDeviceUploadStarted()
 		{
 			if (StateMachine.GroupDeviceUploadStarted != this.stateMachine) return false;
-			ACTION_ProgessbarInit();
+			ACTION_ProgressbarInit();
 			if (ACTION_GetNextDeviceToUploadGroup(-1)) return true;
 			SetStateMachine(StateMachine.GroupDeviceUploadFinished);
 			return true;
@@ -1534,7 +1534,7 @@ namespace Seldelio.Valmemex.TelnoVan
 			foreach (Device device in DeviceList) {
 				TelnoVanDocumentForm doc = c3Helper.DOCFORM_FindDeviceDocument(device);
 				if (doc != null) {
-					doc.GUI_ShowLabelStatusText(0, false);
+					doc.GUI_ShowLabelStatusText((int)Errorid.Nothing, false);
 				}
 				this.Refresh();
 			}
@@ -1742,7 +1742,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
       #region Progress
       if (notifyid == (int)NOTIFY_MASTE.PROGRESS) {
-        ACTION_ProgessbarSetValue(param);
+        ACTION_ProgressbarSetValue(param);
         return true;
       }
       #endregion
