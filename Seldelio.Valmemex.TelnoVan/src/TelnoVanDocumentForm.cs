@@ -943,8 +943,7 @@ namespace Seldelio.Valmemex.TelnoVan
             dialog.InitialDirectory = this.c3Helper.WIN32_API_IniRdStr("FILE", "IMPORT", ".", c3Helper.LiveDataPath);
             dialog.Title = c3Helper.DbGetGuiStr(10100);
             dialog.Filter = c3Helper.DbGetConstStr(1000);
-            // DialogResult.OK is 1, and FilterIndex is 1-based, so this selects the first filter.
-            dialog.FilterIndex = (int)DialogResult.OK;
+            dialog.FilterIndex = 1;
             dialog.Multiselect = false;
             dialog.RestoreDirectory = false; // force to use dialog.InitialDirectory
 
@@ -980,7 +979,7 @@ namespace Seldelio.Valmemex.TelnoVan
             dialog.InitialDirectory = this.c3Helper.WIN32_API_IniRdStr("FILE", "EXPORT", ".", c3Helper.LiveDataPath);
             dialog.Title = c3Helper.DbGetGuiStr(10150);
             dialog.Filter = c3Helper.DbGetConstStr(1000);
-            dialog.FilterIndex = (int)DialogResult.OK;
+            dialog.FilterIndex = 1;
             dialog.RestoreDirectory = false; // force to use dialog.InitialDirectory
 
             if (dialog.ShowDialog() == DialogResult.OK)
