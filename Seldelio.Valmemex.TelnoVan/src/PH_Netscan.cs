@@ -286,12 +286,12 @@ namespace Seldelio.Valmemex.TelnoVan
         static public string ByteArrToStr(byte[] arr, int start)   // convert byte array to string until CR
         {
             string val = string.Empty;
-            char qq;
+            char c;
             for (int i = start; i < arr.Length; i++)
             {
-                qq = (char)arr[i];
-                if (qq >= 32)
-                    val += qq.ToString();
+                c = (char)arr[i];
+                if (c >= 32)
+                    val += c.ToString();
                 else
                     return val;
             }
