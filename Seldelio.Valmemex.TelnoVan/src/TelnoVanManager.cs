@@ -192,7 +192,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             Device device = args.Payload as Device;
             TelnoVanDocumentForm tmpDocForm = c3Helper.DOCFORM_FindDeviceDocument(device);
 
-            // Error is the default; only a form that is found and saves without problems turns it
+            // Failed is the default; only a form that is found and saves without problems turns it
             // into Success.
             args.Result = Result.Failed;
             if (tmpDocForm != null) {
@@ -216,7 +216,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                     args.Result = Result.Success;                                     
                     }                
                 else {
-                    // Cancelling tells the framework the form refused to close; a device with no
+                    // Canceled tells the framework the form refused to close; a device with no
                     // open form counts as closed and gets Success.
                     args.Result = Result.Canceled;
                     }
@@ -250,7 +250,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             // search open doc forms ...
             Debug.WriteLine("#DEV# DiscardDeviceDocumentForm");
             Device device = args.Payload as Device;
-            // Discard always answers Cancelling and leaves any open form untouched.
+            // Discard always answers Canceled and leaves any open form untouched.
             args.Result = Result.Canceled;
             }
 
@@ -279,7 +279,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                         }
                     }
                 }
-            // When no type matches, the result is Error and Payload still holds the list of types,
+            // When no type matches, the result is Failed and Payload still holds the list of types,
             // not a single type.
             args.Result = Result.Failed;
             return;
@@ -304,7 +304,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                 args.Result = Result.Success;
                 }
             else {
-                // No open form for the device gives Cancelling rather than Error.
+                // No open form for the device gives Canceled rather than Failed.
                 args.Result = Result.Canceled;
                 }
             }
@@ -374,8 +374,8 @@ namespace Seldelio.Valmemex.TelnoVan {
         public FrameworkEventArgs CreateNewDevice() {
             // The device type is built the same way as in GetDeviceTypes, Id 1 with the same
             // description, so the wizard gets the type this plug-in lists.
-            string tmpTypeUnknown = c3Helper.DbGetConstStr(1);
-            Object newtype = new DeviceType(1, tmpTypeUnknown, DeviceCategory.ServoDrive, this);
+            string tmpDescription = c3Helper.DbGetConstStr(1);
+            Object newtype = new DeviceType(1, tmpDescription, DeviceCategory.ServoDrive, this);
             
             FrameworkEventArgs args = new FrameworkEventArgs(Command.CreateDevice, newtype);
             PluginContainer.Request(this, args);
@@ -395,7 +395,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             // Since we cannot map objects - we close the dialog - but what about functionality for users - if the uploaded project was a new project...
             } else {
             }
-        // Cancelling is returned whatever the dialog reports.
+        // Canceled is returned whatever the dialog reports.
         args.Result = Result.Canceled;
         }
         private void UploadGroupNew(FrameworkEventArgs args) {
@@ -403,7 +403,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             FrameworkEventArgs evargs = CreateNewDevice();
 
             // The upload dialog opens only when the NewDevice request succeeds; either way the
-            // framework gets Cancelling.
+            // framework gets Canceled.
             if (evargs.Result == Result.Success) {
                 // Add the new device to the arraylist for sorting and upload
                 Device newdevice = evargs.Payload as Device;
@@ -446,7 +446,7 @@ namespace Seldelio.Valmemex.TelnoVan {
         private void ExportDevice(FrameworkEventArgs args) {
             // integrated project workflow requires the device
             Debug.WriteLine("#DEV# ExportDevice");
-            // Error stays the result unless the form is found and the export returns true.
+            // Failed stays the result unless the form is found and the export returns true.
             args.Result = Result.Failed;
             Device device = args.Payload as Device;
             // Opening first makes sure a form exists for the device; the open routine returns only
@@ -467,7 +467,7 @@ namespace Seldelio.Valmemex.TelnoVan {
         private void ImportDevice(FrameworkEventArgs args) {
             // integrated project workflow requires the device
             Debug.WriteLine("#DEV# ImportDeviceNew");
-            // Error stays the result unless the form is found and the import returns true.
+            // Failed stays the result unless the form is found and the import returns true.
             args.Result = Result.Failed;
             Device device = args.Payload as Device;
             if (DOCFORM_OpenDeviceDocumentForm(false, device) < 0) {
