@@ -523,7 +523,7 @@ namespace Seldelio.Valmemex.Framework
 
             // Requires deviceType to be set; a device with no type throws NullReferenceException
             // here.
-            int cat = (int)Convert.ToInt32(deviceType.Category);
+            int cat = Convert.ToInt32(deviceType.Category);
 
             XmlAttributeCollection attributes = targetNode.Attributes;
            
@@ -552,28 +552,28 @@ namespace Seldelio.Valmemex.Framework
                 throw new System.ArgumentNullException("sourceNode");
             
             base.Load(sourceNode);
-            XmlAttributeCollection a = sourceNode.Attributes;
+            XmlAttributeCollection attributes = sourceNode.Attributes;
 
             // Missing attributes keep the current field values, apart from category, which
             // defaults to 0, and providerAssemblyName, which defaults to empty.
-            deviceTypeId = XmlUtils.GetXmlAttributeInt(a, "deviceTypeId", deviceTypeId);
-            int cat = XmlUtils.GetXmlAttributeInt(a, "category", 0);
-            providerId = XmlUtils.GetXmlAttributeInt(a, "providerId", providerId);
-            providerAssemblyName = XmlUtils.GetXmlAttributeString(a, "providerAssemblyName", "");
-            groupId = XmlUtils.GetXmlAttributeInt(a, "groupId", groupId);
-            fieldBusId = XmlUtils.GetXmlAttributeInt(a, "fieldBusId", fieldBusId);
-            deviceTypeInfo = XmlUtils.GetXmlAttributeString(a, "deviceTypeInfo", deviceTypeInfo);
-            communication = XmlUtils.GetXmlAttributeString(a, "communicaton", communication);
+            deviceTypeId = XmlUtils.GetXmlAttributeInt(attributes, "deviceTypeId", deviceTypeId);
+            int cat = XmlUtils.GetXmlAttributeInt(attributes, "category", 0);
+            providerId = XmlUtils.GetXmlAttributeInt(attributes, "providerId", providerId);
+            providerAssemblyName = XmlUtils.GetXmlAttributeString(attributes, "providerAssemblyName", "");
+            groupId = XmlUtils.GetXmlAttributeInt(attributes, "groupId", groupId);
+            fieldBusId = XmlUtils.GetXmlAttributeInt(attributes, "fieldBusId", fieldBusId);
+            deviceTypeInfo = XmlUtils.GetXmlAttributeString(attributes, "deviceTypeInfo", deviceTypeInfo);
+            communication = XmlUtils.GetXmlAttributeString(attributes, "communicaton", communication);
 
             // Requires the device to be attached to a project set, since ParentProject and its
             // ProjectManager are dereferenced here.
-            Plugin p = ParentProject.ProjectManager.GetDeviceProvider(this);
+            Plugin providerPlugin = ParentProject.ProjectManager.GetDeviceProvider(this);
             // Enum.ToObject accepts any integer, so an unknown category number gives a
             // DeviceCategory value with no named member.
             DeviceCategory category = (DeviceCategory)Enum.ToObject(typeof(DeviceCategory), cat);
             // Assigning through the DeviceType property overwrites the loaded providerId and the
             // provider fields with the provider found above, and asks it for image paths.
-            DeviceType = new DeviceType(deviceTypeId, deviceTypeInfo, category, p);
+            DeviceType = new DeviceType(deviceTypeId, deviceTypeInfo, category, providerPlugin);
         }
     }
 }

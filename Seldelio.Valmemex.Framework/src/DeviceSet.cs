@@ -51,9 +51,9 @@ namespace Seldelio.Valmemex.Framework
 
 			foreach( Device dev in Items )
 			{
-				XmlNode ev = xmlDoc.CreateElement("", "Device", "");
-				dev.Save(ev, xmlDoc);
-				targetNode.AppendChild(ev);
+				XmlNode node = xmlDoc.CreateElement("", "Device", "");
+				dev.Save(node, xmlDoc);
+				targetNode.AppendChild(node);
 			}
 		}
 
@@ -71,13 +71,13 @@ namespace Seldelio.Valmemex.Framework
 			// Only direct child elements named "Device" are read; deeper ones are ignored. With no
 			// such children the set is left as the base load produced it.
 			XmlNodeList nodes = sourceNode.SelectNodes("Device");
-			foreach( XmlNode ev in nodes )
+			foreach( XmlNode node in nodes )
 			{
                 Device dev = new Device();
                 // ParentSet is assigned before Load so the device can reach its set while it reads
                 // itself.
                 dev.ParentSet = this;
-				dev.Load(ev);
+				dev.Load(node);
 				Add (dev);
 			}
 		}
