@@ -627,10 +627,10 @@ namespace Seldelio.Valmemex.Framework
 
             // Groups are matched by display name, the same way as in cloneToItem_Click, so the
             // first group with that name wins.
-            TreeNode group = FindGroupNode(name);
-            if(group != null)
+            TreeNode groupNode = FindGroupNode(name);
+            if(groupNode != null)
             {
-                Group newGroup = group.Tag as Group;
+                Group newGroup = groupNode.Tag as Group;
                 Device device = sourceNode.Tag as Device;
                 // The model is updated before the tree, so the rebuilt node reflects the device's
                 // new group.
@@ -641,8 +641,8 @@ namespace Seldelio.Valmemex.Framework
                 sourceNode.Remove();
 
                 TreeNode n = MakeDeviceNode(device);
-                group.Nodes.Add(n);
-                group.Expand();
+                groupNode.Nodes.Add(n);
+                groupNode.Expand();
                 tvProject.SelectedNode = n;
                 OnNodeSelected(new TreeViewEventArgs(tvProject.SelectedNode));
                 tvProject.Select();
@@ -976,11 +976,11 @@ namespace Seldelio.Valmemex.Framework
         /// </summary>
         private TreeNode FindGroupNode(string groupName)
         {
-            foreach(TreeNode group in projectNode.Nodes)
+            foreach(TreeNode groupNode in projectNode.Nodes)
             {
-                Group grp = group.Tag as Group;
-                if(grp != null && grp.Name == groupName)
-                    return group;
+                Group group = groupNode.Tag as Group;
+                if(group != null && group.Name == groupName)
+                    return groupNode;
             }
             return null;
         }
@@ -991,11 +991,11 @@ namespace Seldelio.Valmemex.Framework
         /// </summary>
         private TreeNode FindGroupNode(int groupId)
         {
-            foreach(TreeNode group in projectNode.Nodes)
+            foreach(TreeNode groupNode in projectNode.Nodes)
             {
-                Group grp = group.Tag as Group;
-                if(grp != null && grp.Id == groupId)
-                    return group;
+                Group group = groupNode.Tag as Group;
+                if(group != null && group.Id == groupId)
+                    return groupNode;
             }
             return null;
         }
