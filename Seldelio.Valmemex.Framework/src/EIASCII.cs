@@ -435,7 +435,7 @@ namespace Seldelio.Valmemex.Framework
             checksum ^= mnemonic[1];
 
             // Add the data to be sent
-            for (int i = 0; i < (int)data.Length; i++)
+            for (int i = 0; i < data.Length; i++)
             {
                 toSend[sendIndex++] = data[i];         // Data
                 checksum = checksum ^ data[i];
