@@ -209,16 +209,16 @@ namespace Seldelio.Valmemex.Framework
 			if (openFileDialogAddDocument.ShowDialog() != DialogResult.OK)
 				return;
 			treeViewFileForm.Focus();
-			TreeNode projectNode = treeViewFileForm.SelectedNode;
-			if (projectNode == null)
+			TreeNode selectedNode = treeViewFileForm.SelectedNode;
+			if (selectedNode == null)
 				return;
 
 			string groupName;
-			if (projectNode.Level == 0)
+			if (selectedNode.Level == 0)
 				groupName = ""; // No group ! Only project !
 			else
 			{
-				groupName = projectNode.FullPath;
+				groupName = selectedNode.FullPath;
 				int pos = groupName.IndexOf("\\");
 				if (pos > -1)
 					groupName = groupName.Substring(pos + 1);
@@ -230,16 +230,16 @@ namespace Seldelio.Valmemex.Framework
 			String groupLocation = location;
 
 			// With the project node selected, the file goes straight into Files.
-			if (projectNode.Tag.GetType() == typeof(Project))
+			if (selectedNode.Tag.GetType() == typeof(Project))
 			{
 				groupName = "";
 				groupLocation = location;
 				nt = nodeType.rootNode;
 			}
 
-			if (projectNode.Tag.GetType() == typeof(FileTreeElement))
+			if (selectedNode.Tag.GetType() == typeof(FileTreeElement))
 			{
-				groupName = projectNode.FullPath;
+				groupName = selectedNode.FullPath;
 				int pos = groupName.IndexOf("\\");
 				if (pos > -1)
 					groupName = groupName.Substring(pos + 1);
@@ -248,9 +248,9 @@ namespace Seldelio.Valmemex.Framework
 			}
 
 			// With a file selected, the new file goes beside it, into its parent's folder.
-			if (projectNode.Tag.GetType() == typeof(FileTreeFileElement))
+			if (selectedNode.Tag.GetType() == typeof(FileTreeFileElement))
 			{
-				String theName = projectNode.Parent.FullPath;
+				String theName = selectedNode.Parent.FullPath;
 				int pos = theName.IndexOf("\\");
 				if (pos > -1)
 					theName = theName.Substring(pos + 1);
@@ -264,16 +264,16 @@ namespace Seldelio.Valmemex.Framework
 			// On overwrite, the existing node is reused and only its record is refreshed. Nodes
 			// are found by their Name key, which is set to the file name when a node is made here
 			// or by the scan.
-			bool ovrwrt = false;
+			bool overwrite = false;
 			if (File.Exists(groupLocation + "\\" + fi.Name))
 			{
 				DialogResult dr = MessageBox.Show(PluginManager.GetMSGText(TEXT_MSG_OverwriteFile_ID, TEXT_MSG_OverwriteFile), "", MessageBoxButtons.YesNo);
 				if(dr == DialogResult.No) return;
-				ovrwrt = true;
+				overwrite = true;
 				// A file that is on disk but has no node (copied in from outside) gets a new node.
-				TreeNodeCollection siblings = nt == nodeType.fileNode ? projectNode.Parent.Nodes : projectNode.Nodes;
+				TreeNodeCollection siblings = nt == nodeType.fileNode ? selectedNode.Parent.Nodes : selectedNode.Nodes;
 				if (siblings.IndexOfKey(fi.Name) == -1)
-					ovrwrt = false;
+					overwrite = false;
 			}
 
 			if (!System.IO.Directory.Exists(groupLocation))
@@ -288,23 +288,23 @@ namespace Seldelio.Valmemex.Framework
 
 			TreeNode fileNode;
 			FileTreeFileElement newFileRecord;
-			if (ovrwrt)
+			if (overwrite)
 			{
 				int index;
 				switch(nt)
 				{
 					case nodeType.rootNode:
 						// Root group
-						index = projectNode.Nodes.IndexOfKey(fi.Name);
-						fileNode = index > -1 ? projectNode.Nodes[index] : treeViewFileForm.Nodes[0];
+						index = selectedNode.Nodes.IndexOfKey(fi.Name);
+						fileNode = index > -1 ? selectedNode.Nodes[index] : treeViewFileForm.Nodes[0];
 						break;
 					case nodeType.folderNode:
-						index = projectNode.Nodes.IndexOfKey(fi.Name);
-						fileNode = index > -1 ? projectNode.Nodes[index] : treeViewFileForm.Nodes[0];
+						index = selectedNode.Nodes.IndexOfKey(fi.Name);
+						fileNode = index > -1 ? selectedNode.Nodes[index] : treeViewFileForm.Nodes[0];
 						break;
 					case nodeType.fileNode:
-						index = projectNode.Parent.Nodes.IndexOfKey(fi.Name);
-						fileNode = index > -1 ? projectNode.Parent.Nodes[index] : treeViewFileForm.Nodes[0];
+						index = selectedNode.Parent.Nodes.IndexOfKey(fi.Name);
+						fileNode = index > -1 ? selectedNode.Parent.Nodes[index] : treeViewFileForm.Nodes[0];
 						break;
 					default:
 						fileNode = treeViewFileForm.Nodes[0];
@@ -360,14 +360,14 @@ namespace Seldelio.Valmemex.Framework
 			
 				fileNode.Tag = newFileRecord;
 
-				if (projectNode.Tag.GetType() == typeof(Project)) 
-					projectNode.Nodes.Add(fileNode); // Attaching to the Project !
+				if (selectedNode.Tag.GetType() == typeof(Project)) 
+					selectedNode.Nodes.Add(fileNode); // Attaching to the Project !
 				else 
-					if (projectNode.Tag.GetType() == typeof(FileTreeElement)) // Into a folder
-					projectNode.Nodes.Add(fileNode);
+					if (selectedNode.Tag.GetType() == typeof(FileTreeElement)) // Into a folder
+					selectedNode.Nodes.Add(fileNode);
 				else
-					if (projectNode.Tag.GetType() == typeof(FileTreeFileElement)) 
-					projectNode.Parent.Nodes.Add(fileNode);
+					if (selectedNode.Tag.GetType() == typeof(FileTreeFileElement)) 
+					selectedNode.Parent.Nodes.Add(fileNode);
 			}
 
 			// index.valmemex holds a Folder root with a Description attribute and one FileName element
@@ -428,7 +428,7 @@ namespace Seldelio.Valmemex.Framework
 			indexFile.AppendChild(root);
 			indexFile.Save(indexFilePath);
 			Project.Status = ProjectStatus.Modified;
-			projectNode.Expand();
+			selectedNode.Expand();
 			treeViewFileForm.SelectedNode = fileNode;
 		}
 		private void treeView_NodeMouseClick(object sender, System.Windows.Forms.TreeNodeMouseClickEventArgs e)
@@ -529,8 +529,8 @@ namespace Seldelio.Valmemex.Framework
 			groupNode.Tag = fte;
 			// The node is added under the current selection, which may have moved to the parent
 			// above.
-			TreeNode productNode = treeViewFileForm.SelectedNode;
-			productNode.Nodes.Add(groupNode);
+			TreeNode parentNode = treeViewFileForm.SelectedNode;
+			parentNode.Nodes.Add(groupNode);
 			Project.Status = ProjectStatus.Modified;
 		}
 		private void treeViewFileForm_AfterCollapse(object sender, System.Windows.Forms.TreeViewEventArgs e)
@@ -565,10 +565,10 @@ namespace Seldelio.Valmemex.Framework
 			System.IO.DirectoryInfo[] subdirs = di.GetDirectories();
 			foreach(System.IO.DirectoryInfo dir in subdirs)
 			{
-				TreeNode fileNode1 = new TreeNode();
-				fileNode1.Text = dir.Name;
-				fileNode1.ImageIndex = 1;
-				fileNode1.SelectedImageIndex = 1;
+				TreeNode folderNode = new TreeNode();
+				folderNode.Text = dir.Name;
+				folderNode.ImageIndex = 1;
+				folderNode.SelectedImageIndex = 1;
 
 				String indexFilePath = System.IO.Path.Combine(dir.FullName, "index.valmemex");
 				FileTreeElement fte = new FileTreeElement();
@@ -596,9 +596,9 @@ namespace Seldelio.Valmemex.Framework
 
 				}
 
-				fileNode1.Tag = fte;
-				selectedNode.Nodes.Add(fileNode1);
-				ScanAttachedFilesOnDisk(dir.FullName, fileNode1);
+				folderNode.Tag = fte;
+				selectedNode.Nodes.Add(folderNode);
+				ScanAttachedFilesOnDisk(dir.FullName, folderNode);
 
 			}
 
@@ -630,9 +630,9 @@ namespace Seldelio.Valmemex.Framework
 				if(file.Name == "index.valmemex")
 					continue; // that file does not concern us !
 
-				TreeNode fileNode1 = new TreeNode();
-				fileNode1.Text = file.Name;
-				fileNode1.Name = file.Name;
+				TreeNode fileNode = new TreeNode();
+				fileNode.Text = file.Name;
+				fileNode.Name = file.Name;
 				// icon = 3 == unknown
 				String ext = file.Extension;
 
@@ -648,11 +648,11 @@ namespace Seldelio.Valmemex.Framework
                         index = imageListDocuments.Images.IndexOfKey(ext);
                     }
                 }
-				fileNode1.ImageIndex = index;
-				fileNode1.SelectedImageIndex = index;
+				fileNode.ImageIndex = index;
+				fileNode.SelectedImageIndex = index;
 
 				FileTreeFileElement doc = new FileTreeFileElement();
-				doc.Name = fileNode1.Text;
+				doc.Name = fileNode.Text;
 				doc.Description = "";
 				doc.CurrentPath = file.FullName;
 				doc.FileSize = file.Length;
@@ -689,8 +689,8 @@ namespace Seldelio.Valmemex.Framework
 						}
 					}					
 				}
-				fileNode1.Tag = doc;
-				selectedNode.Nodes.Add(fileNode1);
+				fileNode.Tag = doc;
+				selectedNode.Nodes.Add(fileNode);
 			}
 		}
 		private void treeViewFileForm_AfterExpand(object sender, System.Windows.Forms.TreeViewEventArgs e)
@@ -829,7 +829,7 @@ namespace Seldelio.Valmemex.Framework
 						String oldFilePath = fileTreeEl.CurrentPath;
 						String filePath = System.IO.Path.GetDirectoryName(oldFilePath);
 						// Holds the name from before the rename; the index entry is found by it.
-						String oldFileExtension = fileTreeEl.Name;
+						String oldFileName = fileTreeEl.Name;
 						String newFilePath = System.IO.Path.Combine(filePath, e.Label);
 
 						// Check if there is an existing file/folder with the same name
@@ -858,7 +858,7 @@ namespace Seldelio.Valmemex.Framework
 											{
 												XmlAttributeCollection attributes = xmlNode.Attributes;
 												String docName = XmlUtils.GetXmlAttributeString(attributes, "Name", "");
-												if (oldFileExtension == docName)
+												if (oldFileName == docName)
 												{ // Cette element représente ce fichier :
 													xmlNode.Attributes["Name"].Value = e.Label;
 													break;
@@ -1337,14 +1337,14 @@ namespace Seldelio.Valmemex.Framework
 							{
 								System.IO.File.Move(tmpFilePath, System.IO.Path.Combine(rootGroup, doc.Name));
 								// Create a file node !
-								FileTreeFileElement node1 = new FileTreeFileElement(doc.Name, doc.Description);
-								node1.FileSize = doc.FileSize;
-								node1.FilePath = doc.FilePath;
-								node1.CurrentPath = System.IO.Path.Combine(rootGroup, doc.Name);
-								node1.LastWriteTime = doc.LastWriteTime;
+								FileTreeFileElement fileRecord = new FileTreeFileElement(doc.Name, doc.Description);
+								fileRecord.FileSize = doc.FileSize;
+								fileRecord.FilePath = doc.FilePath;
+								fileRecord.CurrentPath = System.IO.Path.Combine(rootGroup, doc.Name);
+								fileRecord.LastWriteTime = doc.LastWriteTime;
 								TreeNode docNode = new TreeNode();     // File
 								docNode.Text = doc.Name;
-								docNode.Tag = node1;
+								docNode.Tag = fileRecord;
 								groupNode.Nodes.Add(docNode);
 							}
 							// Chercher aussi les autres fichiers dans ce répetoire
@@ -1352,31 +1352,31 @@ namespace Seldelio.Valmemex.Framework
 							foreach (String actualPath in files)
 							{
 								String fileNameOnly = System.IO.Path.GetFileName(actualPath);
-								String fi = System.IO.Path.Combine(rootGroup, System.IO.Path.GetFileName(actualPath));
-								System.IO.File.Move(actualPath, fi);
+								String newPath = System.IO.Path.Combine(rootGroup, System.IO.Path.GetFileName(actualPath));
+								System.IO.File.Move(actualPath, newPath);
 
-								System.IO.FileInfo theFile = new System.IO.FileInfo(fi);
+								System.IO.FileInfo theFile = new System.IO.FileInfo(newPath);
 								// icon = 3 == unknown
 								String ext = theFile.Extension;
 
-                                int index1 = imageListDocuments.Images.IndexOfKey(ext);
-                                if (index1 == -1)
+                                int imageIndex = imageListDocuments.Images.IndexOfKey(ext);
+                                if (imageIndex == -1)
                                 {
-                                    System.Drawing.Icon ico1 = GetFileIcon(theFile.FullName);
-                                    if (ico1 == null)
-                                        index1 = 3;
+                                    System.Drawing.Icon ico = GetFileIcon(theFile.FullName);
+                                    if (ico == null)
+                                        imageIndex = 3;
                                     else
                                     {
-                                        imageListDocuments.Images.Add(theFile.Extension, ico1.ToBitmap());
-                                        index1 = imageListDocuments.Images.IndexOfKey(ext);
+                                        imageListDocuments.Images.Add(theFile.Extension, ico.ToBitmap());
+                                        imageIndex = imageListDocuments.Images.IndexOfKey(ext);
                                     }
                                 }
 
 								TreeNode fileNode = new TreeNode();
 			
 								fileNode.Text = theFile.Name;
-								fileNode.ImageIndex = index1;
-								fileNode.SelectedImageIndex = index1;
+								fileNode.ImageIndex = imageIndex;
+								fileNode.SelectedImageIndex = imageIndex;
 
 								FileTreeFileElement newFileRecord = new FileTreeFileElement();
 								newFileRecord.Name = theFile.Name;
@@ -1441,7 +1441,7 @@ namespace Seldelio.Valmemex.Framework
 			base.Dispose( disposing );
 		}
 
-		#region Owindows Form Designer generated code
+		#region Windows Form Designer generated code
 		/// <summary>
 		/// Required method for Designer support - do not modify
 		/// the contents of this method with the code editor.
