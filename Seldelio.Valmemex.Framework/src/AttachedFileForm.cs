@@ -190,9 +190,7 @@ namespace Seldelio.Valmemex.Framework
 			ret = Win32.SHGetFileInfo(fName,0, ref shfin,(uint)Marshal.SizeOf(shfin),
 				Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
 
-			System.Drawing.Icon icon=System.Drawing.Icon.FromHandle(shfin.hIcon);
-
-			return icon;
+			return System.Drawing.Icon.FromHandle(shfin.hIcon);
 		}
 		// removes the read only attribute
 		public string FILE_RemoveReadOnlyAttr(string filepath) {
@@ -1252,8 +1250,7 @@ namespace Seldelio.Valmemex.Framework
 
 		private TreeNode NewFileNode(String name)
 		{
-			TreeNode ftn = new TreeNode(name);
-			return ftn;
+			return new TreeNode(name);
 		}
 		public void LoadProject(Project project) 
 		{
