@@ -17,7 +17,7 @@ namespace Seldelio.Valmemex.Framework
             SelectedImageIndex = 1;
         }
 
-        public AttachedFile AdditionalFile
+        public AttachedFile AttachedFile
         {
             get
             {
