@@ -759,8 +759,8 @@ namespace Seldelio.Valmemex.Framework
 						int pos = e.Label.IndexOfAny(System.IO.Path.GetInvalidFileNameChars());
 						if (pos != -1) 
 						{
-							String msg2 = "'" + e.Label + "' " + PluginManager.GetMSGText(TEXT_MSG_ErrorInvalidFolderName_ID, TEXT_MSG_ErrorInvalidFolderName);
-							MessageBox.Show(msg2);
+							String msg = "'" + e.Label + "' " + PluginManager.GetMSGText(TEXT_MSG_ErrorInvalidFolderName_ID, TEXT_MSG_ErrorInvalidFolderName);
+							MessageBox.Show(msg);
 							e.CancelEdit = true;
 							return;
 						}
@@ -817,8 +817,8 @@ namespace Seldelio.Valmemex.Framework
 						int pos = e.Label.IndexOfAny(System.IO.Path.GetInvalidFileNameChars());
 						if (pos != -1) 
 						{
-							String msg2 = "'" + e.Label + "' " + PluginManager.GetMSGText(TEXT_MSG_ErrorInvalidFileName_ID, TEXT_MSG_ErrorInvalidFileName);
-							MessageBox.Show(msg2);
+							String msg = "'" + e.Label + "' " + PluginManager.GetMSGText(TEXT_MSG_ErrorInvalidFileName_ID, TEXT_MSG_ErrorInvalidFileName);
+							MessageBox.Show(msg);
 							e.CancelEdit = true;
 							return;
 						}
