@@ -68,15 +68,10 @@ namespace Seldelio.Valmemex.Framework
                 }
             }
 
-            int bindId = 0;
-
             // Bind the rest
 
             foreach (AttachedFile af in Items)
             {
-                // bindId is counted up per file but not read anywhere.
-                bindId++;
-
                 // Group may be null when no group matches GroupId.
                 af.Group = groups.Find(af.GroupId) as Group;
 
