@@ -526,10 +526,10 @@ namespace Seldelio.Valmemex.TelnoVan
             // connection open.
             if (!OpenDatabase()) return -1;
 
-            OleDbCommand comPathWhere = mdbCon.CreateCommand();
-            comPathWhere.CommandText = _sqlcmd;
-            int rval = comPathWhere.ExecuteNonQuery();
-            comPathWhere.Dispose();
+            OleDbCommand command = mdbCon.CreateCommand();
+            command.CommandText = _sqlcmd;
+            int rval = command.ExecuteNonQuery();
+            command.Dispose();
 
             CloseDatabase();
 
@@ -562,13 +562,13 @@ namespace Seldelio.Valmemex.TelnoVan
 
             // Needs an already open connection; table name and id are inserted into the SQL text
             // directly.
-            OleDbCommand comPathWhere = mdbCon.CreateCommand();
+            OleDbCommand command = mdbCon.CreateCommand();
             StringBuilder sb = new StringBuilder();
 
             sb.AppendFormat("select * from {0} where id = {1}", tabname, id);
-            comPathWhere.CommandText = sb.ToString();
+            command.CommandText = sb.ToString();
 
-            OleDbDataReader reader = comPathWhere.ExecuteReader();
+            OleDbDataReader reader = command.ExecuteReader();
             if (reader.Read())
             {
                 // An empty text in the chosen language falls back to the EN column.
@@ -589,7 +589,7 @@ namespace Seldelio.Valmemex.TelnoVan
                 Debug.WriteLine(txt);
                 reader.Close();
             }
-            comPathWhere.Dispose();
+            command.Dispose();
 
             return txt;
         }
@@ -599,13 +599,13 @@ namespace Seldelio.Valmemex.TelnoVan
         {
             string txt;
 
-            OleDbCommand comPathWhere = mdbCon.CreateCommand();
+            OleDbCommand command = mdbCon.CreateCommand();
             StringBuilder sb = new StringBuilder();
 
             sb.AppendFormat("select * from SYSCONST where id = {0}", id);
-            comPathWhere.CommandText = sb.ToString();
+            command.CommandText = sb.ToString();
 
-            OleDbDataReader reader = comPathWhere.ExecuteReader();
+            OleDbDataReader reader = command.ExecuteReader();
             if (reader.Read())
             {
                 // SYSCONST uses its CONSTSTR column, not a language column.
@@ -624,7 +624,7 @@ namespace Seldelio.Valmemex.TelnoVan
                 Debug.WriteLine(txt);
                 reader.Close();
             }
-            comPathWhere.Dispose();
+            command.Dispose();
 
             return txt;
         }
@@ -1337,10 +1337,10 @@ namespace Seldelio.Valmemex.TelnoVan
         {
             // Another instance holding the same COM port is asked to release it before this device
             // opens it.
-            TelnoVanDocumentForm blindmgr = this.COMM_FindInstanceWhichHasOpenComPort(comportno);
-            if (blindmgr != null)
+            TelnoVanDocumentForm portowner = this.COMM_FindInstanceWhichHasOpenComPort(comportno);
+            if (portowner != null)
             {
-                blindmgr.C3MgrInstance.IPC_COM_CloseComPort();
+                portowner.C3MgrInstance.IPC_COM_CloseComPort();
             }
 
             // Waits up to 4 x 500 ms for all plugin ports to be free; the result is ignored, so

@@ -432,35 +432,35 @@ namespace Seldelio.Valmemex.TelnoVan
             // The executable is looked up first in the parent of the startup directory. Only when
             // it is not there is the registry trace asked, and it may replace the path through
             // ref.
-            string ofauthpath = System.IO.Path.Combine(
+            string exepath = System.IO.Path.Combine(
                 Directory.GetParent(Application.StartupPath).ToString(),
                 "C3MGR2.EXE"
             );
 
-            if (!File.Exists(ofauthpath))
+            if (!File.Exists(exepath))
             {
-                if (C3MGR2.WIN32_API_TraceRegistryForC3MgrPath(ref ofauthpath))
+                if (C3MGR2.WIN32_API_TraceRegistryForC3MgrPath(ref exepath))
                 {
                 }
             }
             
             // Checked again because the registry lookup may have produced a path that does not
             // exist either.
-            if (File.Exists(ofauthpath))
+            if (File.Exists(exepath))
             {
-                if (C3MGR2.WIN32_API_FileVersionIsWrong(ofauthpath))
+                if (C3MGR2.WIN32_API_FileVersionIsWrong(exepath))
                 {
                     C3mgrSetErrorText(STATE_ForceClose);
                     return false;
                 }
-                this.c3Helper.C3MGR_ExePath = ofauthpath;
+                this.c3Helper.C3MGR_ExePath = exepath;
                 this.C3MGR2.DeviceID = this.Device.Id;
                 this.C3MGR2.ProjectPath = c3Helper.C3MGR_ProjectPath(this.Device);
                 // Disabled before the launch, so no menu action can reach the instance before it
                 // is embedded.
                 Enabled = false;
                 
-                if (C3MGR2.C3MGR2_StartInstance(ofauthpath, c3Helper.MdbLanguageIsoName))
+                if (C3MGR2.C3MGR2_StartInstance(exepath, c3Helper.MdbLanguageIsoName))
                 {
                     // True here means launched, not embedded. Embedding happens later from the
                     // timer.
@@ -469,7 +469,7 @@ namespace Seldelio.Valmemex.TelnoVan
                 else
                 {
                     Enabled = true;
-                    C3mgrSetErrorText(c3Helper.DbGetErrorStr((int)Errorid.TheC3managerFileIsNotFound) + ofauthpath); 
+                    C3mgrSetErrorText(c3Helper.DbGetErrorStr((int)Errorid.TheC3managerFileIsNotFound) + exepath); 
                     return false;
                 }
             }
