@@ -693,8 +693,6 @@ namespace Seldelio.Valmemex.Framework
 		}
 		private void treeViewFileForm_AfterExpand(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
-			String attachedFilesBasePath = System.IO.Path.Combine(Project.Location, "Files");
-
 			TreeNode node = e.Node;
 			if (node != null)
 			{
@@ -1004,7 +1002,6 @@ namespace Seldelio.Valmemex.Framework
 
 				if (System.IO.Directory.Exists(folder))
 				{
-					String indexFilePath = System.IO.Path.Combine(folder, "index.valmemex");
 					// Deletes the folder with every file, subfolder and index file in it. The node
 					// is removed only if the folder existed on disk.
 					System.IO.Directory.Delete(folder, true);
@@ -1178,9 +1175,6 @@ namespace Seldelio.Valmemex.Framework
 			{
 				if (childNode.Tag.GetType() == typeof(FileTreeFileElement))
 				{
-					String relPath2 = RemoveFirstNode(childNode.FullPath);
-					String path2 = System.IO.Path.Combine(rootPath, relPath2);
-
 					// Only Files !
 					FileTreeFileElement fileRecord = childNode.Tag as FileTreeFileElement;
 					// Create File's Attributes
@@ -1308,8 +1302,6 @@ namespace Seldelio.Valmemex.Framework
 					}
 					System.IO.Directory.CreateDirectory(rootGroup);
 
-					String fullAttachedDocumentName = System.IO.Path.Combine(rootGroup, "index.valmemex");
-
 					TreeNode groupNode = new TreeNode();    //Group
 					groupNode.Text = rootGroupName.ToString();
 					groupNode.ImageIndex = 1;
@@ -1348,7 +1340,6 @@ namespace Seldelio.Valmemex.Framework
 							String[] files = System.IO.Directory.GetFiles(tmpFile);
 							foreach (String actualPath in files)
 							{
-								String fileNameOnly = System.IO.Path.GetFileName(actualPath);
 								String newPath = System.IO.Path.Combine(rootGroup, System.IO.Path.GetFileName(actualPath));
 								System.IO.File.Move(actualPath, newPath);
 
