@@ -222,7 +222,7 @@ namespace Seldelio.Valmemex.Tests
             Assert.True(Directory.Exists(folderPath));
 
             Answer(DialogResult.No, File("a.txt", "one"));
-            Run(documents, "addDocumentAction_Execute");
+            Run(documents, "addFileAction_Execute");
             Assert.Equal(new[] { "a.txt" }, Texts(folder));
             Assert.True(Ui(() => MainWindowFixture.Field<ImageList>(documents, "imageListDocuments").Images.ContainsKey(".txt")));
 
@@ -230,11 +230,11 @@ namespace Seldelio.Valmemex.Tests
             File("a.txt", "two");
             Select(documents, "newFolder1", "a.txt");
             Answer(DialogResult.No, Path.Combine(dir, "a.txt"));
-            Run(documents, "addDocumentAction_Execute");
+            Run(documents, "addFileAction_Execute");
             Assert.Equal(PluginManager.GetMSGText(194, "A file with this name already exists, overwrite it?"), messages.Last());
             Assert.Equal("one", System.IO.File.ReadAllText(Path.Combine(folderPath, "a.txt")));
             Answer(DialogResult.Yes, Path.Combine(dir, "a.txt"));
-            Run(documents, "addDocumentAction_Execute");
+            Run(documents, "addFileAction_Execute");
             Assert.Equal("two", System.IO.File.ReadAllText(Path.Combine(folderPath, "a.txt")));
             Assert.Equal(new[] { "a.txt" }, Texts(folder));
 
@@ -242,7 +242,7 @@ namespace Seldelio.Valmemex.Tests
             System.IO.File.WriteAllText(Path.Combine(folderPath, "b.txt"), "outside");
             Select(documents, "newFolder1");
             Answer(DialogResult.Yes, File("b.txt", "three"));
-            Run(documents, "addDocumentAction_Execute");
+            Run(documents, "addFileAction_Execute");
             Assert.Equal("three", System.IO.File.ReadAllText(Path.Combine(folderPath, "b.txt")));
             Assert.Equal(new[] { "a.txt", "b.txt" }, Texts(folder));
             Answer(DialogResult.Yes);
@@ -296,7 +296,7 @@ namespace Seldelio.Valmemex.Tests
             Run(documents, "addFileGroup_Execute");
             Answer(DialogResult.OK, File("a.txt", "one"));
             Select(documents, "newFolder1");
-            Run(documents, "addDocumentAction_Execute");
+            Run(documents, "addFileAction_Execute");
             Describe(Select(documents, "newFolder1"), "specs");
             Describe(Select(documents, "newFolder1", "a.txt"), "first file");
 

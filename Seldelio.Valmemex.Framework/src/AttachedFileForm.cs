@@ -201,7 +201,7 @@ namespace Seldelio.Valmemex.Framework
 			return filepath;
 		}
 
-		private void addDocumentAction_Execute(object sender, System.EventArgs e)
+		private void addFileAction_Execute(object sender, System.EventArgs e)
 		{
 			nodeType nt = nodeType.rootNode;
 			if (openFileDialogAddDocument.ShowDialog() != DialogResult.OK)
@@ -1585,7 +1585,7 @@ namespace Seldelio.Valmemex.Framework
 			// 
 			this.addFileAction.Image = ((System.Drawing.Image)(resources.GetObject("addFileAction.Image")));
 			this.addFileAction.Text = "Add File...";
-			this.addFileAction.Execute += new System.EventHandler(this.addDocumentAction_Execute);
+			this.addFileAction.Execute += new System.EventHandler(this.addFileAction_Execute);
 			// 
 			// exportFileAction
 			// 
