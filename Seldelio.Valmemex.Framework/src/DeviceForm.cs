@@ -1510,7 +1510,6 @@ namespace Seldelio.Valmemex.Framework
                 string fileName = this.addImageOpenFileDialog.FileName;
                 if(System.IO.File.Exists(fileName))
                 {
-                    string fileN = Path.GetFileName(fileName);
                     string extension = Path.GetExtension(fileName);
                     try
                     {
@@ -1589,7 +1588,6 @@ namespace Seldelio.Valmemex.Framework
                 string fileName = this.addImageOpenFileDialog.FileName;
                 if(System.IO.File.Exists(fileName))
                 {
-                    string fileN = Path.GetFileName(fileName);
                     string extension = Path.GetExtension(fileName);
                     try
                     {
@@ -1659,7 +1657,6 @@ namespace Seldelio.Valmemex.Framework
 
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            TreeNode node = e.Node;
             // Focus is taken back to the tree after listeners run, because NodeSelected handlers
             // may move focus elsewhere.
             OnNodeSelected(new TreeViewEventArgs(e.Node));
