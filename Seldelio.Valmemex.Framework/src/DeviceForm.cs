@@ -245,7 +245,7 @@ namespace Seldelio.Valmemex.Framework
 
         #region Window Designer Generated Code
 
-        #region Creator Generated Contol event handler
+        #region Creator Generated Control event handler
 
         private void treeView_MouseDown(object sender, MouseEventArgs e)
         {
