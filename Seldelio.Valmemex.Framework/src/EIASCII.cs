@@ -336,7 +336,7 @@ namespace Seldelio.Valmemex.Framework
             // Error if not STX
             if (firstCharacter != STX)
             {
-                throw new ProtocolException(PluginManager.GetMSGText(TEXT_MSG_ErrorSTX_ID, TEXT_MSG_ErrorSTX)); ;
+                throw new ProtocolException(PluginManager.GetMSGText(TEXT_MSG_ErrorSTX_ID, TEXT_MSG_ErrorSTX));
             }
 
             // Read the rest of the message
@@ -466,7 +466,7 @@ namespace Seldelio.Valmemex.Framework
                 byte[] errorCode = ReadMnemonic(MnemonicError, ServicePort);
                 string errorCodeResult = GetErrorMessage(errorCode);
 
-                throw new ProtocolException(PluginManager.GetMSGText(TEXT_MSG_ErrorReport_ID, TEXT_MSG_ErrorReport) + " '" + errorCodeResult + "'."); ;
+                throw new ProtocolException(PluginManager.GetMSGText(TEXT_MSG_ErrorReport_ID, TEXT_MSG_ErrorReport) + " '" + errorCodeResult + "'.");
             }
 
             // Throw an error if this is not an ACK
