@@ -1162,14 +1162,14 @@ namespace Seldelio.Valmemex.Framework
 			xmldecl = indexFile.CreateXmlDeclaration("1.0", "", "");
 			indexFile.AppendChild(xmldecl);
 			XmlElement root2 = indexFile.CreateElement("Folder");
-			XmlAttributeCollection attrs2 = root2.Attributes;
+			XmlAttributeCollection attrs = root2.Attributes;
 			if (root.Tag.GetType() == typeof(FileTreeElement))
 			{
 				FileTreeElement folderRecord = root.Tag as FileTreeElement;
-				XmlUtils.AddXmlAttributeString(indexFile, attrs2, "Description", folderRecord.Description);
+				XmlUtils.AddXmlAttributeString(indexFile, attrs, "Description", folderRecord.Description);
 			}
 			else
-				XmlUtils.AddXmlAttributeString(indexFile, attrs2, "Description", "");
+				XmlUtils.AddXmlAttributeString(indexFile, attrs, "Description", "");
 
 			foreach (TreeNode childNode in root.Nodes)
 			{
