@@ -1316,8 +1316,8 @@ namespace Seldelio.Valmemex.Framework
 						if (doc.groupId == group.Id)
 						{
 							// tmp folder same name as file id !
-							String tmpFile = System.IO.Path.Combine(attachedFilesBasePath, doc.Id.ToString());
-							String tmpFilePath = System.IO.Path.Combine(tmpFile, doc.Name);
+							String tmpFolder = System.IO.Path.Combine(attachedFilesBasePath, doc.Id.ToString());
+							String tmpFilePath = System.IO.Path.Combine(tmpFolder, doc.Name);
 							// The named document is moved first, so the loop below only finds the
 							// other files left in the id folder. The named document keeps its
 							// description, source path and time from the old project record. The
@@ -1337,7 +1337,7 @@ namespace Seldelio.Valmemex.Framework
 								groupNode.Nodes.Add(docNode);
 							}
 							// Chercher aussi les autres fichiers dans ce répetoire
-							String[] files = System.IO.Directory.GetFiles(tmpFile);
+							String[] files = System.IO.Directory.GetFiles(tmpFolder);
 							foreach (String actualPath in files)
 							{
 								String newPath = System.IO.Path.Combine(rootGroup, System.IO.Path.GetFileName(actualPath));
@@ -1380,7 +1380,7 @@ namespace Seldelio.Valmemex.Framework
 							// The id folder is removed without recursion, so every file must
 							// already have been moved out. A subfolder left inside makes this call
 							// throw.
-							System.IO.Directory.Delete(tmpFile);
+							System.IO.Directory.Delete(tmpFolder);
 						}
 
 					}
