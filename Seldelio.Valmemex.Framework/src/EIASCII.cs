@@ -415,9 +415,9 @@ namespace Seldelio.Valmemex.Framework
         private void WriteMnemonic(byte[] mnemonic, byte[] data, byte[] Serviceport)
         {
             // Create the data to send
-            int payloadLength = 2 + 2 + 2 + data.Length + 4;
+            int sendLength = 2 + 2 + 2 + data.Length + 4;
 
-            byte[] toSend = new byte[payloadLength];
+            byte[] toSend = new byte[sendLength];
 
             int sendIndex = 0;
             toSend[sendIndex++] = EOT;
@@ -447,7 +447,7 @@ namespace Seldelio.Valmemex.Framework
             toSend[sendIndex] = (byte)checksum;     // Finally, the checksum (BCC)
 
             // Write the data out
-            if (this.Transport.Write(toSend, payloadLength) < payloadLength)
+            if (this.Transport.Write(toSend, sendLength) < sendLength)
             {
                 throw new ProtocolException(PluginManager.GetMSGText(TEXT_MSG_ErrorSend_ID, TEXT_MSG_ErrorSend));
             }
