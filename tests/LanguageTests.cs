@@ -35,7 +35,7 @@ namespace Seldelio.Valmemex.Tests
             });
             try
             {
-                main.Ui(() => MainWindowFixture.Call(main.Form, "optionsOptionsToolStripMenuItem_Click", main.Form, EventArgs.Empty));
+                main.Ui(() => MainWindowFixture.Call(main.Form, "optionsToolStripMenuItem_Click", main.Form, EventArgs.Empty));
             }
             finally
             {

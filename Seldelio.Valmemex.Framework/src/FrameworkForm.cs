@@ -1073,7 +1073,7 @@ namespace Seldelio.Valmemex.Framework {
             }
         }
 
-        private void optionsOptionsToolStripMenuItem_Click(object sender, System.EventArgs e) {
+        private void optionsToolStripMenuItem_Click(object sender, System.EventArgs e) {
             FrameworkOptionsForm options = new FrameworkOptionsForm();
             string language = FrameworkFormSettings.Default.Language;
             // Without a database there is no language list; the list then stays empty.
@@ -1787,7 +1787,7 @@ namespace Seldelio.Valmemex.Framework {
             this.optionsToolStripMenuItem.Name = "optionsToolStripMenuItem";
             this.optionsToolStripMenuItem.Size = new Size(180, 22);
             this.optionsToolStripMenuItem.Text = "&Options...";
-            this.optionsToolStripMenuItem.Click += new EventHandler(this.optionsOptionsToolStripMenuItem_Click);
+            this.optionsToolStripMenuItem.Click += new EventHandler(this.optionsToolStripMenuItem_Click);
             // 
             // optionCompax3
             // 
