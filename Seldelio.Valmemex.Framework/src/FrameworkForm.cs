@@ -879,13 +879,13 @@ namespace Seldelio.Valmemex.Framework {
 
                 // Room left for directories after the root, the file name and one separator. With
                 // no room left, only root, "...\" and the file name remain.
-                int llength = maxLength - root.Length - fileName.Length - 1;
-                if (llength <= 0)
+                int maxDirectoryLength = maxLength - root.Length - fileName.Length - 1;
+                if (maxDirectoryLength <= 0)
                     return root + @"...\" + fileName;
 
                 while (!string.IsNullOrEmpty(directory)) {
                     //Cut the File Path into single directories and return that part of the Path which is not too long
-                    if (directory.Length > llength) {
+                    if (directory.Length > maxDirectoryLength) {
                         directory = CutLastDirectory(directory);
                         if (string.IsNullOrEmpty(directory))
                             break;
@@ -1002,8 +1002,8 @@ namespace Seldelio.Valmemex.Framework {
                 } else {
                     if (i < recentProjectsListMaxLength - 1) {
                         ToolStripMenuItem recentProjMenuItem = toolStripItems[i + 1] as ToolStripMenuItem;
-                        string projectPath1 = recentProjMenuItem.Tag as string;
-                        if (!string.IsNullOrEmpty(projectPath1)) {
+                        string nextProjectPath = recentProjMenuItem.Tag as string;
+                        if (!string.IsNullOrEmpty(nextProjectPath)) {
                             toolStripItems[i].Tag = toolStripItems[i + 1].Tag;
                             toolStripItems[i].Text = toolStripItems[i + 1].Text;
                             toolStripItems[i].ToolTipText = toolStripItems[i + 1].ToolTipText;
