@@ -166,7 +166,7 @@ namespace Seldelio.Valmemex.Framework
         {
             lock(subscribedModulesMap)
             {
-                ArrayList List = new ArrayList();
+                ArrayList emptyModules = new ArrayList();
 
                 foreach(Modul m in subscribedModulesMap.Keys)
                 {
@@ -185,10 +185,10 @@ namespace Seldelio.Valmemex.Framework
                         ParameterMap.Remove(p);
 
                     if(ParameterMap.Count == 0)
-                        List.Add(m);
+                        emptyModules.Add(m);
                 }
 
-                foreach(Modul m in List)
+                foreach(Modul m in emptyModules)
                     subscribedModulesMap.Remove(m);
 
                 // stop online communication
