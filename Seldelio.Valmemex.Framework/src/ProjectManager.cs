@@ -112,17 +112,17 @@ namespace Seldelio.Valmemex.Framework
             return activeProject.SaveAs();
         }
 
-        public bool CloseProject(out string FileProjectName)
+        public bool CloseProject(out string ProjectFileName)
         {
             // Returns true when nothing is open; false means Close refused and the project stays
             // active.
-            FileProjectName = string.Empty;
+            ProjectFileName = string.Empty;
             if (activeProject != null)
             {
                 if (activeProject.Close())
                 {
                     // FileName is read before the reference is cleared.
-                    FileProjectName = activeProject.FileName;
+                    ProjectFileName = activeProject.FileName;
                     activeProject = null;
                     return true;
                 }
