@@ -260,15 +260,15 @@ namespace Seldelio.Valmemex.Framework
                 // file branch.
                 selectedObject = e.Node.Tag as FileTreeElement;
 
-                FileTreeElement ftfe = e.Node.Tag as FileTreeElement;
+                FileTreeElement fte = e.Node.Tag as FileTreeElement;
                 generalPanel.Visible = false;
                 panelFolderInfos.Visible = true;
                 panelFileInfos.Visible = false;
 
-                this.textBoxFolderName.Text = ftfe.Name;
+                this.textBoxFolderName.Text = fte.Name;
                 // Filling the box raises TextChanged, which writes the same description back to
                 // the element.
-                this.textBoxFolderDescription.Text = ftfe.Description;
+                this.textBoxFolderDescription.Text = fte.Description;
             }
         }
 
