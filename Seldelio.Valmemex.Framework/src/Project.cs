@@ -438,10 +438,10 @@ namespace Seldelio.Valmemex.Framework
 
 			LargeImageName=null;
 			LargeImage = null;
-			string largeImage=XmlUtils.GetXmlAttributeString(attributes, "projectLargeImage", null);
-			if (!String.IsNullOrEmpty(largeImage))
+			string largeImageFile=XmlUtils.GetXmlAttributeString(attributes, "projectLargeImage", null);
+			if (!String.IsNullOrEmpty(largeImageFile))
 			{
-				LargeImageName=Path.Combine(Location, largeImage);
+				LargeImageName=Path.Combine(Location, largeImageFile);
 				if (File.Exists(LargeImageName))
 				{
 					try
