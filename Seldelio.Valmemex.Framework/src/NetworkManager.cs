@@ -9,7 +9,7 @@ namespace Seldelio.Valmemex.Framework
     {
         private ArrayList networks = new ArrayList(); // of Network
         private ProtocolDictionary protocols = new ProtocolDictionary(); // of ProtocolAbstract
-        private TransportDictionary transports = new TransportDictionary(); // of ITransport
+        private TransportDictionary transports = new TransportDictionary(); // of TransportAbstract
 
 
         public NetworkManager()

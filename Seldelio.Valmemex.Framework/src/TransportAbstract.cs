@@ -51,7 +51,7 @@ namespace Seldelio.Valmemex.Framework
 		/// Writes the specified message.
 		/// </summary>
 		/// <param name="message">The message.</param>
-		/// <returns>0 if succeeded, -1 if failed</returns>
+		/// <returns>number of bytes written</returns>
 		public abstract int Write(string message);
 
 		/// <summary>
