@@ -879,13 +879,13 @@ namespace Seldelio.Valmemex.Framework {
 
                 // Room left for directories after the root, the file name and one separator. With
                 // no room left, only root, "...\" and the file name remain.
-                int llength = maxLength - root.Length - fileName.Length - 1;
-                if (llength <= 0)
+                int maxDirectoryLength = maxLength - root.Length - fileName.Length - 1;
+                if (maxDirectoryLength <= 0)
                     return root + @"...\" + fileName;
 
                 while (!string.IsNullOrEmpty(directory)) {
                     //Cut the File Path into single directories and return that part of the Path which is not too long
-                    if (directory.Length > llength) {
+                    if (directory.Length > maxDirectoryLength) {
                         directory = CutLastDirectory(directory);
                         if (string.IsNullOrEmpty(directory))
                             break;
@@ -1002,8 +1002,8 @@ namespace Seldelio.Valmemex.Framework {
                 } else {
                     if (i < recentProjectsListMaxLength - 1) {
                         ToolStripMenuItem recentProjMenuItem = toolStripItems[i + 1] as ToolStripMenuItem;
-                        string projectPath1 = recentProjMenuItem.Tag as string;
-                        if (!string.IsNullOrEmpty(projectPath1)) {
+                        string nextProjectPath = recentProjMenuItem.Tag as string;
+                        if (!string.IsNullOrEmpty(nextProjectPath)) {
                             toolStripItems[i].Tag = toolStripItems[i + 1].Tag;
                             toolStripItems[i].Text = toolStripItems[i + 1].Text;
                             toolStripItems[i].ToolTipText = toolStripItems[i + 1].ToolTipText;
@@ -1073,7 +1073,7 @@ namespace Seldelio.Valmemex.Framework {
             }
         }
 
-        private void optionsOptionsToolStripMenuItem_Click(object sender, System.EventArgs e) {
+        private void optionsToolStripMenuItem_Click(object sender, System.EventArgs e) {
             FrameworkOptionsForm options = new FrameworkOptionsForm();
             string language = FrameworkFormSettings.Default.Language;
             // Without a database there is no language list; the list then stays empty.
@@ -1787,7 +1787,7 @@ namespace Seldelio.Valmemex.Framework {
             this.optionsToolStripMenuItem.Name = "optionsToolStripMenuItem";
             this.optionsToolStripMenuItem.Size = new Size(180, 22);
             this.optionsToolStripMenuItem.Text = "&Options...";
-            this.optionsToolStripMenuItem.Click += new EventHandler(this.optionsOptionsToolStripMenuItem_Click);
+            this.optionsToolStripMenuItem.Click += new EventHandler(this.optionsToolStripMenuItem_Click);
             // 
             // optionCompax3
             // 
