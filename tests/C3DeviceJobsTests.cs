@@ -205,7 +205,7 @@ namespace Seldelio.Valmemex.Tests
                         dialog.BeginInvoke((MethodInvoker)dialog.btnOK.PerformClick);
                     return null;
                 }, DialogResult.OK);
-                c3.Run(doc, "communicationParamsToolStripMenuItem_Click");
+                c3.Run(doc, "menuComParams_Click");
             }
             finally
             {
@@ -242,7 +242,7 @@ namespace Seldelio.Valmemex.Tests
                     }
                     return null;
                 }, DialogResult.OK);
-                c3.Run(doc, "communicationParamsToolStripMenuItem_Click");
+                c3.Run(doc, "menuComParams_Click");
             }
             finally
             {
@@ -279,7 +279,7 @@ namespace Seldelio.Valmemex.Tests
             }, DialogResult.OK);
             try
             {
-                c3.Run(doc, "communicationParamsToolStripMenuItem_Click");
+                c3.Run(doc, "menuComParams_Click");
             }
             finally
             {
@@ -332,7 +332,7 @@ namespace Seldelio.Valmemex.Tests
                     }
                     return DialogResult.Cancel;
                 }, DialogResult.OK);
-                c3.Run(doc, "communicationParamsToolStripMenuItem_Click");
+                c3.Run(doc, "menuComParams_Click");
                 if (thrown == null)
                     c3.WaitFor(() => System.IO.File.ReadAllText(output).Contains("com5"));
             }
@@ -513,7 +513,7 @@ namespace Seldelio.Valmemex.Tests
             string[] tools = { "C3MotorManager", "C3HydraulicsManager", "C3ProfileViewer", "C3SysInfo", "C3Helper" };
             try
             {
-                foreach (string handler in new[] { "menuToolsC3MotorManager_Click", "menuToolsC3HydraulicsManager_Click", "c3ProfileViewerToolStripMenuItem_Click", "c3SysInfoToolStripMenuItem_Click", "menuHelpHelper_Click" })
+                foreach (string handler in new[] { "menuToolsC3MotorManager_Click", "menuToolsC3HydraulicsManager_Click", "menuToolsC3ProfileViewer_Click", "menuToolsC3SysInfo_Click", "menuHelpHelper_Click" })
                     c3.Run(doc, handler);
                 Process[] started = tools.Select(t => Field<Process>(helper, t)).ToArray();
                 Assert.All(started, p => Assert.False(p.HasExited));
@@ -536,7 +536,7 @@ namespace Seldelio.Valmemex.Tests
                 }
             }
 
-            c3.Run(doc, "c3MgrInfoToolStripMenuItem_Click");
+            c3.Run(doc, "menuC3MgrStarthelp_Click");
             Assert.Contains("IPC_CHM_StartHelpFile", Overview(doc));
 
             // Without the modem configurator the communication dialog comes back; a NetScan that
@@ -568,7 +568,7 @@ namespace Seldelio.Valmemex.Tests
                     }));
                     return null;
                 }, DialogResult.OK);
-                c3.Run(doc, "communicationParamsToolStripMenuItem_Click");
+                c3.Run(doc, "menuComParams_Click");
             }
             finally
             {

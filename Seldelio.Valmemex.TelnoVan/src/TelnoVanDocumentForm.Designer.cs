@@ -267,7 +267,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.menuComParams.Name = "menuComParams";
             this.menuComParams.Size = new System.Drawing.Size(203, 22);
             this.menuComParams.Text = "Communication params";
-            this.menuComParams.Click += new System.EventHandler(this.communicationParamsToolStripMenuItem_Click);
+            this.menuComParams.Click += new System.EventHandler(this.menuComParams_Click);
             // 
             // toolStripSeparator1
             // 
@@ -344,21 +344,21 @@ namespace Seldelio.Valmemex.TelnoVan
             this.menuToolsC3ProfileViewer.Name = "menuToolsC3ProfileViewer";
             this.menuToolsC3ProfileViewer.Size = new System.Drawing.Size(194, 22);
             this.menuToolsC3ProfileViewer.Text = "C3 ProfileViewer";
-            this.menuToolsC3ProfileViewer.Click += new System.EventHandler(this.c3ProfileViewerToolStripMenuItem_Click);
+            this.menuToolsC3ProfileViewer.Click += new System.EventHandler(this.menuToolsC3ProfileViewer_Click);
             // 
             // menuToolsC3SysInfo
             // 
             this.menuToolsC3SysInfo.Name = "menuToolsC3SysInfo";
             this.menuToolsC3SysInfo.Size = new System.Drawing.Size(194, 22);
             this.menuToolsC3SysInfo.Text = "C3 SysInfo";
-            this.menuToolsC3SysInfo.Click += new System.EventHandler(this.c3SysInfoToolStripMenuItem_Click);
+            this.menuToolsC3SysInfo.Click += new System.EventHandler(this.menuToolsC3SysInfo_Click);
             // 
             // menuToolsC3Helper
             // 
             this.menuToolsC3Helper.Name = "menuToolsC3Helper";
             this.menuToolsC3Helper.Size = new System.Drawing.Size(194, 22);
             this.menuToolsC3Helper.Text = "C3 Helper";
-            this.menuToolsC3Helper.Click += new System.EventHandler(this.c3HelperToolStripMenuItem_Click);
+            this.menuToolsC3Helper.Click += new System.EventHandler(this.menuToolsC3Helper_Click);
             // 
             // menuDEBUG
             // 
@@ -505,7 +505,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.menuC3MgrStarthelp.Name = "menuC3MgrStarthelp";
             this.menuC3MgrStarthelp.Size = new System.Drawing.Size(107, 22);
             this.menuC3MgrStarthelp.Text = "help";
-            this.menuC3MgrStarthelp.Click += new System.EventHandler(this.c3MgrInfoToolStripMenuItem_Click);
+            this.menuC3MgrStarthelp.Click += new System.EventHandler(this.menuC3MgrStarthelp_Click);
             // 
             // menuHelpHelper
             // 

@@ -707,17 +707,17 @@ namespace Seldelio.Valmemex.TelnoVan
         
        
        
-        private void c3SysInfoToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuToolsC3SysInfo_Click(object sender, EventArgs e)
         {
             c3Helper.ExeStartC3SysInfo(0);
         }
 
-        private void c3ProfileViewerToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuToolsC3ProfileViewer_Click(object sender, EventArgs e)
         {
             c3Helper.ExeStartC3ProfileViewer();
         }
 
-        private void c3HelperToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuToolsC3Helper_Click(object sender, EventArgs e)
         {
             c3Helper.ExeStartC3Helper(0);
         }
@@ -789,7 +789,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
         }
       
-        private void communicationParamsToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuComParams_Click(object sender, EventArgs e)
         {
             DLG__EditKomParams(string.Empty, 0);
         }
@@ -1119,7 +1119,7 @@ namespace Seldelio.Valmemex.TelnoVan
             C3MgrInstance.IPC_COM_ShowComSettingsDialog();
         }
 
-        private void c3MgrInfoToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuC3MgrStarthelp_Click(object sender, EventArgs e)
         {
             C3MgrInstance.IPC_CHM_StartHelpFile();
         }
