@@ -72,7 +72,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.startCenterToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openComPortToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripComboBox1 = new System.Windows.Forms.ToolStripComboBox();
-            this.loseComPortToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.showComSettingsDialogToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuAdministration = new System.Windows.Forms.ToolStripDropDownButton();
             this.menuFirmwarePackageManaging = new System.Windows.Forms.ToolStripMenuItem();
             this.menuIEC61131ProjectsManaging = new System.Windows.Forms.ToolStripMenuItem();
@@ -371,7 +371,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.startCenterToolStripMenuItem,
             this.openComPortToolStripMenuItem,
             this.toolStripComboBox1,
-            this.loseComPortToolStripMenuItem});
+            this.showComSettingsDialogToolStripMenuItem});
             this.menuDEBUG.Image = ((System.Drawing.Image)(resources.GetObject("menuDEBUG.Image")));
             this.menuDEBUG.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.menuDEBUG.Name = "menuDEBUG";
@@ -434,12 +434,12 @@ namespace Seldelio.Valmemex.TelnoVan
             this.toolStripComboBox1.Text = "Close ComPort";
             this.toolStripComboBox1.Click += new System.EventHandler(this.toolStripComboBox1_Click);
             // 
-            // loseComPortToolStripMenuItem
+            // showComSettingsDialogToolStripMenuItem
             // 
-            this.loseComPortToolStripMenuItem.Name = "loseComPortToolStripMenuItem";
-            this.loseComPortToolStripMenuItem.Size = new System.Drawing.Size(214, 22);
-            this.loseComPortToolStripMenuItem.Text = "Show Com Settings Dialog";
-            this.loseComPortToolStripMenuItem.Click += new System.EventHandler(this.loseComPortToolStripMenuItem_Click);
+            this.showComSettingsDialogToolStripMenuItem.Name = "showComSettingsDialogToolStripMenuItem";
+            this.showComSettingsDialogToolStripMenuItem.Size = new System.Drawing.Size(214, 22);
+            this.showComSettingsDialogToolStripMenuItem.Text = "Show Com Settings Dialog";
+            this.showComSettingsDialogToolStripMenuItem.Click += new System.EventHandler(this.showComSettingsDialogToolStripMenuItem_Click);
             // 
             // menuAdministration
             // 
@@ -620,7 +620,7 @@ namespace Seldelio.Valmemex.TelnoVan
         private System.Windows.Forms.ToolStripMenuItem menuFileLinkFwp2;
         private System.Windows.Forms.ToolStripSeparator menuFileSeparator3;
         private System.Windows.Forms.ToolStripComboBox toolStripComboBox1;
-        private System.Windows.Forms.ToolStripMenuItem loseComPortToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem showComSettingsDialogToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem menuHelpHelper;
         private System.Windows.Forms.ToolStripMenuItem menuFilePrint1;
         private System.Windows.Forms.ToolStripMenuItem menuFilePrint2;

@@ -1114,7 +1114,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
         }
 
-        private void loseComPortToolStripMenuItem_Click(object sender, EventArgs e)
+        private void showComSettingsDialogToolStripMenuItem_Click(object sender, EventArgs e)
         {
             C3MgrInstance.IPC_COM_ShowComSettingsDialog();
         }
