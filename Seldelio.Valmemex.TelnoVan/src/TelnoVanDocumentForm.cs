@@ -228,7 +228,7 @@ namespace Seldelio.Valmemex.TelnoVan
         /// </summary>
         private bool SaveDeviceConfiguration(Boolean saveC3MgrProject)
         {
-            bool error = true;
+            bool saved = true;
             string section = c3Helper.StrDevice;
             string file = c3Helper.C3MGR_DeviceSettingsPath(this.Device);
 
@@ -247,7 +247,7 @@ namespace Seldelio.Valmemex.TelnoVan
                     Debug.WriteLine("#DEVFORM# ERROR saving C3Mgr2 project " + deviceType);
                     
                     c3Helper.ERROR_ShowMessageBox(2, 299);
-                    error = false;
+                    saved = false;
                 }
                 else
                 {
@@ -278,7 +278,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.Device.CommunicationInfo = this.COMM_GetKomStr();
 
             Debug.WriteLine("#DEVFORM# SaveDeviceConfiguration");
-            return error;
+            return saved;
         }
 
         #endregion Configuration
