@@ -733,11 +733,11 @@ namespace Seldelio.Valmemex.TelnoVan
         /// </summary>
         private void GUIShowFwpSettings()
         {
-            string path = c3Helper.PROJECT_GetFwpFilenameStr(this.Device);
-            string filename = c3Helper.EME_FirmwarePath(path);
-            if (File.Exists(filename))
+            string filename = c3Helper.PROJECT_GetFwpFilenameStr(this.Device);
+            string path = c3Helper.EME_FirmwarePath(filename);
+            if (File.Exists(path))
             {
-                this.lblFWPStatus.Text = path;
+                this.lblFWPStatus.Text = filename;
             }
             else
             {
