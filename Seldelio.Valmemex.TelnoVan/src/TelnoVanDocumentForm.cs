@@ -482,14 +482,14 @@ namespace Seldelio.Valmemex.TelnoVan
         }
             
         /// <summary>
-        /// Retrieve value of OFauto timeout setting
+        /// Retrieve value of the C3 Manager timeout setting
         /// </summary>
         public uint C3MGR_GetTimeoutValue()
         {
             return (uint)this.C3MGR2.Compax3IniRdInt("SYSTEM", "TimeOut", 1000);
         }
         /// <summary>
-        /// Set value of OFauto timeout setting
+        /// Set value of the C3 Manager timeout setting
         /// </summary>
         public void C3MGR_SetTimeoutValue(uint newvalue)
         {
