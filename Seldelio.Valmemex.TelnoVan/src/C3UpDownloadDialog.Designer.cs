@@ -122,7 +122,7 @@ namespace Seldelio.Valmemex.TelnoVan
 			this.cmenGroupComMode});
 			this.cmList.Name = "contextMenuStrip1";
 			this.cmList.Size = new System.Drawing.Size(361, 210);
-			this.cmList.Opened += new System.EventHandler(this.contextMenuStrip1_Opened);
+			this.cmList.Opened += new System.EventHandler(this.cmList_Opened);
 			// 
 			// contextMenuHint
 			// 
@@ -146,7 +146,7 @@ namespace Seldelio.Valmemex.TelnoVan
 			this.contextMenuSelectFwp1.Size = new System.Drawing.Size(360, 22);
 			this.contextMenuSelectFwp1.Text = "fwp1";
 			this.contextMenuSelectFwp1.Visible = false;
-			this.contextMenuSelectFwp1.Click += new System.EventHandler(this.cmFWP1_Click);
+			this.contextMenuSelectFwp1.Click += new System.EventHandler(this.contextMenuSelectFwp1_Click);
 			// 
 			// contextMenuSelectFwp2
 			// 
@@ -154,7 +154,7 @@ namespace Seldelio.Valmemex.TelnoVan
 			this.contextMenuSelectFwp2.Size = new System.Drawing.Size(360, 22);
 			this.contextMenuSelectFwp2.Text = "fwp2";
 			this.contextMenuSelectFwp2.Visible = false;
-			this.contextMenuSelectFwp2.Click += new System.EventHandler(this.cmFWP2_Click);
+			this.contextMenuSelectFwp2.Click += new System.EventHandler(this.contextMenuSelectFwp2_Click);
 			// 
 			// cmFWP3
 			// 

@@ -1679,11 +1679,11 @@ namespace Seldelio.Valmemex.TelnoVan
 
     }
 
-    private void cmFWP1_Click(object sender, EventArgs e) {
+    private void contextMenuSelectFwp1_Click(object sender, EventArgs e) {
       ACTION_ImportFirmwarePackage(0);
     }
 
-    private void cmFWP2_Click(object sender, EventArgs e) {
+    private void contextMenuSelectFwp2_Click(object sender, EventArgs e) {
       ACTION_ImportFirmwarePackage(1);
     }
 
@@ -1948,7 +1948,7 @@ namespace Seldelio.Valmemex.TelnoVan
       SetStateMachine(newstate);
     }
 
-    private void contextMenuStrip1_Opened(object sender, EventArgs e) {
+    private void cmList_Opened(object sender, EventArgs e) {
       bool hit = DeviceListView.SelectedItems.Count > 0;
       this.contextMenuChangeComParams.Enabled = hit;
       this.contextMenuSelectFwp1.Enabled = hit;
