@@ -34,7 +34,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.lbx.Name = "lbx";
             this.lbx.Size = new System.Drawing.Size(384, 303);
             this.lbx.TabIndex = 0;
-            this.lbx.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+            this.lbx.SelectedIndexChanged += new System.EventHandler(this.lbx_SelectedIndexChanged);
             // 
             // button2
             // 

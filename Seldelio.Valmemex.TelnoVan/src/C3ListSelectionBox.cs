@@ -89,7 +89,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.Close();
         }
 
-        private void listBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void lbx_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Any selection enables OK. Delete is allowed only in the two modes that list files.
             this.button2.Enabled = true ;
@@ -158,7 +158,7 @@ namespace Seldelio.Valmemex.TelnoVan
             if ( this.usedFile.Length > 3 )
             {
                 this.lblDeviceStatus.BackColor = System.Drawing.Color.Yellow;
-                this.lblDeviceStatus.Text  = c3Helper.DbGetGuiStr(10999 ) + ": " + usedFile + " <-> [" + deviceName + "]"; ;
+                this.lblDeviceStatus.Text  = c3Helper.DbGetGuiStr(10999 ) + ": " + usedFile + " <-> [" + deviceName + "]";
             }
         }
 
