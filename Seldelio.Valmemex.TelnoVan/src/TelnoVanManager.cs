@@ -270,8 +270,8 @@ namespace Seldelio.Valmemex.TelnoVan {
             int requiredDeviceType = (int) args.Payload;
             GetDeviceTypes(args);
             if (args.Result == Result.Success) {
-                ArrayList devices = args.Payload as ArrayList;
-                foreach (DeviceType deviceType in devices) {
+                ArrayList deviceTypes = args.Payload as ArrayList;
+                foreach (DeviceType deviceType in deviceTypes) {
                     if (deviceType.Id == requiredDeviceType) {
                         args.Payload = deviceType;
                         args.Result = Result.Success;
