@@ -486,14 +486,14 @@ namespace Seldelio.Valmemex.TelnoVan {
             Debug.WriteLine("#DEV# GetDevicePicture");
             args.Result = Result.Failed;
             Device device = args.Payload as Device;
-            string tmpDevIdStr = c3Helper.PROJECT_GetDeviceTypeStr(device);
+            string tmpDevTypeStr = c3Helper.PROJECT_GetDeviceTypeStr(device);
 
             if (args.Command == Command.GetDeviceSmallBitmapImage) {
                 // For a small picture, a type string longer than 3 characters maps to its first 3
                 // characters plus ".JPG", so a 5-character type string gives "<first 3>.JPG" under
                 // DEVICES.
-                if (tmpDevIdStr.Length>3) {
-                    args.Payload = bmpFolderPath + @"\DEVICES\" + tmpDevIdStr.Substring(0, 3).ToString() + ".JPG";
+                if (tmpDevTypeStr.Length>3) {
+                    args.Payload = bmpFolderPath + @"\DEVICES\" + tmpDevTypeStr.Substring(0, 3).ToString() + ".JPG";
                     }
                 //Specific
                 if (!File.Exists(args.Payload.ToString())) {
