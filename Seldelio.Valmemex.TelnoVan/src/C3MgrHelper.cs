@@ -1279,7 +1279,6 @@ namespace Seldelio.Valmemex.TelnoVan
 
         public string COMM_GetKomStr(Device device)
         {
-            string mypath = this.C3MGR_DeviceSettingsPath(device);
             theDevice = device;
 
             return FrameworkForm.COM_GetCommunication(device, "");

@@ -111,8 +111,6 @@ namespace Seldelio.Valmemex.TelnoVan
 
         public PH_Netscan()
         {
-            System.Net.NetworkInformation.NetworkInterface[] allInterfaces = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces();
-
             if (sendClient != null) sendClient.Close();
             sendClient = new UdpClient();
             ThreadRunning = false;

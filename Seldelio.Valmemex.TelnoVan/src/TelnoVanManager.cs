@@ -249,7 +249,6 @@ namespace Seldelio.Valmemex.TelnoVan {
         private void DiscardDeviceDocumentForm(FrameworkEventArgs args) {
             // search open doc forms ...
             Debug.WriteLine("#DEV# DiscardDeviceDocumentForm");
-            Device device = args.Payload as Device;
             // Discard always answers Canceled and leaves any open form untouched.
             args.Result = Result.Canceled;
             }
