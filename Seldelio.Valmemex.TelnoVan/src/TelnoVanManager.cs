@@ -308,7 +308,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                 }
             }
 
-        // "How to download a device" group - for each member: container is the "Tag" productive -- by three parameters comes out...
+        // Adds the device download items (configuration, firmware) to the menu; each item carries the menu's "Tag"
         private void PopulateDeviceDownloadMenu(FrameworkEventArgs args) {
             Debug.WriteLine("#DEV# PopulateDeviceDownloadMenu");
             ToolStripDropDownItem tmpMenu = args.Payload as ToolStripDropDownItem;
@@ -330,7 +330,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             tmpMenu.DropDownItems.Add(tmpDownloadFW);
             }
 
-        // Gets a C3 device from a menu's tag and downloads its configuration to the floating DLI drive
+        // Gets a C3 device from a menu's tag and downloads its configuration to the drive
         private void downloadDeviceConfiguration_Click(object sender, EventArgs e) {
             Debug.WriteLine("#DEV# DownloadDeviceConfiguration");
             ToolStripMenuItem tmpDownloadCfg = sender as ToolStripMenuItem;
@@ -341,7 +341,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             Debug.WriteLine("#DEV# DownloadDeviceConfiguration Finished");
             }
 
-        // Gets a C3 device from a menu's tag and downloads its firmware to the floating DLI drive
+        // Gets a C3 device from a menu's tag and downloads its firmware to the drive
         private void downloadDeviceFirmware_Click(object sender, EventArgs e) {
             Debug.WriteLine("#DEV# DownloadDeviceFirmware");
             ToolStripMenuItem tmpDownloadFW = sender as ToolStripMenuItem;
@@ -358,12 +358,12 @@ namespace Seldelio.Valmemex.TelnoVan {
             }
 
 
-        // the group download procedure (for group members) is opening the Remove Port Selection list (or wizard)..
-        // attention: the MDB is modal here - causes the thread to execute execution directly...id
+        // the group download procedure (for group members) is opening the up/download dialog
+        // attention: the dialog is modal here - the call returns when it is closed
         private void DownloadGroup(FrameworkEventArgs args) {
             Debug.WriteLine("#DEV# DownloadGroup");
             ICollection devices = args.Payload as ICollection;
-            // we will call the dialog's action routine here: routine result view over SW message...
+            // we will call the dialog's action routine here: the dialog shows the results in its log
             c3Helper.DLG_UpDownload(new ArrayList(devices), C3UpDownloadDialog.UpDownloadMode.GroupDownloadMode);
             Debug.WriteLine("#DEV# DownloadGroup finished");
             args.Result = Result.Success;
