@@ -148,7 +148,7 @@ namespace Seldelio.Valmemex.TelnoVan
             cntDevices = 0;
             IdentifiedIPs = String.Empty;
 
-            DDC_StartReceiveThread();
+            DDX_StartReceiveThread();
             IdentifiedDevices = new PH_DeviceInfo[255];
 
             SendIP = new IPEndPoint(targetAddress, 44820);
@@ -220,7 +220,7 @@ namespace Seldelio.Valmemex.TelnoVan
         /// <summary>
         /// Starts the Data Receive Thread
         /// </summary>
-        public void DDC_StartReceiveThread()
+        public void DDX_StartReceiveThread()
         {
             ThreadRunning = true;
             receiveThread = new System.Threading.Thread(ReceiveData);
