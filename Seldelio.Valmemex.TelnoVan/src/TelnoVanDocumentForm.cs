@@ -327,16 +327,16 @@ namespace Seldelio.Valmemex.TelnoVan
         /// Values below 1 clear the label and give back the form's color. Any other value is looked
         /// up as a GUI text and highlighted in yellow.
         /// </summary>
-        public void GUI_SetGuiStatus(int n)
+        public void GUI_SetGuiStatus(int guistrid)
         {
-            if (n < 1)
+            if (guistrid < 1)
             {
                 this.lblGuiStatus.Text = string.Empty;
                 this.lblGuiStatus.BackColor = this.BackColor;
             }
             else
             {
-                this.lblGuiStatus.Text = this.c3Helper.DbGetGuiStr(n);
+                this.lblGuiStatus.Text = this.c3Helper.DbGetGuiStr(guistrid);
                 this.lblGuiStatus.BackColor = Color.Yellow;
             }
         }
