@@ -11,7 +11,7 @@ namespace Seldelio.Valmemex.TelnoVan
         C3MGR_GuiStr_OpenTemplate = 12004,
         C3MGR_GuiStr_Export = 12005,
         C3MGR_GuiStr_FirmwareLink = 12006,
-        C3MGR_GuiStr_FirmwareRemoveLink = 12007,
+        C3MGR_GuiStr_FirmwareLibraryLink = 12007,
         C3MGR_GuiStr_Options = 12008,
         C3MGR_GuiStr_CommunicationParams = 12009,
         C3MGR_GuiStr_Tools = 12010,

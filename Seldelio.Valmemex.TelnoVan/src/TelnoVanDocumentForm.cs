@@ -755,7 +755,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.menuFileOpenTemplate.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_OpenTemplate);
             this.menuFileExport.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_Export);
             this.menuFileLinkFwp.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_FirmwareLink);
-            this.menuFileLinkFwp2.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_FirmwareRemoveLink);
+            this.menuFileLinkFwp2.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_FirmwareLibraryLink);
 
             this.menuOptions.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_Options);
             this.menuComParams.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_CommunicationParams);
@@ -1095,8 +1095,8 @@ namespace Seldelio.Valmemex.TelnoVan
 
         private void menuFileLinkFwp_Click(object sender, EventArgs e)
         {
-            // Mode 0 links a package and mode 1 removes the link, matching the two menu texts. The
-            // label is refreshed afterwards in both cases.
+            // Mode 0 imports and links a package and mode 1 links one from the library, matching the
+            // two menu texts. The label is refreshed afterwards in both cases.
             c3Helper.IMPORT_ImportFirmwarePackage(0, this.Device);
             this.GUIShowFwpSettings();
         }
