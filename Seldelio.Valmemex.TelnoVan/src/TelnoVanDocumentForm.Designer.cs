@@ -72,7 +72,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.startCenterToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openComPortToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripComboBox1 = new System.Windows.Forms.ToolStripComboBox();
-            this.loseComPortToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.showComSettingsDialogToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuAdministration = new System.Windows.Forms.ToolStripDropDownButton();
             this.menuFirmwarePackageManaging = new System.Windows.Forms.ToolStripMenuItem();
             this.menuIEC61131ProjectsManaging = new System.Windows.Forms.ToolStripMenuItem();
@@ -267,7 +267,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.menuComParams.Name = "menuComParams";
             this.menuComParams.Size = new System.Drawing.Size(203, 22);
             this.menuComParams.Text = "Communication params";
-            this.menuComParams.Click += new System.EventHandler(this.communicationParamsToolStripMenuItem_Click);
+            this.menuComParams.Click += new System.EventHandler(this.menuComParams_Click);
             // 
             // toolStripSeparator1
             // 
@@ -344,21 +344,21 @@ namespace Seldelio.Valmemex.TelnoVan
             this.menuToolsC3ProfileViewer.Name = "menuToolsC3ProfileViewer";
             this.menuToolsC3ProfileViewer.Size = new System.Drawing.Size(194, 22);
             this.menuToolsC3ProfileViewer.Text = "C3 ProfileViewer";
-            this.menuToolsC3ProfileViewer.Click += new System.EventHandler(this.c3ProfileViewerToolStripMenuItem_Click);
+            this.menuToolsC3ProfileViewer.Click += new System.EventHandler(this.menuToolsC3ProfileViewer_Click);
             // 
             // menuToolsC3SysInfo
             // 
             this.menuToolsC3SysInfo.Name = "menuToolsC3SysInfo";
             this.menuToolsC3SysInfo.Size = new System.Drawing.Size(194, 22);
             this.menuToolsC3SysInfo.Text = "C3 SysInfo";
-            this.menuToolsC3SysInfo.Click += new System.EventHandler(this.c3SysInfoToolStripMenuItem_Click);
+            this.menuToolsC3SysInfo.Click += new System.EventHandler(this.menuToolsC3SysInfo_Click);
             // 
             // menuToolsC3Helper
             // 
             this.menuToolsC3Helper.Name = "menuToolsC3Helper";
             this.menuToolsC3Helper.Size = new System.Drawing.Size(194, 22);
             this.menuToolsC3Helper.Text = "C3 Helper";
-            this.menuToolsC3Helper.Click += new System.EventHandler(this.c3HelperToolStripMenuItem_Click);
+            this.menuToolsC3Helper.Click += new System.EventHandler(this.menuToolsC3Helper_Click);
             // 
             // menuDEBUG
             // 
@@ -371,7 +371,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.startCenterToolStripMenuItem,
             this.openComPortToolStripMenuItem,
             this.toolStripComboBox1,
-            this.loseComPortToolStripMenuItem});
+            this.showComSettingsDialogToolStripMenuItem});
             this.menuDEBUG.Image = ((System.Drawing.Image)(resources.GetObject("menuDEBUG.Image")));
             this.menuDEBUG.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.menuDEBUG.Name = "menuDEBUG";
@@ -434,12 +434,12 @@ namespace Seldelio.Valmemex.TelnoVan
             this.toolStripComboBox1.Text = "Close ComPort";
             this.toolStripComboBox1.Click += new System.EventHandler(this.toolStripComboBox1_Click);
             // 
-            // loseComPortToolStripMenuItem
+            // showComSettingsDialogToolStripMenuItem
             // 
-            this.loseComPortToolStripMenuItem.Name = "loseComPortToolStripMenuItem";
-            this.loseComPortToolStripMenuItem.Size = new System.Drawing.Size(214, 22);
-            this.loseComPortToolStripMenuItem.Text = "Show Com Settings Dialog";
-            this.loseComPortToolStripMenuItem.Click += new System.EventHandler(this.loseComPortToolStripMenuItem_Click);
+            this.showComSettingsDialogToolStripMenuItem.Name = "showComSettingsDialogToolStripMenuItem";
+            this.showComSettingsDialogToolStripMenuItem.Size = new System.Drawing.Size(214, 22);
+            this.showComSettingsDialogToolStripMenuItem.Text = "Show Com Settings Dialog";
+            this.showComSettingsDialogToolStripMenuItem.Click += new System.EventHandler(this.showComSettingsDialogToolStripMenuItem_Click);
             // 
             // menuAdministration
             // 
@@ -505,7 +505,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.menuC3MgrStarthelp.Name = "menuC3MgrStarthelp";
             this.menuC3MgrStarthelp.Size = new System.Drawing.Size(107, 22);
             this.menuC3MgrStarthelp.Text = "help";
-            this.menuC3MgrStarthelp.Click += new System.EventHandler(this.c3MgrInfoToolStripMenuItem_Click);
+            this.menuC3MgrStarthelp.Click += new System.EventHandler(this.menuC3MgrStarthelp_Click);
             // 
             // menuHelpHelper
             // 
@@ -620,7 +620,7 @@ namespace Seldelio.Valmemex.TelnoVan
         private System.Windows.Forms.ToolStripMenuItem menuFileLinkFwp2;
         private System.Windows.Forms.ToolStripSeparator menuFileSeparator3;
         private System.Windows.Forms.ToolStripComboBox toolStripComboBox1;
-        private System.Windows.Forms.ToolStripMenuItem loseComPortToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem showComSettingsDialogToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem menuHelpHelper;
         private System.Windows.Forms.ToolStripMenuItem menuFilePrint1;
         private System.Windows.Forms.ToolStripMenuItem menuFilePrint2;

@@ -228,7 +228,7 @@ namespace Seldelio.Valmemex.TelnoVan
         /// </summary>
         private bool SaveDeviceConfiguration(Boolean saveC3MgrProject)
         {
-            bool error = true;
+            bool saved = true;
             string section = c3Helper.StrDevice;
             string file = c3Helper.C3MGR_DeviceSettingsPath(this.Device);
 
@@ -247,7 +247,7 @@ namespace Seldelio.Valmemex.TelnoVan
                     Debug.WriteLine("#DEVFORM# ERROR saving C3Mgr2 project " + deviceType);
                     
                     c3Helper.ERROR_ShowMessageBox(2, 299);
-                    error = false;
+                    saved = false;
                 }
                 else
                 {
@@ -278,7 +278,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.Device.CommunicationInfo = this.COMM_GetKomStr();
 
             Debug.WriteLine("#DEVFORM# SaveDeviceConfiguration");
-            return error;
+            return saved;
         }
 
         #endregion Configuration
@@ -327,16 +327,16 @@ namespace Seldelio.Valmemex.TelnoVan
         /// Values below 1 clear the label and give back the form's color. Any other value is looked
         /// up as a GUI text and highlighted in yellow.
         /// </summary>
-        public void GUI_SetGuiStatus(int n)
+        public void GUI_SetGuiStatus(int guistrid)
         {
-            if (n < 1)
+            if (guistrid < 1)
             {
                 this.lblGuiStatus.Text = string.Empty;
                 this.lblGuiStatus.BackColor = this.BackColor;
             }
             else
             {
-                this.lblGuiStatus.Text = this.c3Helper.DbGetGuiStr(n);
+                this.lblGuiStatus.Text = this.c3Helper.DbGetGuiStr(guistrid);
                 this.lblGuiStatus.BackColor = Color.Yellow;
             }
         }
@@ -482,14 +482,14 @@ namespace Seldelio.Valmemex.TelnoVan
         }
             
         /// <summary>
-        /// Retrieve value of OFauto timeout setting
+        /// Retrieve value of the C3 Manager timeout setting
         /// </summary>
         public uint C3MGR_GetTimeoutValue()
         {
             return (uint)this.C3MGR2.Compax3IniRdInt("SYSTEM", "TimeOut", 1000);
         }
         /// <summary>
-        /// Set value of OFauto timeout setting
+        /// Set value of the C3 Manager timeout setting
         /// </summary>
         public void C3MGR_SetTimeoutValue(uint newvalue)
         {
@@ -707,17 +707,17 @@ namespace Seldelio.Valmemex.TelnoVan
         
        
        
-        private void c3SysInfoToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuToolsC3SysInfo_Click(object sender, EventArgs e)
         {
             c3Helper.ExeStartC3SysInfo(0);
         }
 
-        private void c3ProfileViewerToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuToolsC3ProfileViewer_Click(object sender, EventArgs e)
         {
             c3Helper.ExeStartC3ProfileViewer();
         }
 
-        private void c3HelperToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuToolsC3Helper_Click(object sender, EventArgs e)
         {
             c3Helper.ExeStartC3Helper(0);
         }
@@ -733,11 +733,11 @@ namespace Seldelio.Valmemex.TelnoVan
         /// </summary>
         private void GUIShowFwpSettings()
         {
-            string path = c3Helper.PROJECT_GetFwpFilenameStr(this.Device);
-            string filename = c3Helper.EME_FirmwarePath(path);
-            if (File.Exists(filename))
+            string filename = c3Helper.PROJECT_GetFwpFilenameStr(this.Device);
+            string path = c3Helper.EME_FirmwarePath(filename);
+            if (File.Exists(path))
             {
-                this.lblFWPStatus.Text = path;
+                this.lblFWPStatus.Text = filename;
             }
             else
             {
@@ -755,7 +755,7 @@ namespace Seldelio.Valmemex.TelnoVan
             this.menuFileOpenTemplate.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_OpenTemplate);
             this.menuFileExport.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_Export);
             this.menuFileLinkFwp.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_FirmwareLink);
-            this.menuFileLinkFwp2.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_FirmwareRemoveLink);
+            this.menuFileLinkFwp2.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_FirmwareLibraryLink);
 
             this.menuOptions.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_Options);
             this.menuComParams.Text = this.c3Helper.DbGetGuiStr((int)GuiStrID.C3MGR_GuiStr_CommunicationParams);
@@ -789,7 +789,7 @@ namespace Seldelio.Valmemex.TelnoVan
 
         }
       
-        private void communicationParamsToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuComParams_Click(object sender, EventArgs e)
         {
             DLG__EditKomParams(string.Empty, 0);
         }
@@ -1095,8 +1095,8 @@ namespace Seldelio.Valmemex.TelnoVan
 
         private void menuFileLinkFwp_Click(object sender, EventArgs e)
         {
-            // Mode 0 links a package and mode 1 removes the link, matching the two menu texts. The
-            // label is refreshed afterwards in both cases.
+            // Mode 0 imports and links a package and mode 1 links one from the library, matching the
+            // two menu texts. The label is refreshed afterwards in both cases.
             c3Helper.IMPORT_ImportFirmwarePackage(0, this.Device);
             this.GUIShowFwpSettings();
         }
@@ -1114,12 +1114,12 @@ namespace Seldelio.Valmemex.TelnoVan
 
         }
 
-        private void loseComPortToolStripMenuItem_Click(object sender, EventArgs e)
+        private void showComSettingsDialogToolStripMenuItem_Click(object sender, EventArgs e)
         {
             C3MgrInstance.IPC_COM_ShowComSettingsDialog();
         }
 
-        private void c3MgrInfoToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menuC3MgrStarthelp_Click(object sender, EventArgs e)
         {
             C3MgrInstance.IPC_CHM_StartHelpFile();
         }

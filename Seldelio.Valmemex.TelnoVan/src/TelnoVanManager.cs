@@ -249,7 +249,6 @@ namespace Seldelio.Valmemex.TelnoVan {
         private void DiscardDeviceDocumentForm(FrameworkEventArgs args) {
             // search open doc forms ...
             Debug.WriteLine("#DEV# DiscardDeviceDocumentForm");
-            Device device = args.Payload as Device;
             // Discard always answers Canceled and leaves any open form untouched.
             args.Result = Result.Canceled;
             }
@@ -270,8 +269,8 @@ namespace Seldelio.Valmemex.TelnoVan {
             int requiredDeviceType = (int) args.Payload;
             GetDeviceTypes(args);
             if (args.Result == Result.Success) {
-                ArrayList devices = args.Payload as ArrayList;
-                foreach (DeviceType deviceType in devices) {
+                ArrayList deviceTypes = args.Payload as ArrayList;
+                foreach (DeviceType deviceType in deviceTypes) {
                     if (deviceType.Id == requiredDeviceType) {
                         args.Payload = deviceType;
                         args.Result = Result.Success;
@@ -309,7 +308,7 @@ namespace Seldelio.Valmemex.TelnoVan {
                 }
             }
 
-        // "How to download a device" group - for each member: container is the "Tag" productive -- by three parameters comes out...
+        // Adds the device download items (configuration, firmware) to the menu; each item carries the menu's "Tag"
         private void PopulateDeviceDownloadMenu(FrameworkEventArgs args) {
             Debug.WriteLine("#DEV# PopulateDeviceDownloadMenu");
             ToolStripDropDownItem tmpMenu = args.Payload as ToolStripDropDownItem;
@@ -331,7 +330,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             tmpMenu.DropDownItems.Add(tmpDownloadFW);
             }
 
-        // Gets a C3 device from a menu's tag and downloads its configuration to the floating DLI drive
+        // Gets a C3 device from a menu's tag and downloads its configuration to the drive
         private void downloadDeviceConfiguration_Click(object sender, EventArgs e) {
             Debug.WriteLine("#DEV# DownloadDeviceConfiguration");
             ToolStripMenuItem tmpDownloadCfg = sender as ToolStripMenuItem;
@@ -342,7 +341,7 @@ namespace Seldelio.Valmemex.TelnoVan {
             Debug.WriteLine("#DEV# DownloadDeviceConfiguration Finished");
             }
 
-        // Gets a C3 device from a menu's tag and downloads its firmware to the floating DLI drive
+        // Gets a C3 device from a menu's tag and downloads its firmware to the drive
         private void downloadDeviceFirmware_Click(object sender, EventArgs e) {
             Debug.WriteLine("#DEV# DownloadDeviceFirmware");
             ToolStripMenuItem tmpDownloadFW = sender as ToolStripMenuItem;
@@ -359,12 +358,12 @@ namespace Seldelio.Valmemex.TelnoVan {
             }
 
 
-        // the group download procedure (for group members) is opening the Remove Port Selection list (or wizard)..
-        // attention: the MDB is modal here - causes the thread to execute execution directly...id
+        // the group download procedure (for group members) is opening the up/download dialog
+        // attention: the dialog is modal here - the call returns when it is closed
         private void DownloadGroup(FrameworkEventArgs args) {
             Debug.WriteLine("#DEV# DownloadGroup");
             ICollection devices = args.Payload as ICollection;
-            // we will call the dialog's action routine here: routine result view over SW message...
+            // we will call the dialog's action routine here: the dialog shows the results in its log
             c3Helper.DLG_UpDownload(new ArrayList(devices), C3UpDownloadDialog.UpDownloadMode.GroupDownloadMode);
             Debug.WriteLine("#DEV# DownloadGroup finished");
             args.Result = Result.Success;
@@ -486,14 +485,14 @@ namespace Seldelio.Valmemex.TelnoVan {
             Debug.WriteLine("#DEV# GetDevicePicture");
             args.Result = Result.Failed;
             Device device = args.Payload as Device;
-            string tmpDevIdStr = c3Helper.PROJECT_GetDeviceTypeStr(device);
+            string tmpDevTypeStr = c3Helper.PROJECT_GetDeviceTypeStr(device);
 
             if (args.Command == Command.GetDeviceSmallBitmapImage) {
                 // For a small picture, a type string longer than 3 characters maps to its first 3
                 // characters plus ".JPG", so a 5-character type string gives "<first 3>.JPG" under
                 // DEVICES.
-                if (tmpDevIdStr.Length>3) {
-                    args.Payload = bmpFolderPath + @"\DEVICES\" + tmpDevIdStr.Substring(0, 3).ToString() + ".JPG";
+                if (tmpDevTypeStr.Length>3) {
+                    args.Payload = bmpFolderPath + @"\DEVICES\" + tmpDevTypeStr.Substring(0, 3).ToString() + ".JPG";
                     }
                 //Specific
                 if (!File.Exists(args.Payload.ToString())) {
