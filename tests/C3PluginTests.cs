@@ -218,7 +218,8 @@ namespace Seldelio.Valmemex.Tests
         {
             string temp = Path.Combine(Path.GetTempPath(), "C3PluginTests" + Guid.NewGuid().ToString("N"));
             PluginContainer container = new PluginContainer();
-            container.StartupPath = Application.StartupPath;
+            // The folder that the README start runs the host from.
+            container.StartupPath = Path.GetFullPath(Path.Combine(Application.StartupPath, "..", "..", "..", "..", "Seldelio.Valmemex.Framework", "bin", "Debug", "net48"));
             container.CommonDataPath = container.UserPath = temp;
             container.TempPath = Path.Combine(temp, "temp");
             main.Ui(() =>

@@ -109,7 +109,7 @@ namespace Seldelio.Valmemex.Framework {
 			{
 				// The host's own library matches the pattern too and is skipped here, so it is
 				// never loaded a second time.
-				if(f.Contains("Seldelio.Valmemex.Framework"))
+				if(Path.GetFileName(f).Contains("Seldelio.Valmemex.Framework"))
 				{
 					continue;
 				}
